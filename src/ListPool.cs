@@ -1,0 +1,24 @@
+using System;
+using UnityEngine;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+/// <summary>
+/// Shares reusable lists per T. A released list may be handed out again, so stop using it after
+/// Release.
+/// </summary>
+internal static class ListPool<T>
+{
+    // Object pool to avoid allocations.
+    private static readonly ObjectPool<List<T>> s_ListPool = new ObjectPool<List<T>>(null, l => l.Clear());
+
+    public static List<T> Get()
+    {
+        return s_ListPool.Get();
+    }
+
+    public static void Release(List<T> toRelease)
+    {
+        s_ListPool.Release(toRelease);
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// One amount that is either a percent rate or a fixed integer.
+/// </summary>
+public class NewsEffectValueData_3106 : EffectValueData
+{
+    public int value;
+    public float rate;
+
+    public override void EncodeString(string str)
+    {
+        // For example, "-5%" gives a rate of -0.05, and "-5" gives a value of -5.
+        int index = str.IndexOf('%');
+        if (index != -1)
+        {
+            str = str.Remove(index, 1);
+            rate = float.Parse(str) * 0.01f;
+        }
+        else
+        {
+            value = int.Parse(str);
+        }
+    }
+}

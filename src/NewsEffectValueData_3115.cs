@@ -1,0 +1,10 @@
+/// <summary>
+/// Declares no fields and no EncodeString override, so this code's value text is handled only by
+/// the base class.
+/// </summary>
+public class NewsEffectValueData_3115 : EffectValueData
+{
+    public NewsEffectValueData_3115()
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+
+public class OfficeEffectValueData_1103 : EffectValueData
+{
+    public float addRate;
+
+    /// <summary>
+    /// Always a rate. Both "40" and "40%" give 0.4.
+    /// </summary>
+    public override void EncodeString(string str)
+    {
+        int index = str.IndexOf('%');
+        if (index != -1)
+        {
+            str = str.Remove(index, 1);
+        }
+
+        addRate = float.Parse(str) * 0.01f;
+    }
+}

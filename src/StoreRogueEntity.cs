@@ -1,0 +1,14 @@
+using BalloonAndTreasure;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class StoreRogueEntity
+{
+
+    public StoreRogueEntity()
+    {
+
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class TalentEffectValueData_636 : TalentEffectValueData
+{
+    private int rate;
+    public override void EncodeString(string str)
+    {
+        // Integer only; "%" throws.
+        rate = int.Parse(str);
+    }
+
+    public override void ExecuteEffect()
+    {
+        // Stacks onto the existing total.
+        GameManager.GetInstance().StoreTalent.clerkGetMgrSkillAddValue += rate;
+    }
+}
