@@ -1,4 +1,3 @@
-using BalloonAndTreasure;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

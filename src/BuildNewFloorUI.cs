@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using System.Collections.Generic;
-using GameLib.Event;
 /// <summary>
 /// Popup for paying to build the next store floor; it shows the floor number, build cost, build
 /// time, rent and the rewards that floor unlocks.

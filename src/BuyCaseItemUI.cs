@@ -1,5 +1,4 @@
 using System;
-using GameLib.Event;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using System.Collections.Generic;
-using GameLib.Event;
 /// <summary>
 /// Paged shop listing a supplier's cases, 6 per page, with a buy button for the selected slot.
 /// </summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 using UnityEngine.Events;
 
 public class ClerkBaseListUI<T> : CommonBaseListUI<T> where T : ClerkBaseListItemUI {

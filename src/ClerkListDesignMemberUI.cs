@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 using UnityEngine.Events;
 
 public class ClerkListDesignMemberUI : ClerkBaseListUI<ClerkListDesignMemberItemUI>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ClientServiceScripts;
 
 /// <summary>
 /// Skill list where at most one item is selected; clicking the selected item again deselects it.

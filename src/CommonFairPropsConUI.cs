@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ClientServiceScripts;
 using UnityEngine.UI;
 
 /// <summary>

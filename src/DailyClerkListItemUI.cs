@@ -1,5 +1,3 @@
-using GameLib;
-using GameLib.Async;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using GameLib;
-using GameLib.Async;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using GameLib;
-using GameLib.Async;
 using UnityEngine;
 
 public class DailyIncomeUI : BaseUI, IDailyUIPanelUI

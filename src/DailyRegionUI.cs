@@ -1,4 +1,3 @@
-using GameLib;
 using UnityEngine;
 
 public class DailyRegionUI : BaseUI, IDailyUIPanelUI

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using MG;
 
 /// <summary>
 /// End-of-day screen: fades to black, shows the income panel, then the staff rest panel, then fades

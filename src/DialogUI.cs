@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using GameLib;
-using GameLib.Framework.Event.Core;
 
 /// <summary>
 /// Modal dialog with one shared instance. Opening sends PAUSE_GAME and closing sends PLAY_GAME,

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Fap.GameData;
-using Fap.Formula;
 
 public class FCSendLeafletsBehavior : BaseFairClerkBehavior {
     RectTransform tipUI;

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using DG.Tweening;
 
 /// <summary>
 /// Panel ranking the four best-selling fair stalls; pauses play while shown and resumes it on hide.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using DG.Tweening;
 
 /// <summary>
 /// Popup for toggling one clerk's four fair duties; changes apply only on confirm.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SimpleFramework;
 
 public class FeedbackItemUI :BaseCustomUI{
     private Text txt_floor;

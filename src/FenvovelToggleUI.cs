@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using GameLib;
-using GameLib.Framework.Event.Core;
 
 /// <summary>
 /// Switch that flips on a tap or follows a horizontal drag. OnValueChange fires with null data

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using GameLib;
 
 public class FreeFairUI : BaseStreetUI {
     private static FreeFairUI Instance;

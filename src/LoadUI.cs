@@ -1,6 +1,4 @@
 using System;
-using GameLib;
-using GameLib.Framework.Event.Core;
 using UnityEngine;
 using UnityEngine.UI;
 

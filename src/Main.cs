@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using LuaInterface;
 using UnityEngine;
 using System.Xml;
 using UnityEngine.UI;

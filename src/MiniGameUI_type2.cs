@@ -1,4 +1,3 @@
-using LuaInterface;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Torbedex.Util;
 using System;
 using System.Collections;
 using System.Collections.Generic;

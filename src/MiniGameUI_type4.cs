@@ -1,4 +1,3 @@
-using Torbedex.Util;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

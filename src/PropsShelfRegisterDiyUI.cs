@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using GameLib.EventDispatch;
 
 /// <summary>
 /// Editor for a three-slot shelf layout held as a list of props IDs, where -1 marks an empty slot.

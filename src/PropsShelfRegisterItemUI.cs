@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using UnityEngine.UI;
-using GameLib.EventDispatch;
 using System;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using GameLib;
 
 //最后猜中猜输出现页面
 public class ShowMiniGameResaultUI : BaseCustomUI

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameLib.Utility;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Pop-up announcing a newly unlocked scene; pauses play while open and resumes it on close.

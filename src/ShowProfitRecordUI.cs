@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using GameLib.Utility;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Rank-up pop-up: shows profit, then grants and lists rewards one at a time before enabling the

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using GameLib.Utility;
 
 /// <summary>
 /// Project-complete pop-up: shows the client and grants random drop rewards as it opens.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameLib.Utility;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Short project-progress banner that hides itself after two seconds of real time.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using ConfigData;
 
 /// <summary>
 /// Pages through every combo that contains a given item, three per page, one for each fixed slot.

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using GameLib.DataTable;
 using UnityEngine;
 using UnityEngine.UI;
-using GameLib;
 public class ShowTrainResultUI : BaseCustomUI {
   private static ShowTrainResultUI Instance;
 

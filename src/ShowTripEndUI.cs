@@ -1,8 +1,6 @@
 using System;
-using GameLib.DataTable;
 using UnityEngine;
 using UnityEngine.UI;
-using GameLib;
 public class ShowTripEndUI : BaseCustomUI {
   private static ShowTripEndUI Instance;
 

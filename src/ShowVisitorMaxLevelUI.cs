@@ -1,8 +1,6 @@
 using System;
-using GameLib.DataTable;
 using UnityEngine;
 using UnityEngine.UI;
-using GameLib;
 public class ShowVisitorMaxLevelUI : BaseCustomUI {
   private static ShowVisitorMaxLevelUI Instance;
 

@@ -1,7 +1,5 @@
-using GameLib.DataTable;
 using UnityEngine;
 using UnityEngine.UI;
-using GameLib;
 
 public class SignSupplierDoneUI: BaseCustomUI
 {

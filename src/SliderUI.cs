@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using GameLib;
-using GameLib.Framework.Event.Core;
 
 public class SliderUI : BaseUI
 {

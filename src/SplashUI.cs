@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using GameLib;
-using GameLib.Framework.Event.Core;
 /// <summary>
 /// Splash sequence. img_icon fades in over 2 s, holds 2.5 s and fades out over 2 s. img_icon2 then
 /// does the same. Finally txt fades in and out over 1 s each with a 1.5 s hold. About 16.5 s in

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using GameLib.DataTable;
 using UnityEngine;
 using UnityEngine.UI;
-using GameLib;
 
 /// <summary>
 /// Panel for one station. tempTTDA is the working team record. It survives SetData and hide, and

@@ -1,6 +1,3 @@
-using AppBase;
-using AppData;
-using AppEnum;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using AppBase;
-using AppData;
 
 /// <summary>
 /// Turns a quick vertical drag on the store screen into a floor change, polled every frame by the

@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using AppEnum;
-using AppData;
-using AppBase;
 /// <summary>
 /// Clerk details: portrait, stamina bar, name, duties coloured by preference, and a list of mood
 /// lines.

@@ -1,12 +1,9 @@
-using BalloonAndTreasure;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.AssetBundles;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using UnityEngine.SocialPlatforms.GameCenter;
 
 /// <summary>
 /// Dispatches free clerks to store work. clerkList holds only the clerks currently free to take a

@@ -1,12 +1,9 @@
-using BalloonAndTreasure;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.AssetBundles;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using UnityEngine.SocialPlatforms.GameCenter;
 
 /// <summary>
 /// Owns every clerk entity and its per-frame update. Dispatch decisions are handed to

@@ -1,4 +1,3 @@
-using KetosGames.SevenTsunami;
 
 
 /// <summary>

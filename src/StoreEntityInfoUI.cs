@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using AppBase;
-using AppEnum;
-using AppData;
 
 /// <summary>
 /// Info panel that hosts either the shopper view or the clerk view, with only one of them visible

@@ -1,5 +1,3 @@
-using AppBase;
-using AppData;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

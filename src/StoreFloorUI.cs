@@ -1,4 +1,3 @@
-using AppData;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

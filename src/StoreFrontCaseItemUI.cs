@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using DG.Tweening;
 using System.Collections.Generic;
-using GameLib;
 
 /// <summary>
 /// One counter slot on the front counter. It mirrors a StoreFrontCaseEntityData, links itself back

@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using DG.Tweening;
 using System.Collections.Generic;
 using System;
-using GameLib;
 
 
 /// <summary>

@@ -1,4 +1,3 @@
-using BalloonAndTreasure;
 using System;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,4 +1,3 @@
-using BalloonAndTreasure;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

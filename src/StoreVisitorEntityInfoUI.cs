@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using AppEnum;
-using AppData;
-using AppBase;
 /// <summary>
 /// Shopper details: icon, name, region, type, purchase power, feedback progress, shopping list and
 /// comment on the shop.

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Renreria.GameData;
-using ConfigData;
 
 /// <summary>
 /// Popup for raising a supplier's relationship level with 铜钱; each level unlocks a group of goods,

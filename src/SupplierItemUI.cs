@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ConfigData;
 
 /// <summary>
 /// One item slot showing either an unlocked item with icon and price, or a locked placeholder with

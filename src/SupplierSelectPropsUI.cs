@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using GameLib;
 
 /// <summary>
 /// Popup for choosing one item from a list, with an info view and a combo view of the selected

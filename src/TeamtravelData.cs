@@ -1,4 +1,3 @@
-using GameLib.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MG;
 using UnityEngine.UI;
 
 public class TruckImageUI : BaseUI

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using GameLib;
-using GameLib.Framework.Event.Core;
 
 /// <summary>
 /// Sprite frame animation on one Image. Frames advance by elapsed scaled or unscaled time.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using PureMVC.Patterns;
 using LitJson;
 
 public class VisitorInfoUI : BaseCustomUI
