@@ -96,14 +96,14 @@ public class ActivityUI : BaseStreetUI
 		RemoveListener ();
 		btn_eval.onClick.AddListener (OnBtnEvalClickHandle);
 		btn_reward.onClick.AddListener (OnBtnRewardClickHandle);
-		eventMgr.AddListener (EventEnum.EVALUATE_CONFIRM.ToString (), OnEvaluateCompleteHandle);
+		eventMgr.AddListener (EventConst.EVALUATE_CONFIRM, OnEvaluateCompleteHandle);
 	}
 
 	protected override void RemoveListener ()
 	{
 		btn_eval.onClick.RemoveListener (OnBtnEvalClickHandle);
 		btn_reward.onClick.RemoveListener (OnBtnRewardClickHandle);
-		eventMgr.RemoveListener (EventEnum.EVALUATE_CONFIRM.ToString (), OnEvaluateCompleteHandle);
+		eventMgr.RemoveListener (EventConst.EVALUATE_CONFIRM, OnEvaluateCompleteHandle);
 	}
 
 	/// <summary>
@@ -373,7 +373,7 @@ public class BaseStreetUI : BaseCustomUI
 	public override void ShowUI ()
 	{
 		base.ShowUI ();
-		var evD = new EventData (EventEnum.SHOW_STREET_PANEL.ToString ());
+		var evD = new EventData (EventConst.SHOW_STREET_PANEL);
 		evD.SetParameter ("ui", this);
 		evD.Send ();
 		evD.CleanUp ();
@@ -383,7 +383,7 @@ public class BaseStreetUI : BaseCustomUI
 	{
 		// Listeners receive the hide event while the panel is still shown. The show event in
 		// ShowUI comes after base.ShowUI.
-		var evD = new EventData (EventEnum.HIDE_STREET_PANEL.ToString ());
+		var evD = new EventData (EventConst.HIDE_STREET_PANEL);
 		evD.SetParameter ("ui", this);
 		evD.Send ();
 		evD.CleanUp ();

@@ -182,7 +182,7 @@ public class BaseStoreInfoListUI<T> : BaseCustomUI where T : CommonBaseListItemU
         if (index >= itemList.Count) {
             System.Type cls = typeof(T);
             GameObject obj = GameObject.Instantiate(Resources.Load<GameObject>("UI/" + cls.Name));
-            item = System.Activator.CreateInstance(cls, obj) as T;
+            item = System.Activator.CreateInstance(cls, new object[] { obj }) as T;
             itemList.Add(item);
             item.SetParent(itemCon);
         } else {

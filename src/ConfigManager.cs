@@ -11,6 +11,7 @@ public class ConfigManager : BaseSingle<ConfigManager>
     public Dictionary<int, PropsVO> propsDic;
     public Dictionary<int,List<PropsVO>> propsSupplierDic;
     public Dictionary<string, int> configDic;
+    public const int SECONDS_OF_ONE_DAY = GameConst.OneDaySec;  //一天的游戏秒数
 
     ///**文配配置
     //员工名称

@@ -58,13 +58,13 @@ public class FreeModeManager : BaseSingle<FreeModeManager>
         caseSupplier1.sellCaseDic.Clear();
         caseSupplier1.newCaseList.Clear();
 
-        caseSupplier1.AddSellCase(GameCaseType.MasterMind, -1);
-        caseSupplier1.AddSellCase(GameCaseType.FLOC, -1);
-        caseSupplier1.AddSellCase(GameCaseType.CaseE, -1);
-        caseSupplier1.AddSellCase(GameCaseType.CaseB, -1);
-        caseSupplier1.AddSellCase(GameCaseType.LOCK2, -1);
-        caseSupplier1.AddSellCase(GameCaseType.Watch, -1);
-        caseSupplier1.AddSellCase(GameCaseType.LieDetector2, -1);
+        caseSupplier1.AddSellCase((int)GameCaseType.MasterMind, -1);
+        caseSupplier1.AddSellCase((int)GameCaseType.FLOC, -1);
+        caseSupplier1.AddSellCase((int)GameCaseType.CaseE, -1);
+        caseSupplier1.AddSellCase((int)GameCaseType.CaseB, -1);
+        caseSupplier1.AddSellCase((int)GameCaseType.LOCK2, -1);
+        caseSupplier1.AddSellCase((int)GameCaseType.Watch, -1);
+        caseSupplier1.AddSellCase((int)GameCaseType.LieDetector2, -1);
 
         var supplierDic = gameMgr.GetSupplierDic();
 

@@ -985,7 +985,7 @@ public class GameManager:BaseSingle<GameManager>
     {
         int c;
         gameData.gameCurrency.TryGetValue(type,out c);
-        c+=value;
+        c-=value;
         gameData.gameCurrency[type]=c;
         StoreStateEventDispatcher.onGameCurrencyChange.Dispatcher(null);
     }

@@ -136,7 +136,7 @@ public class HelpUI : BaseCustomUI
 			gameObject.SetActive(false);
 			DialogUI.ShowDialog(configMgr.gameTextDic["15_5"], (DialogUIResult obj) => {
 				gameObject.SetActive(true);
-				if(obj == DialogUIResult.OK){
+				if(obj == DialogUIResult.Confirm){
 					gameMgr.AddGamePrefs(DisableHelpTip, 0);
 					uiMgr.HideUI(UIName);
 					FeedbackUI.ShowHelpTip();

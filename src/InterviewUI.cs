@@ -397,7 +397,7 @@ public class InterviewUI : BaseStreetUI
             eduLv++;
         }
         MiniGameSettingData_type1 data = MiniGameLevelDataUtility.GetMiniGameType1Data(eduLv);
-        BaseMiniGameUI baseMiniGameUI = BaseMiniGameUI.ShowMiniGame(ConstType.MiniGameType.左右浮标);
+        BaseMiniGameUI baseMiniGameUI = BaseMiniGameUI.ShowMiniGame(MiniGameType.左右浮标);
         data.npcDA = clerkDA;
         baseMiniGameUI.InitGame(data);
         return baseMiniGameUI;
@@ -410,7 +410,7 @@ public class InterviewUI : BaseStreetUI
             eduLv++;
         }
         MiniGameSettingData_type2 data = MiniGameLevelDataUtility.GetMiniGameType2Data(eduLv);
-        BaseMiniGameUI baseMiniGameUI = BaseMiniGameUI.ShowMiniGame(ConstType.MiniGameType.上下浮标);
+        BaseMiniGameUI baseMiniGameUI = BaseMiniGameUI.ShowMiniGame(MiniGameType.上下浮标);
         data.npcDA = clerkDA;
         baseMiniGameUI.InitGame(data);
         return baseMiniGameUI;
@@ -424,7 +424,7 @@ public class InterviewUI : BaseStreetUI
             eduLv++;
         }
         MiniGameSettingData_type3 data = MiniGameLevelDataUtility.GetMiniGameType3Data(eduLv);
-        BaseMiniGameUI baseMiniGameUI = BaseMiniGameUI.ShowMiniGame(ConstType.MiniGameType.打架);
+        BaseMiniGameUI baseMiniGameUI = BaseMiniGameUI.ShowMiniGame(MiniGameType.打架);
         // The fight game takes the candidate as the right-side opponent, unlike types 1 and 2,
         // which use npcDA.
         data.npcDA_right = clerkDA;

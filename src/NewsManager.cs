@@ -195,7 +195,7 @@ public class NewsManager : BaseSingle<NewsManager>
 				dictionary.Add (newsVo.id, newsVo.weight);
 		}
 		if (dictionary.Count > 0)
-			return newsDic [GameFormulaUtility.GetRandomDicKey<int> (dictionary)];
+			return newsDic [GameFormulaUtility.GetRandomDicKey (dictionary)];
 		return (NewsVO)null;
 	}
 

@@ -97,7 +97,7 @@ public class NewsUI : BaseUI
         AddListener();
         sfx.volume = musicMgr.SoundEffectVolume;
         // Asks the game to pause while the dialog is open; HideUI sends the matching play event.
-        EventData data = new EventData(EnumEventDispatcher.PAUSE_GAME.ToString());
+        EventData data = new EventData(EventConst.PAUSE_GAME);
         data.SetParameter("ui", this);
         data.Send();
         data.CleanUp();
@@ -111,7 +111,7 @@ public class NewsUI : BaseUI
         replaceStr = null;
         img_newVisitor.gameObject.SetActive(false);
 
-        EventData data = new EventData(EnumEventDispatcher.PLAY_GAME.ToString());
+        EventData data = new EventData(EventConst.PLAY_GAME);
         data.SetParameter("ui", this);
         data.Send();
         data.CleanUp();

@@ -23,6 +23,9 @@ public class NoviceManager : BaseSingle<NoviceManager>
 
 	private List<int> helpTipsNewList;
 
+	// Conversation ids named by the screen that opens them (convContent table).
+	public enum NoviceConvFlag { 倉庫界面 = 8 }
+
 	public NoviceManager ( ) : base ( )
 	{
 		this.guideEty = new GuideEntity ( );

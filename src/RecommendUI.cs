@@ -96,7 +96,7 @@ public class RecommendUI : BaseStreetUI
 
     private void RenderPanel()
     {
-        if(BaseSingle<GameManager>.GetInstance().HasStoreCurrency(ConstType.StoreCurrencyType.金钱,cost))
+        if(BaseSingle<GameManager>.GetInstance().HasStoreCurrency(StoreCurrencyType.金钱,cost))
         {
             // The shown price is the fixed text 500, not cost; only the colour follows whether
             // cost can be paid.
@@ -122,7 +122,7 @@ public class RecommendUI : BaseStreetUI
     {
         // Money is taken before the outcome is known, so every confirm counts toward the relation
         // total.
-        BaseSingle<GameManager>.GetInstance().CostStoreCurrency(ConstType.StoreCurrencyType.金钱,cost);
+        BaseSingle<GameManager>.GetInstance().CostStoreCurrency(StoreCurrencyType.金钱,cost);
         int value = BaseSingle<GameManager>.GetInstance().GetGamePrefs("recommendRelation");
         value++;
         BaseSingle<GameManager>.GetInstance().AddGamePrefs("recommendRelation", value);

@@ -105,7 +105,7 @@ public class StationUI : BaseCustomUI
     void OnBtnBackClickHandle()
     {
         UITools.PlayBtnClickSFX();
-        EventData eData = new EventData(EventKey.ENTER_SCENE);
+        EventData eData = new EventData(EventConst.ENTER_SCENE);
         eData.SetParameter("name", "City");
         eData.Send();
         uiMgr.HideUI(StationUI.UIName);

@@ -61,7 +61,7 @@ public class StoreButtonTalentUI : BaseUI
     protected override void RemoveListener()
     {
         gameMgr.onGameTimeChange.RemoveListener(OnGameTimeChangeHandle);
-        eventMgr.RemoveListener(EventKey.START_STPRE_PLANNING, OnStartStoreTalentHandle);
+        eventMgr.RemoveListener(EventConst.START_STPRE_TALENT, OnStartStoreTalentHandle);
     }
 
     /// <summary>
@@ -73,7 +73,7 @@ public class StoreButtonTalentUI : BaseUI
         if (data == null)
         {
             obj.SetActive(false);
-            eventMgr.AddListener(EventKey.START_STPRE_PLANNING, OnStartStoreTalentHandle);
+            eventMgr.AddListener(EventConst.START_STPRE_TALENT, OnStartStoreTalentHandle);
             return;
         }
 
@@ -110,7 +110,7 @@ public class StoreButtonTalentUI : BaseUI
     void OnStartStoreTalentHandle(EventData e)
     {
         // A one-shot wait; the handler removes itself before switching to time updates.
-        eventMgr.RemoveListener(EventKey.START_STPRE_PLANNING, OnStartStoreTalentHandle);
+        eventMgr.RemoveListener(EventConst.START_STPRE_TALENT, OnStartStoreTalentHandle);
 
         obj.SetActive(true);
 

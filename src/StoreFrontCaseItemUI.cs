@@ -288,7 +288,7 @@ public class StoreFrontCaseItemUI : BaseUI
         if (range != null)
         {
             // Each linked slot gets a marker. Only active counters also get the effect text.
-            foreach (var caseDA in range.caseEffLinkCaseEtyList)
+            foreach (StoreFrontCaseEntityData caseDA in range.caseEffLinkCaseEtyList)
             {
                 CreateCaseEffectTip(caseDA,range);
             }
@@ -300,7 +300,7 @@ public class StoreFrontCaseItemUI : BaseUI
         var range = sfcEtyDA.rangeEffect;
         if (range != null)
         {
-            foreach (var caseDA in range.caseEffLinkCaseEtyList)
+            foreach (StoreFrontCaseEntityData caseDA in range.caseEffLinkCaseEtyList)
             {
                 CreateBuildingCompleteCaseEffectTip(caseDA, range);
             }

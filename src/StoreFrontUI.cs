@@ -456,12 +456,12 @@ public class StoreFrontUI : BaseUI
     private void CreateFloor()
     {
         // 销毁楼层
-        foreach (var layer in floorDic.Values)
+        foreach (var oldLayer in floorDic.Values)
         {
             // Old layers are destroyed, but floorDic and floorLayerDic are not cleared here. This
             // relies on CleanStoreData having emptied them, or the Add calls below throw on
             // repeated keys.
-            GameObject.Destroy(layer.gameObject);
+            GameObject.Destroy(oldLayer.gameObject);
         }
 
         // 生成楼层

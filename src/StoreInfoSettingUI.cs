@@ -204,11 +204,11 @@ public class StoreInfoSettingUI : BaseCustomUI
         // INIT_GAME_DATA event, not done here.
         DialogUI.ShowDialog(configMgr.gameTextDic["c_16"], configMgr.gameTextDic["22_79"], (DialogUIResult obj) =>
         {
-            if (obj == DialogUIResult.YES)
+            if (obj == DialogUIResult.Confirm)
             {
                 eventMgr.Send("INIT_GAME_DATA");
             }
-        }, true);
+        }, true, false);
     }
 
     //道具组合生成
@@ -383,12 +383,12 @@ public class StoreInfoSettingUI : BaseCustomUI
         UITools.PlayBtnClickSFX();
         DialogUI.ShowDialog(configMgr.gameTextDic["c_16"], configMgr.gameTextDic["22_80"], (DialogUIResult obj) =>
         {
-            if (obj == DialogUIResult.YES)
+            if (obj == DialogUIResult.Confirm)
             {
                 UIManager.GetInstance().HideUI("SaveFilesProcessinsUI");
                 EventManager.GetInstance().Send("STOP_GAME_BACK_MAINMENU");
             }
-        }, true);
+        }, true, false);
     }
 
     #endregion

@@ -90,7 +90,7 @@ public class StoreOfficeHRClerkListFireUI : ClerkBaseListUI<StoreOfficeHRClerkLi
 			string contentTips = configMgr.gameTextDic["16_45"].Replace("[value]", cDA.FirePay.ToString());
 			DialogUI.ShowDialog(configMgr.gameTextDic["c_16"], contentTips, (obj) =>
             {
-                if (obj == DialogUIResult.YES)
+                if (obj == DialogUIResult.Confirm)
                 {
 					// FirePay is only charged while this finance card effect is inactive. The
 					// clerk is fired either way.

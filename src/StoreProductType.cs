@@ -10,4 +10,10 @@ public enum StoreProductType
     设计图blueprint = 8,
     创意idea = 9,
     财务卡financeCard = 10,
+    // Named only by tip switches (StationReportCheckPointStoreUI, RecoveryUI); values follow the others.
+    消耗品 = 11,
+    停留 = 12,
+    出站 = 13,
+    组队 = 14,
+    屏障barrier = 15,
 }

@@ -110,7 +110,7 @@ public class StoreViewSC : BaseScene
         //把在Hierarchy上赋予物体s逻辑激活为true
         storeView.SetActive(true);
         BlackUI.SetDefaultColor(Color.black);
-        BlackUI.FadeOut();
+        BlackUI.FadeOut(0.25f);
         // The listener removes every listener, so any other OnFadeComplete subscriber added before
         // the fade ends is dropped as well.
         BlackUI.OnFadeComplete.AddListener(eda3 =>

@@ -91,7 +91,7 @@ public class StoryTalkTalkUI : BaseUI
 		rightItem.onHideTalkComlete.AddListener (OnHideTalkCompleteHandle);
 		leftItem.onHideTalkComlete.AddListener (OnHideTalkCompleteHandle);
 
-		eventMgr.AddListener(EventEnum.SKIP_STORY_TALK.ToString(),OnSkipStoryTalkHandle);
+		eventMgr.AddListener(EventConst.SKIP_STORY_TALK,OnSkipStoryTalkHandle);
 	}
 
 	protected override void RemoveListener ()
@@ -101,7 +101,7 @@ public class StoryTalkTalkUI : BaseUI
 		leftItem.onShowTalkComlete.RemoveListener (OnTalkCompleteHandle);
 		rightItem.onHideTalkComlete.RemoveListener (OnHideTalkCompleteHandle);
 		leftItem.onHideTalkComlete.RemoveListener (OnHideTalkCompleteHandle);
-		eventMgr.RemoveListener (EventEnum.SKIP_STORY_TALK.ToString (), OnSkipStoryTalkHandle);
+		eventMgr.RemoveListener (EventConst.SKIP_STORY_TALK, OnSkipStoryTalkHandle);
 	}
 
 	/// <summary>

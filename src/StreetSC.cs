@@ -78,7 +78,7 @@ public class StreetSC : BaseScene
 
         }
         BlackUI.SetDefaultColor(Color.black);
-        BlackUI.FadeOut();
+        BlackUI.FadeOut(0.25f);
         BlackUI.OnFadeComplete.AddListener(eda3 =>
         {
             BlackUI.OnFadeComplete.RemoveAllListener();

@@ -15,11 +15,11 @@ public class SupplierFreeUI : BaseStreetUI
 
     /// <summary>
     /// Instance is set in InitUI, so ShowUI must run before SetData; the screen has to be built by
-    /// uiMng.ShowUI first.
+    /// UIManager.ShowUI first.
     /// </summary>
     public static void ShowSupplierUI(SupplierVO data)
     {
-        uiMng.ShowUI(UIName, UITools.PopLayer);
+        BaseSingle<UIManager>.GetInstance().ShowUI(UIName, UITools.PopLayer);
         Instance.SetData(data);
     }
 

@@ -18,7 +18,7 @@ public class SupplierSelectPropsUI : BaseUI {
     /// </summary>
     public static void ShowSupplierUI(List<PropsVO> list)
     {
-        uiMng.ShowUI(UIName, UITools.PopLayer);
+        BaseSingle<UIManager>.GetInstance().ShowUI(UIName, UITools.PopLayer);
         Instance.SetData(list);
     }
 

@@ -749,9 +749,9 @@ public class TeamtravelData : BaseVO
         //添加NEW
         foreach (int signId in TravelSignPropsList)
         {
-            if (gm.AddNewSignProps(signId, 0))
+            if (BaseSingle<MyStoreManager>.GetInstance().AddNewSignProps(signId, 0))
             {
-                gm.ShowSignNewPropsTips(signId);
+                BaseSingle<MyStoreManager>.GetInstance().ShowSignNewPropsTips(signId);
             }
         }
         //主题

@@ -1,0 +1,10 @@
+/// <summary>
+/// Part of the day, from DateTimeUtility.FormatMorningEvening.
+/// </summary>
+public enum DayTimeType
+{
+    dawn,
+    dayTime,
+    dusk,
+    night,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Behaviours of a fair store.
+/// </summary>
+public enum FairStoreBehaviorType
+{
+    activity,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Behaviours of the fair visitor bus.
+/// </summary>
+public enum FairVisitorBusBehaviorType
+{
+    visitorBus,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Good or bad feedback row.
+/// </summary>
+public enum FeedbackItemType
+{
+    good,
+    bad,
+}

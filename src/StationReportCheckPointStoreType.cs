@@ -1,0 +1,8 @@
+/// <summary>
+/// Mode of the station store screen.
+/// </summary>
+public enum StationReportCheckPointStoreType
+{
+    Transaction,
+    Discard,
+}
