@@ -4,23 +4,26 @@ using Xunit;
 
 public class TitleTests
 {
-    /// <summary>Title → empty slot → story settings → intro → START_NEW_GAME: the slot is saved.</summary>
-    static void NewStoryGame(int slot, bool guide)
+    [Fact]
+    public void NewStoryGameSavesTheSlotWithTheConfiguredMoney()
     {
-        GameHost.EnterLogin();
-        GameHost.Click("LoginUI", "btn_start");
-        GameHost.Click(GameHost.UI<BaseUI>("GameDataFileUI").transfrom.Find("panel/itemCon").GetChild(slot - 1), "");
-        GameHost.Click("StoryModeSettingUI", "panel/btn_confirm");
-        GameHost.Click(UITools.PopLayer, "ani_introDesc(Clone)/btn");
-        Assert.True(EngineLoop.RunUntil(() => File.Exists(GameHost.SavePath(slot)), 3000));
-        GameHost.Frames(200);
+        GameHost.NewStoryGame(1, true);
+        Assert.True(File.Exists(GameHost.SavePath(1)));
+        Assert.Equal(GameHost.Config("defaultMoney"), GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱));
+        Assert.Equal(GameHost.Config("defaultCoin"), GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱));
+        Assert.NotEmpty(GameHost.Game.GetClerkDic());
+
+        GameHost.NewStoryGame(2, false);
+        Assert.Equal(GameHost.Config("defaultNoGuideMoney"), GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱));
+        Assert.Equal(GameHost.Config("defaultNoGuideCoin"), GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱));
     }
 
     [Fact]
-    public void NewStoryGameStartsWithTheConfiguredMoney()
+    public void NewFreeGameTakesItsOwnMoney()
     {
-        NewStoryGame(1, true);
-        GameManager gm = BaseSingle<GameManager>.GetInstance();
-        Assert.Equal(BaseSingle<ConfigManager>.GetInstance().configDic["defaultMoney"], gm.GetStoreCurrency(StoreCurrencyType.金钱));
+        GameHost.NewFreeGame(3);
+        Assert.Equal(15000, GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱));
+        Assert.Equal(50, GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱));
+        Assert.Equal(GameModeType.FreeMode, GameHost.Game.GameMode);
     }
 }
