@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: asset types (TextAsset, Texture, Texture2D, Sprite, Material, Shader,
+// Stand-in for the Unity engine: asset types (TextAsset, Texture, Texture2D, Sprite, Material,
 // AudioClip, RuntimeAnimatorController) and the blank placeholders made for art that is not in the repository.
 using System;
 using System.Collections.Generic;
@@ -174,70 +174,17 @@ namespace UnityEngine
 
         public Texture2D texture { get { return m_Texture; } }
         public Rect rect { get { return m_Rect; } }
-        public Rect textureRect { get { return m_Rect; } }
         public Vector2 pivot { get { return m_Pivot; } }
         public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
-        public Vector4 border { get { return Vector4.zero; } }
-
-        public Bounds bounds
-        {
-            get
-            {
-                Vector2 size = new Vector2(m_Rect.width / m_PixelsPerUnit, m_Rect.height / m_PixelsPerUnit);
-                Vector2 center = new Vector2((m_Rect.width * 0.5f - m_Pivot.x) / m_PixelsPerUnit, (m_Rect.height * 0.5f - m_Pivot.y) / m_PixelsPerUnit);
-                return new Bounds(center, size);
-            }
-        }
-    }
-
-    public struct Bounds
-    {
-        public Vector3 center;
-        public Vector3 extents;
-
-        public Bounds(Vector3 center, Vector3 size)
-        {
-            this.center = center;
-            extents = size * 0.5f;
-        }
-
-        public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
-        public Vector3 min { get { return center - extents; } }
-        public Vector3 max { get { return center + extents; } }
-    }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name)
-        {
-            Shader s = new Shader();
-            s.name = name;
-            return s;
-        }
     }
 
     public class Material : Object
     {
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
-
-        public Material(Material source)
-        {
-            shader = source.shader;
-            color = source.color;
-            mainTexture = source.mainTexture;
-            name = source.name;
-        }
-
         internal Material()
         {
         }
 
-        public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
     }
 
     public sealed class AudioClip : Object
@@ -245,11 +192,6 @@ namespace UnityEngine
         internal AudioClip()
         {
         }
-
-        public float length { get; internal set; }
-        public int samples { get { return 0; } }
-        public int channels { get { return 1; } }
-        public int frequency { get { return 44100; } }
     }
 
     public class RuntimeAnimatorController : Object
