@@ -41,10 +41,10 @@ public class StoreInfoTotal_OthersUI : BaseCustomUI
     protected override void RenderUIText()
     {
         base.RenderUIText();
-        money_name.text = GetText("22_87", "金钱");
-        coin_name.text = GetText("22_88", "铜钱");
-        sale_name.text = GetText("22_89", "总销量");
-        day_name.text = GetText("22_90", "营业天数");
+        money_name.text = configMgr.gameTextDic["22_87"];
+        coin_name.text = configMgr.gameTextDic["22_88"];
+        sale_name.text = configMgr.gameTextDic["22_89"];
+        day_name.text = configMgr.gameTextDic["22_90"];
     }
 
     public override void ShowUI()
@@ -61,18 +61,5 @@ public class StoreInfoTotal_OthersUI : BaseCustomUI
         sale_value.text = gm.TotalSaleCount.ToString();
         // Days are shown counting from 1, as in the income chart.
         day_value.text = (gm.GetCurrDay() + 1).ToString();
-    }
-
-    /// <summary>
-    /// Label from the game text table, or the Chinese default when the table lacks the key.
-    /// </summary>
-    private string GetText(string key, string defaultText)
-    {
-        string str;
-        if (configMgr.gameTextDic.TryGetValue(key, out str))
-        {
-            return str;
-        }
-        return defaultText;
     }
 }

@@ -114,9 +114,9 @@ public class StoreInfoUI : BaseCustomUI
     protected override void RenderUIText()
     {
         base.RenderUIText();
-        txt_title.text = GetText("22_84", "商店信息");
-        btnList[0].transform.Find("Text").GetComponent<Text>().text = GetText("22_91", "总览");
-        btnList[1].transform.Find("Text").GetComponent<Text>().text = GetText("22_92", "楼层");
+        txt_title.text = configMgr.gameTextDic["22_84"];
+        btnList[0].transform.Find("Text").GetComponent<Text>().text = configMgr.gameTextDic["22_91"];
+        btnList[1].transform.Find("Text").GetComponent<Text>().text = configMgr.gameTextDic["22_92"];
         btnList[2].transform.Find("Text").GetComponent<Text>().text = configMgr.gameTextDic["b_16"];
         btnList[3].transform.Find("Text").GetComponent<Text>().text = configMgr.gameTextDic["b_17"];
         btnList[4].transform.Find("Text").GetComponent<Text>().text = configMgr.gameTextDic["b_18"];
@@ -243,18 +243,5 @@ public class StoreInfoUI : BaseCustomUI
             selectBtn.image.sprite = Resources.Load<Sprite>("Image/Icon/btnTab-d");
             currPage = GetPage(selectBtn);
         }
-    }
-
-    /// <summary>
-    /// Label from the game text table, or the Chinese default when the table lacks the key.
-    /// </summary>
-    private string GetText(string key, string defaultText)
-    {
-        string str;
-        if (configMgr.gameTextDic.TryGetValue(key, out str))
-        {
-            return str;
-        }
-        return defaultText;
     }
 }

@@ -83,7 +83,7 @@ public class SupplierUI : BaseStreetUI
         base.RenderUIText();
         btn_corp.transform.Find("Text").GetComponent<Text>().text = configMgr.gameTextDic["b_57"];
         btn_sign.transform.Find("Text").GetComponent<Text>().text = configMgr.gameTextDic["b_57"];
-        txt_tips.text = GetText("25_39", "暂时没有可以签约的商品");
+        txt_tips.text = configMgr.gameTextDic["25_39"];
     }
 
     public override void ShowUI()
@@ -377,18 +377,5 @@ public class SupplierUI : BaseStreetUI
             UITools.RecoveryUIEntity(item);
             itemList.RemoveAt(i);
         }
-    }
-
-    /// <summary>
-    /// Text from the game text table, or the Chinese default when the table lacks the key.
-    /// </summary>
-    private string GetText(string key, string defaultText)
-    {
-        string str;
-        if (configMgr.gameTextDic.TryGetValue(key, out str))
-        {
-            return str;
-        }
-        return defaultText;
     }
 }
