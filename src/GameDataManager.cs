@@ -38,9 +38,10 @@ public class GameDataManager : BaseSingle<GameDataManager>
             // Slots without a file are still stored, as null, so every index 1 to 3 has an entry.
             gameDataFileDic.Add(i, data);
 
-            if (data != null)
+            if (data != null && !data.Error)
             {
-                // If any slot holds "finGame", the "finGame" global pref is set.
+                // If any slot holds "finGame", the "finGame" global pref is set. An unreadable
+                // slot (Error) has no prefs.
                 if (data.gamePrefs.ContainsKey("finGame"))
                 {
                     GlobalDataManager.GetInstance().AddGlobalPrefs("finGame", 0);

@@ -19,6 +19,8 @@ public class PropsShelfRegisterUI : BaseCustomUI
     {
         BaseSingle<UIManager>.GetInstance().ShowUI(UIName, UITools.PopLayer);
         Instance.onCasePropsList = propsList;
+        // Instance exists only after ShowUI, so the page is drawn again with this shelf's list (it shows the save option).
+        Instance.RenderPanel();
     }
 
     /// <summary>

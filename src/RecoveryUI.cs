@@ -162,8 +162,7 @@ public class RecoveryUI : BaseStreetUI
         foreach (StoreProductData spda in checkBigAwardList)
         {
             caseInfoDic[spda.productID].storeCount -= spda.count;
-            // Each line pays unit price times count, e.g. 3 units at 40 add 120. Ideas moved to
-            // the sell side are priced in GetSellMonoey but are neither removed nor paid for here.
+            // Each line pays unit price times count, e.g. 3 units at 40 add 120.
             moneyRe += spda.ProductSellPrice * spda.count;
         }
 
@@ -176,6 +175,11 @@ public class RecoveryUI : BaseStreetUI
         foreach (StoreProductData spda in GetDataList(StationReportCheckPointStoreItemSide.right, StoreProductType.教材textbook))
         {
             officeMgr.RemoveTextbook(spda.productID, spda.count);
+            moneyRe += spda.ProductSellPrice * spda.count;
+        }
+        foreach (StoreProductData spda in GetDataList(StationReportCheckPointStoreItemSide.right, StoreProductType.创意idea))
+        {
+            officeMgr.RemoveIdea(spda.productID, spda.count);
             moneyRe += spda.ProductSellPrice * spda.count;
         }
 

@@ -22,6 +22,13 @@ public class SCOverTravelBehavior : BaseStoreClerkBehavior
     {
         clerkEty.ChangeLayer(-1, 0);
         clerkEty.ShowTalk(1);
+        // The leader walks in last and reports the trip (rewards, completion events, clearing it).
+        TeamtravelData travelDA = BaseSingle<GameManager>.GetInstance().GameStation.travelDA;
+        bool isLeader = travelDA != null && travelDA.leaderId == clerkEty.clerkDA.id;
         ClerkFree();
+        if (isLeader)
+        {
+            BaseSingle<StationManager>.GetInstance().ReportTravelInfo();
+        }
     }
 }

@@ -992,12 +992,10 @@ public class StoreInsideCaseEntityData : StoreBaseCaseEntityData
         if (HasProps())
         {
             List<int> outlist = new List<int>();
+            // One entry a box, -1 for an empty one: a saved shelf layout is applied box by box.
             foreach (StoreCaseBoxEntityData scbEtyDA in (function as SCBaseShelfFunctionData).boxList)
             {
-                if (scbEtyDA.HasProps())
-                {
-                    outlist.Add(scbEtyDA.propsID);
-                }
+                outlist.Add(scbEtyDA.propsID);
             }
             return outlist;
         }

@@ -159,6 +159,7 @@ public class StoreUI : BaseCustomUI
         popUIList = new List<BaseUI>();
 
         activeCtrl = new StoreActiveUICtrl(this);
+        activeCtrl.InitState();
         changeFloorCtrl = new StoreChangeFloorCtrl(this);
 
         gameMgr = GameManager.GetInstance();

@@ -89,6 +89,10 @@ namespace UnityEngine
             Object o;
             if (s_Placeholders.TryGetValue(key, out o) && !Object.IsNull(o)) return o;
             o = Placeholders.Create(t, name);
+            // A view file <path>.prefab lists parts (a path a line) the code counts before it looks them up.
+            if (file != null && o is GameObject && file.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase))
+                foreach (string part in File.ReadAllLines(file))
+                    if (part.Trim().Length > 0) ((GameObject)o).transform.Find(part.Trim());
             if (o != null) s_Placeholders[key] = o;
             return o;
         }
