@@ -136,11 +136,12 @@ public class FreeModeManager : BaseSingle<FreeModeManager>
     }
 
     /// <summary>
-    /// Runs on days that are multiples of 30, such as day 30 or 60, but not day 0 or 31.
+    /// Runs on days that are multiples of 30, such as day 30 or 60, but not day 0 or 31. It is called
+    /// at closing, before the clock moves on, so the day that begins is GetCurrDay() + 1.
     /// </summary>
     public void RefreshFreeModeDataInNewDay()
     {
-        if (gameMgr.GetCurrDay() % 30 == 0)
+        if ((gameMgr.GetCurrDay() + 1) % 30 == 0)
         {
             RefreshPropsSupplierInfo();
 

@@ -6,64 +6,6 @@ using Xunit;
 
 public class CityTests
 {
-    /// <summary>
-    /// A new story game (no guide) in a slot emptied first as the save list's delete does
-    /// (tests share one process and its saves).
-    /// </summary>
-    static void NewStory(int slot)
-    {
-        if (!ClearSlot(slot))
-        {
-            GameHost.NewStoryGame(slot, false);
-            return;
-        }
-        GameHost.OpenSlot(slot);
-        if (GameHost.Shown("GameDataFileDialogUI"))
-        {
-            GameHost.Click("GameDataFileDialogUI", "panel/btn_confirm");
-        }
-        GameHost.Tap(GameHost.UI<BaseUI>("StoryModeSettingUI").transfrom.Find("panel/guide/FenvovelToggleUI/img_target"));
-        GameHost.Click("StoryModeSettingUI", "panel/btn_confirm");
-        GameHost.Click(UITools.PopLayer, "ani_introDesc(Clone)/btn");
-        WaitForStore(slot);
-    }
-
-    static void NewFree(int slot)
-    {
-        if (!ClearSlot(slot))
-        {
-            GameHost.NewFreeGame(slot);
-            return;
-        }
-        BaseSingle<GlobalDataManager>.GetInstance().AddGlobalPrefs("finGame");
-        GameHost.OpenSlot(slot);
-        GameHost.Click("GameDataFileDialogUI", "panel/btn_cancel");
-        GameHost.Click("FreeModeSettingUI", "panel/btn_confirm");
-        WaitForStore(slot);
-    }
-
-    /// <summary>When the slot holds a save: to the title, and the save removed. False when it was empty.</summary>
-    static bool ClearSlot(int slot)
-    {
-        if (!System.IO.File.Exists(GameHost.SavePath(slot)))
-        {
-            return false;
-        }
-        if (!GameHost.Shown("LoginUI"))
-        {
-            GameHost.EnterLogin();
-        }
-        BaseSingle<GameDataManager>.GetInstance().RemoveGameData(slot);
-        return true;
-    }
-
-    static void WaitForStore(int slot)
-    {
-        Assert.True(EngineLoop.RunUntil(() => System.IO.File.Exists(GameHost.SavePath(slot)), 3000));
-        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 3000));
-        GameHost.Frames(50);
-    }
-
     /// <summary>The store's go-out button, until the city shows.</summary>
     static void GoOut()
     {
@@ -92,7 +34,7 @@ public class CityTests
     [Fact]
     public void TravelTheCityIntoEachKindOfBuilding()
     {
-        NewStory(1);
+        GameHost.NewStoryGame(1, false);
         GoOut();
         Assert.False(GameHost.Shown("StoreUI"));
 
@@ -280,20 +222,23 @@ public class CityTests
     [Fact]
     public void StorySupplierSignsProductsForCoins()
     {
-        NewStory(2);
+        GameHost.NewStoryGame(2, false);
         EnterStreet(13);
         ClickNpc(0);
         Assert.True(GameHost.Shown("SupplierUI"));
         Assert.Contains("小熊食品", GameHost.Screen());
         Assert.Contains("巧克力", GameHost.Screen());
 
-        // 50 coins do not pay the 200 of chocolate: nothing happens
+        // 50 coins do not pay the 200 of chocolate: the sign button is off
         Assert.Equal(50, Coins);
-        GameHost.Click("SupplierUI", "panel/propsCon/btn_sign");
+        Assert.False(GameHost.Enabled("SupplierUI", "panel/propsCon/btn_sign"));
         Assert.False(GameHost.Game.GetStorePropsInfoData(3).IsSign);
         Assert.Equal(50, Coins);
 
+        // the supplier's card closed and opened again shows the new coins
         GameHost.Game.AddStoreCurrency(StoreCurrencyType.铜钱, 1500);
+        ClickNpc(0);
+        ClickNpc(0);
         GameHost.Click("SupplierUI", "panel/propsCon/btn_sign");
         ClosePopups();
         Assert.True(GameHost.Game.GetStorePropsInfoData(3).IsSign);
@@ -321,7 +266,7 @@ public class CityTests
     [Fact]
     public void FreeSupplierRaisesTheRelationAndUnlocksItsProducts()
     {
-        NewFree(3);
+        GameHost.NewFreeGame(3);
         EnterStreet(13);
         ClickNpc(0);
         Assert.True(GameHost.Shown("SupplierFreeUI"));
@@ -360,7 +305,7 @@ public class CityTests
     [Fact]
     public void CaseSupplierSellsCasesForMoney()
     {
-        NewStory(1);
+        GameHost.NewStoryGame(1, false);
         GoOut();
         // a limited offer beside the unlimited ones (-1): two of case 12
         CaseSupplierData supplier = GameHost.Game.GetCaseSupplier(1);
@@ -383,11 +328,12 @@ public class CityTests
 
         // the third (case 12, 400, two left): bought twice, then sold out
         GameHost.Click(items.GetChild(2), "");
-        for (int n = 0; n < 3; n++)
+        for (int n = 0; n < 2; n++)
         {
             GameHost.Click("BuyCaseUI", "panel/btn_buy");
             ClosePopups();
         }
+        Assert.False(GameHost.Enabled("BuyCaseUI", "panel/btn_buy"));
         Assert.Equal(money - 300 - 800, Money);
         Assert.Equal(2, GameHost.Game.GetStoreCaseInfoData(12).storeCount);
         Assert.Equal(0, supplier.GetSellCaseCount(12));
@@ -396,8 +342,7 @@ public class CityTests
         GameHost.Game.CostStoreCurrency(StoreCurrencyType.金钱, Money - 499);
         have = GameHost.Game.GetStoreCaseInfoData(10).storeCount;
         GameHost.Click(items.GetChild(1), "");
-        GameHost.Click("BuyCaseUI", "panel/btn_buy");
-        ClosePopups();
+        Assert.False(GameHost.Enabled("BuyCaseUI", "panel/btn_buy"));
         Assert.Equal(499, Money);
         Assert.Equal(have, GameHost.Game.GetStoreCaseInfoData(10).storeCount);
         BackToStore();
@@ -406,7 +351,7 @@ public class CityTests
     [Fact]
     public void ScrapDealerBuysCasesBlueprintsTextbooksAndIdeas()
     {
-        NewStory(2);
+        GameHost.NewStoryGame(2, false);
         OfficeManager office = BaseSingle<OfficeManager>.GetInstance();
         office.AddCaseBlueprint(1, 2);
         office.AddTextbook(1, 1);
@@ -471,7 +416,7 @@ public class CityTests
     [Fact]
     public void NewsShowsAtTheNewDayAndAtTheNewsstandAndStopsTheSupplierItNames()
     {
-        NewStory(1);
+        GameHost.NewStoryGame(1, false);
         // the evening's roll kept news 1 (supplier 1 stops supplying, from the next day on)
         GameHost.Game.AddGamePrefs("News", 1);
         BaseSingle<NewsManager>.GetInstance().CheckGameNewsInNewDay();
@@ -513,7 +458,7 @@ public class CityTests
     public void TalentMarketHiresAfterTheMiniGameAndTheRecommendationBringsOne()
     {
         UnityEngine.Random.InitState(14);
-        NewStory(3);
+        GameHost.NewStoryGame(3, false);
         EnterStreet(12);
         int cards = GameHost.UI<BaseUI>("StreetUI").transfrom.Find("npcCon").childCount;
         Assert.True(cards > 0);
@@ -581,8 +526,7 @@ public class CityTests
         ClickNpc(0);
         int full = GameHost.Game.GetClerkDic().Count;
         int waiting = GameHost.Game.OutClerkDic.Count;
-        GameHost.Click("InterviewUI", "panel/btn_sign");
-        Assert.False(GameHost.Shown("MiniGameUI_type1") || GameHost.Shown("MiniGameRuleUI"));
+        Assert.False(GameHost.Enabled("InterviewUI", "panel/btn_sign"));
         Assert.Equal(full, GameHost.Game.GetClerkDic().Count);
         Assert.Equal(waiting, GameHost.Game.OutClerkDic.Count);
         BackToStore();

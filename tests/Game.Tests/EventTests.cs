@@ -323,9 +323,11 @@ public class EventTests
         Assert.Fail("story talks do not end:\n" + GameHost.Screen());
     }
 
-    /// <summary>The store's go-out button, until the city shows.</summary>
+    /// <summary>The store's go-out button (once its pop-ups are answered), until the city shows.</summary>
     static void GoOut()
     {
+        // the pop-ups over the store first (they block the screen for a player)
+        PlayStoryTalks();
         GameHost.Click("StoreUI", "btnCon/btn_goOut");
         Assert.True(EngineLoop.RunUntil(() => GameObject.Find("City(Clone)") != null && !GameHost.Shown("BlackUI"), 500));
     }
@@ -727,7 +729,8 @@ public class EventTests
     static bool StoreOpenOn(int day)
     {
         return GameHost.Game.GetCurrDay() == day && GameHost.Game.GameTime % 86400 > 7 * 3600
-            && GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI") && !GameHost.Shown("DailyUI3");
+            && GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI") && !GameHost.Shown("DailyUI3")
+            && !GameHost.Screen().Contains("暂停中");
     }
 
     /// <summary>The trip's pop-ups: checkpoint options (picked, then confirmed), shops, fights, the end reports.</summary>
@@ -864,5 +867,34 @@ public class EventTests
         Assert.False(leader.IsTravel);
         Assert.Equal(money + gain, GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱));
         PlayUntil(() => StoreOpenOn(GameHost.Game.GetCurrDay()), 3000);
+    }
+
+    // J29 free fair: 小马哥 on the shopping street offers the next day's fair; signing up marks it
+    // signed for the next morning (the free fair's fee only gates the button).
+    [Fact]
+    public void TheFreeFairIsSignedAtXiaoMaGe()
+    {
+        NewGame(2);
+        GoOut();
+        ClickBuilding(10);
+        int money = GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱);
+        ClickNpc("剁手节");
+        Assert.True(GameHost.Shown("FreeFairUI"), GameHost.Screen());
+        GameFairData fair = GameHost.Game.GameFair;
+        Assert.NotNull(fair);
+        Assert.False(fair.IsSign);
+        Assert.Equal(GameHost.Game.GameTime - GameHost.Game.GameTime % 86400 + 86400, fair.StartTime);
+        Assert.NotEmpty(fair.GetFairProps());
+        Assert.True(BaseSingle<FairManager>.GetInstance().CanJoinFair());
+        Press(GameHost.UI<BaseUI>("FreeFairUI").transfrom.Find("panel/totalCon/btn_confirm"));
+        GameHost.Frames(20);
+        ClickThrough();
+        Assert.False(GameHost.Shown("FreeFairUI"));
+        Assert.True(fair.IsSign);
+        Assert.False(BaseSingle<FairManager>.GetInstance().CanJoinFair());
+        Assert.Equal(money, GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱));
+        GameHost.Click("StreetUI", "btn_out");
+        ClickBuilding(11);
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI"), 500));
     }
 }

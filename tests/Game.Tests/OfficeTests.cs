@@ -145,42 +145,118 @@ public class OfficeTests
         return cond();
     }
 
+    /// <summary>Waits out the pop-ups that follow a signing: talks, the signing animation, tips.</summary>
+    static void ClosePopups()
+    {
+        for (int n = 0; n < 100; n++)
+        {
+            GameHost.Frames(20);
+            if (GameHost.Shown("ConversationUI"))
+            {
+                GameHost.Click("ConversationUI", "UI_mask");
+            }
+            else if (GameHost.Shown("ShowTipEffUI"))
+            {
+                GameHost.Click("ShowTipEffUI", "btn");
+            }
+            else if (GameHost.Shown("DialogUI"))
+            {
+                GameHost.Click("DialogUI", "panel/btn_confirm");
+            }
+            else if (!GameHost.Shown("ShowSignProcessingUI"))
+            {
+                return;
+            }
+        }
+        Assert.Fail("pop-ups never ended:\n" + GameHost.Screen());
+    }
+
+    /// <summary>A press on the city building whose title sprite is the scene's id.</summary>
+    static void ClickBuilding(int sceneId)
+    {
+        Transform layer = GameObject.Find("City(Clone)/mainLayer").transform;
+        foreach (Transform t in layer)
+        {
+            SpriteRenderer sr = t.GetComponent<SpriteRenderer>();
+            if (t.gameObject.activeSelf && t.name == "buildingTitle(Clone)" && sr.sprite != null && sr.sprite.name == sceneId.ToString())
+            {
+                t.gameObject.SendMessage("OnMouseDown");
+                GameHost.Frames(30);
+                return;
+            }
+        }
+        Assert.Fail("no building " + sceneId + " in the city");
+    }
+
+    /// <summary>
+    /// A second clerk, hired as a player does: out to the city, the recommender (社会人) in
+    /// building 10 for the recommendation fee, sign, and back to the store.
+    /// </summary>
+    static ClerkData HireRecommended()
+    {
+        var before = GameHost.Game.GetClerkDic().Values.ToList();
+        GameHost.Click("StoreUI", "btnCon/btn_goOut");
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("City(Clone)") != null && !GameHost.Shown("BlackUI"), 500));
+        ClickBuilding(10);
+        Transform npcCon = GameHost.UI<BaseUI>("StreetUI").transfrom.Find("npcCon");
+        Transform card = npcCon.Cast<Transform>().First(t => t.gameObject.activeSelf && t.Find("txt_nickname").GetComponent<Text>().text == "社会人");
+        GameHost.Click(card, "");
+        GameHost.Click("RecommendUI", "panel/btn_confirm");
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("InterviewUI"), 500));
+        GameHost.Click("InterviewUI", "panel/btn_sign");
+        ClosePopups();
+        GameHost.Click("StreetUI", "btn_out");
+        ClickBuilding(11);
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 500));
+        return GameHost.Game.GetClerkDic().Values.Single(c => !before.Contains(c));
+    }
+
     [Fact]
-    public void HRNamesAManagerSetsDutiesRaisesPayAndRenames()
+    public void HRManagesTwoClerks()
     {
         OfficeWithManagers(1);
-        ClerkData clerk = GameHost.Game.GetClerkDic().Values.First();
+        LeaveOffice();
+        ClerkData first = GameHost.Game.GetClerkDic().Values.First();
+        ClerkData second = HireRecommended();
+        EnterOfficeAgain();
         OpenDoor("人事部");
 
-        // The department's manager, from the manager list.
+        // The department's manager, from the manager list (the empty current post is the top row).
         GameHost.Click("StoreOfficeHRUI", "managerCon/btn_set");
         Assert.False(List.btn_confirm.interactable);
-        Row(1);
+        ClerkData mgr = first.GetAbility(ClerkAbilityType.eloq) >= 20 ? first : second;
+        Row(RowOf(mgr));
         Press(List.btn_confirm);
         Talk();
-        ClerkData mgr;
-        Assert.True(BaseSingle<ClerkManager>.GetInstance().TryGetStoreMgr(ClerkJobType.首席人才官, out mgr));
-        Assert.Same(clerk, mgr);
+        ClerkData got;
+        Assert.True(BaseSingle<ClerkManager>.GetInstance().TryGetStoreMgr(ClerkJobType.首席人才官, out got));
+        Assert.Same(mgr, got);
+        ClerkData other = mgr == first ? second : first;
 
-        // Duties: the carry duty toggled.
-        GameHost.Click("StoreOfficeHRUI", "btnCon/btn_Duty");
-        Press(List.btn_confirm);
-        bool had = clerk.HasDuty(ClerkDutyType.搬运);
-        Toggle tog = GameHost.UI<BaseUI>("ClerkDutyUI").transfrom.Find("panel/dutyCon/carry/tog").GetComponent<Toggle>();
-        tog.isOn = !tog.isOn;
-        GameHost.Click("ClerkDutyUI", "panel/btn_confirm");
-        Talk();
-        Assert.Equal(!had, clerk.HasDuty(ClerkDutyType.搬运));
-        Press(List.btn_close);
+        // Duties: each clerk's carry duty toggled.
+        foreach (ClerkData clerk in new[] { first, second })
+        {
+            GameHost.Click("StoreOfficeHRUI", "btnCon/btn_Duty");
+            Row(RowOf(clerk));
+            Press(List.btn_confirm);
+            bool had = clerk.HasDuty(ClerkDutyType.搬运);
+            Toggle tog = GameHost.UI<BaseUI>("ClerkDutyUI").transfrom.Find("panel/dutyCon/carry/tog").GetComponent<Toggle>();
+            tog.isOn = !tog.isOn;
+            GameHost.Click("ClerkDutyUI", "panel/btn_confirm");
+            Talk();
+            Assert.Equal(!had, clerk.HasDuty(ClerkDutyType.搬运));
+            Press(List.btn_close);
+        }
 
         // Salary: one step of the plus button raises it by 10.
-        int salary = clerk.salary;
+        int salary = first.salary;
         GameHost.Click("StoreOfficeHRUI", "btnCon/btn_Salary");
+        Row(RowOf(first));
         Press(List.btn_confirm);
         GameHost.Tap(GameHost.UI<BaseUI>("ClerkSalaryUI").transfrom.Find("panel/sld_ctrl/btn_Plus"));
         GameHost.Click("ClerkSalaryUI", "panel/btn_confirm");
         Talk();
-        Assert.Equal(salary + 10, clerk.salary);
+        Assert.Equal(salary + 10, first.salary);
         Assert.False(GameHost.Shown("ClerkSalaryUI"));
 
         // Rename from the clerk's details: an empty name is refused, a banned word is masked.
@@ -189,30 +265,78 @@ public class OfficeTests
         string label = BaseSingle<ConfigManager>.GetInstance().gameTextDic["b_6"];
         Press(bar.Cast<Transform>().Single(t => t.gameObject.activeSelf && t.Find("Text").GetComponent<Text>().text == label).GetComponent<Button>());
         InputField input = GameHost.UI<BaseUI>("ClerkRenameUI").transfrom.Find("panel/inputCon/txt_name").GetComponent<InputField>();
-        string name = clerk.name;
+        string name = first.name;
+        input.text = "x";
         input.text = "";
         GameHost.Click("ClerkRenameUI", "panel/btn_confirm");
         Assert.True(GameHost.Shown("ClerkRenameUI"));
-        Assert.Equal(name, clerk.name);
+        Assert.Equal(name, first.name);
         input.text = "小笨蛋";
         GameHost.Click("ClerkRenameUI", "panel/btn_confirm");
         Assert.False(GameHost.Shown("ClerkRenameUI"));
-        Assert.StartsWith("小", clerk.name);
-        Assert.DoesNotContain("笨蛋", clerk.name);
-        Assert.Equal(3, clerk.name.Length);
-        GameHost.Click(GameHost.UI<BaseUI>("ClerkInfoUI").transfrom, "CommonOptionBarUI/btn_back");
+        Assert.StartsWith("小", first.name);
+        Assert.DoesNotContain("笨蛋", first.name);
+        Assert.Equal(3, first.name.Length);
+        GameHost.Click("ClerkInfoUI", "CommonOptionBarUI/btn_back");
         Press(List.btn_close);
 
         // Training, now that the department has a manager: without a textbook nothing can be used.
         Assert.Empty(BaseSingle<OfficeManager>.GetInstance().GetHasTextbookList());
         GameHost.Click("StoreOfficeHRUI", "btnCon/btn_Train");
+        Row(RowOf(other));
         Press(List.btn_confirm);
         Assert.True(GameHost.Shown("ClerkTrainUI"));
         Assert.False(GameHost.UI<BaseUI>("ClerkTrainUI").transfrom.Find("panel/btn_confirm").GetComponent<Button>().interactable);
-        Assert.Equal(0, GameHost.Game.TrainClerkCount);
         GameHost.Click("ClerkTrainUI", "CommonOptionBarUI/btn_back");
         Press(List.btn_close);
+        Assert.Equal(0, GameHost.Game.TrainClerkCount);
+
+        // Firing: with one clerk besides the manager, no one may be fired (a dialog says so).
+        GameHost.Click("StoreOfficeHRUI", "btnCon/btn_Fire");
+        Assert.False(List.isShow);
+        Assert.True(GameHost.Shown("DialogUI"));
+        GameHost.Click("DialogUI", "panel/btn_confirm");
         BackToStore("StoreOfficeHRUI");
+        ClerkData third = HireRecommended();
+        EnterOfficeAgain();
+        OpenDoor("人事部");
+
+        // With a third, the manager still cannot be fired; the other leaves for the fire pay.
+        GameHost.Click("StoreOfficeHRUI", "btnCon/btn_Fire");
+        Assert.True(List.isShow);
+        Row(RowOf(mgr));
+        Assert.False(List.btn_confirm.interactable);
+        Row(RowOf(other));
+        int money = GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱);
+        int pay = other.FirePay;
+        Assert.True(pay > 0);
+        Press(List.btn_confirm);
+        GameHost.Click("DialogUI", "panel/btn_confirm");
+        Talk();
+        Assert.DoesNotContain(other, GameHost.Game.GetClerkDic().Values);
+        Assert.Contains(third, GameHost.Game.GetClerkDic().Values);
+        Assert.Equal(money - pay, GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱));
+        if (List.isShow)
+        {
+            Press(List.btn_close);
+        }
+        BackToStore("StoreOfficeHRUI");
+    }
+
+    /// <summary>The row index of a clerk on the shown clerk list's first page.</summary>
+    static int RowOf(ClerkData clerk)
+    {
+        Transform con = List.transfrom.Find("itemCon");
+        var rows = con.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
+        for (int i = 0; i < rows.Count; i++)
+        {
+            if (rows[i].GetComponentsInChildren<Text>().Any(t => t.name == "txt_name" && t.text.Contains(clerk.name)))
+            {
+                return i;
+            }
+        }
+        Assert.Fail(clerk.name + " is not listed:\n" + GameHost.Screen());
+        return -1;
     }
 
     /// <summary>Closes the "new item" popups (ShowTipEffUI) the way a player taps them away.</summary>
@@ -453,6 +577,7 @@ public class OfficeTests
         var before = adv.GetUnFindVisitorList().Select(v => v.id).ToList();
         GameHost.Click("StoreOfficePRUI", "CommonOptionBarUI/btn_back");
         LeaveOffice();
+        UnityEngine.Random.InitState(int.Parse(Environment.GetEnvironmentVariable("OFFICE_SEED") ?? "1"));
         bool success = false, fail = false;
         Assert.True(RunStoreUntil(() =>
         {

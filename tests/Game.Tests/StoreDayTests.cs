@@ -61,6 +61,10 @@ public class StoreDayTests
             {
                 GameHost.Click("PurchaseListUI", "panel/btn_confirm");
             }
+            else if (confirmOrder && GameHost.Shown("FreeModePurchaseListUI"))
+            {
+                GameHost.Click("FreeModePurchaseListUI", "panel/btn_confirm");
+            }
             GameHost.Frames(10);
         }
         return until != null && until();
@@ -216,7 +220,7 @@ public class StoreDayTests
         StoreUI store = GameHost.UI<StoreUI>("StoreUI");
         Assert.True(Play(12000, () => GameHost.Shown("StoreUI") && store.popUIList.Count == 0 && !PopUpShown()
             && !GameHost.Shown("DailyUI3") && !GameHost.Shown("SaveFilesProcessinsUI") && !GameHost.Shown("PurchaseListUI")
-            && Clock % 86400 >= GameConst.storeOpenTime && Clock % 86400 < GameConst.storeCloseTime - 3600 && TimeRuns()));
+            && !GameHost.Shown("FreeModePurchaseListUI") && Clock % 86400 >= GameConst.storeOpenTime && Clock % 86400 < GameConst.storeCloseTime - 3600 && TimeRuns()));
     }
 
     /// <summary>Plays the day on until the next morning's purchase list shows.</summary>
@@ -235,10 +239,20 @@ public class StoreDayTests
         return Child(GameHost.UI<BaseUI>("PurchaseListUI").transfrom, "panel/" + name).GetComponent<Text>().text;
     }
 
-    /// <summary>The order of a shown purchase list as the game will buy it: count × cost.</summary>
+    /// <summary>
+    /// What the game will buy of the shown list: count × cost of the signed goods not stopped,
+    /// whose supplier no news has stopped.
+    /// </summary>
+    static Dictionary<int, int> Order()
+    {
+        List<int> stopped = BaseSingle<NewsManager>.GetInstance().Get停供供应商();
+        return Props.ToDictionary(p => p.id, p => p.IsSign && !p.IsStopPurchase && !stopped.Contains(p.Supplier) ? p.PurchaseCount : 0);
+    }
+
     static int OrderCost()
     {
-        return Props.Where(p => !p.IsStopPurchase).Sum(p => p.PurchaseCount * p.Cost);
+        Dictionary<int, int> order = Order();
+        return Props.Sum(p => order[p.id] * p.Cost);
     }
 
     // ------------------------------------------------------------------ J8
@@ -281,6 +295,8 @@ public class StoreDayTests
         // At 23:00 the store closes (once the visitors are gone) and shows the day's report.
         Assert.True(Play(6000, () => GameHost.Shown("DailyUI3")));
         Assert.Equal(GameConst.storeCloseTime, Clock % 86400);
+        Assert.Empty(BaseSingle<MyStoreManager>.GetInstance().existenceVisitor);
+        Assert.Empty(BaseSingle<MyStoreManager>.GetInstance().existenceTruckList);
         Assert.Equal(0, GameHost.Game.GetCurrDay());
         Assert.Equal(save, File.ReadAllText(GameHost.SavePath(1)));
 
@@ -319,12 +335,13 @@ public class StoreDayTests
     /// </summary>
     static void OrderArrives(int cost)
     {
-        Dictionary<int, int> order = Props.ToDictionary(p => p.id, p => p.IsStopPurchase ? 0 : p.PurchaseCount);
+        Dictionary<int, int> order = Order();
         Dictionary<int, int> stock = Props.ToDictionary(p => p.id, p => p.storeCount);
         int money = Money;
         GameHost.Click("PurchaseListUI", "panel/btn_confirm");
         Assert.False(GameHost.Shown("PurchaseListUI"));
-        Assert.True(Play(3000, () => GameHost.Game.GetTodayIncomeData().propsCost > 0), "no truck came");
+        // (A news item may have stopped the supplier: then nothing is ordered and no truck comes.)
+        Assert.Equal(cost > 0, Play(3000, () => GameHost.Game.GetTodayIncomeData().propsCost > 0));
         Assert.Equal(cost, GameHost.Game.GetTodayIncomeData().propsCost);
         Assert.Equal(money - cost, Money - GameHost.Game.GetTodayIncomeData().propsProfit);
         // The clerk on the unloading duty carries the cargo in (SCDischargeCargoBehavior).
@@ -345,7 +362,7 @@ public class StoreDayTests
         TapPlus(0, 3);
         Assert.Equal(target + 3, first.purchaseCount);
         int cost = OrderCost();
-        Assert.Equal("<color=#ff0000>-" + cost + "</color>", ListText("txt_totalcost"));
+        Assert.Equal(cost == 0 ? "0" : "<color=#ff0000>-" + cost + "</color>", ListText("txt_totalcost"));
         Assert.Equal((Money - cost).ToString(), ListText("txt_remain"));
         OrderArrives(cost);
 
@@ -362,7 +379,7 @@ public class StoreDayTests
         Assert.Equal(first.storeCount, first.purchaseCount);
         Assert.Equal(0, first.PurchaseCount);
         int cost2 = OrderCost();
-        Assert.True(cost2 > 0 && cost2 != cost);
+        Assert.NotEqual(cost, cost2);
         OrderArrives(cost2);
         LeaveTheStoreOpen();
     }
@@ -396,16 +413,7 @@ public class StoreDayTests
         Assert.True(confirm.interactable);
         int cost = OrderCost();
         Assert.InRange(cost, 0, money);
-        if (cost > 0)
-        {
-            OrderArrives(cost);
-        }
-        else
-        {
-            GameHost.Click("PurchaseListUI", "panel/btn_confirm");
-            Play(1500);
-            Assert.Equal(0, GameHost.Game.GetTodayIncomeData().propsCost);
-        }
+        OrderArrives(cost);
         Assert.True(Money >= 0);
         LeaveTheStoreOpen();
     }
@@ -451,7 +459,8 @@ public class StoreDayTests
         VisitorsPayForWhatTheyTake(Props.ToDictionary(p => p.id, p => 0));
         Assert.Equal(sold + Props.Sum(p => p.oneDaySaleCount), GameHost.Game.StoreSaleCount);
 
-        // The second day, after the morning truck: again every sale is paid at its price.
+        // The second day, after the morning truck: the shelves, empty at dawn, are refilled by the
+        // clerks from the unloaded stock, and again every sale is paid at its price.
         PlayToMorningList();
         Dictionary<int, int> order = Props.ToDictionary(p => p.id, p => p.PurchaseCount);
         GameHost.Click("PurchaseListUI", "panel/btn_confirm");
@@ -745,7 +754,7 @@ public class StoreDayTests
         Assert.True(cost > 0);
         Assert.Equal("<color=#ff0000>-" + cost + "</color>", Child(list, "panel/txt_totalcost").GetComponent<Text>().text);
         Dictionary<int, int> stock = Props.ToDictionary(p => p.id, p => p.storeCount);
-        Dictionary<int, int> order = Props.ToDictionary(p => p.id, p => p.IsSign && !p.IsStopPurchase ? p.PurchaseCount : 0);
+        Dictionary<int, int> order = Order();
         int money = Money;
         GameHost.Click(list, "panel/btn_confirm");
         Assert.True(Play(3000, () => GameHost.Game.GetTodayIncomeData().propsCost > 0), "no truck came");

@@ -44,6 +44,30 @@ public class StoreLayoutTests
         Assert.False(GameHost.Shown("StoreCaseInfoUI"));
     }
 
+    /// <summary>J13, a harmless mistake: a front slot lists the counter, but with none left in stock it cannot be chosen.</summary>
+    [Fact]
+    public void ACaseWithNoStockLeftCannotBeBuilt()
+    {
+        GameHost.NewStoryGame(2, false);
+        StoreCaseInfoData counter = GameHost.Game.GetStoreCaseInfoDic()[10];
+        Assert.Equal(0, counter.RemainCount);
+        StoreFrontCaseEntityData front = GameHost.Game.GetStoreFrontCaseEtyList().First(f => !f.HasCase());
+        Button slot = front.itemUI.transfrom.Find("btn").GetComponent<Button>();
+        GameHost.Click(slot.transform, "");
+        GameHost.Click(slot.transform, "");
+        Assert.True(CommonMultiNormalSizeListUI.Instance.isShow);
+        StoreCaseBuildingListItemUI row = CommonMultiNormalSizeListUI.Instance.GetItemEntity<StoreCaseBuildingListItemUI>(0);
+        Assert.Equal(counter, row.sciDA);
+        Assert.True(row.transfrom.Find("img_lock").gameObject.activeSelf);
+        Assert.False(CommonMultiNormalSizeListUI.Instance.btn_confirm.interactable);
+        CommonMultiNormalSizeListUI.Instance.btn_close.onClick.Invoke();
+        GameHost.Frames(30);
+        Assert.False(CommonMultiNormalSizeListUI.Instance.isShow);
+        Assert.False(front.HasCase());
+        Assert.Equal(0, counter.RemainCount);
+        GameHost.Click("StoreUI", "optionBar/CommonOptionBarUI/btn_back");
+    }
+
     /// <summary>J14: a signed product goes on an empty shelf box (moved from its old box) and is taken off again.</summary>
     [Fact]
     public void StockAndTakeOffAProduct()
@@ -111,14 +135,27 @@ public class StoreLayoutTests
         bool completed = false;
         EventDelegate onComplete = e => completed = true;
         EventManager.GetInstance().AddListener("FLOOR_BUILDING_COMPLETE", onComplete);
-        Assert.True(Play(200000, () => completed), GameHost.Screen());
+        Assert.True(Play(200000, () => completed), string.Join(",", MyStoreManager.GetInstance().storeUI.popUIList.Select(u => u.gameObject.name)) + " " + GameHost.Game.GameTime + "\n" + GameHost.Screen());
         EventManager.GetInstance().RemoveListener("FLOOR_BUILDING_COMPLETE", onComplete);
         Assert.False(floors[1].IsBuilding);
         Assert.True(GameHost.Game.GameTime >= done);
-        Console.WriteLine(GameHost.Game.GameTime + " " + done);
         // The floor's reward "1,1|3,50": one more clerk place and 50 more base capacity.
         Assert.Equal(clerks + 1, GameHost.Game.MaxClerkCount);
         Assert.Equal(capacity + 50, GameHost.Game.StoreBaseCapacity);
+
+        // A harmless mistake: the third floor costs more than the store has, so it cannot be ordered.
+        Assert.True(Play(2000, () => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI") && !GameHost.Shown("ConversationUI")));
+        money = GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱);
+        Assert.True(money < BaseSingle<ConfigManager>.GetInstance().GetFloorInfoVO(3).BuildCost);
+        EnterStreet(10);
+        ClickCard("建筑队");
+        Assert.Contains("3F", GameHost.Screen());
+        Assert.False(GameHost.UI<BaseUI>("BuildNewFloorUI").transfrom.Find("panel/btn_confirm").GetComponent<Button>().interactable);
+        Assert.Equal(2, floors.Count);
+        Assert.Equal(money, GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱));
+        GameHost.Click("StreetUI", "btn_out");
+        ClickCity(11);
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 500));
     }
 
     /// <summary>J16: the store view's floor info sets, replaces and unsets an owned theme; the skin screen sets an unlocked skin.</summary>
@@ -250,24 +287,40 @@ public class StoreLayoutTests
     [Fact]
     public void DesignAndRemoveACustomCombo()
     {
-        GameHost.NewFreeGame(3);
-        int money = GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱);
+        // Chips and cola already combine, so a third product is signed first: chocolate at the
+        // wholesale market's first supplier, for coins the store has earned.
+        GameHost.NewStoryGame(2, false);
+        GameHost.Game.AddStoreCurrency(StoreCurrencyType.铜钱, 500);
+        EnterStreet(13);
+        GameHost.Click(GameHost.UI<BaseUI>("StreetUI").transfrom.Find("npcCon").GetChild(0), "");
+        GameHost.Click("SupplierUI", "panel/propsCon/btn_sign");
+        Assert.True(Play(1000, () => !GameHost.Shown("ShowSignProcessingUI") && !GameHost.Shown("ConversationUI") && !GameHost.Shown("SignSupplierDoneUI")));
+        Assert.True(GameHost.Game.GetStorePropsInfoData(3).IsSign);
+        GameHost.Click("StreetUI", "btn_out");
+        ClickCity(11);
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 500));
+
         GameHost.Click("StoreUI", "btnCon/btn_talent");
         Assert.True(EngineLoop.RunUntil(() => !GameHost.Shown("BlackUI"), 500));
         Transform door = UITools.SceneLayer.Cast<Transform>().First(t => t.name == "StoreOfficeDoorUI(Clone)" && t.gameObject.activeSelf && t.Find("txt_name").GetComponent<Text>().text == "销售部");
         GameHost.Click(door, "");
         Assert.True(GameHost.Shown("StoreOfficeSaleUI"));
         Assert.Empty(OfficeManager.GetInstance().GetDiyPropsComboList());
+        // Without a sales manager only the first slot can design; the second waits for one.
+        Transform slots = GameHost.UI<BaseUI>("StoreOfficeSaleUI").transfrom.Find("btnCon");
+        Assert.True(slots.Find("btn_combo1").GetComponent<Button>().interactable);
+        Assert.False(slots.Find("btn_combo2").GetComponent<Button>().interactable);
+        Assert.True(slots.Find("btn_combo2/state_noManager").gameObject.activeSelf);
 
         // The first slot opens the designer: two products, then an effect, then confirm.
         GameHost.Click(GameHost.UI<BaseUI>("StoreOfficeSaleUI").transfrom, "btnCon/btn_combo1");
         Assert.True(GameHost.Shown("PropsSaleModComboUI"));
         GameHost.Click("PropsSaleModComboUI", "panel/infoCon/item1");
-        int first = PickSmallListRow(0).id;
+        int first = PickSmallListRow(2).id;
         GameHost.Click("PropsSaleModComboUI", "panel/infoCon/item2");
-        int second = PickSmallListRow(0).id;
+        int second = PickSmallListRow(3).id;
         GameHost.Click("PropsSaleModComboUI", "panel/infoCon/effect");
-        PropsComboEffectVO eff = (PropsComboEffectVO)PickSmallListRow(0);
+        PropsComboEffectVO eff = (PropsComboEffectVO)PickSmallListRow(-1);
         Assert.NotEqual(first, second);
         Assert.True(GameHost.UI<BaseUI>("PropsSaleModComboUI").transfrom.Find("panel/btn_confirm").GetComponent<Button>().interactable);
         int before = GameHost.Game.GetStoreCurrency(eff.cost.type);
@@ -283,14 +336,16 @@ public class StoreLayoutTests
         GameHost.Click(GameHost.UI<BaseUI>("StoreOfficeSaleUI").transfrom, "btnCon/btn_combo1");
         GameHost.Click("PropsSaleModComboUI", "panel/btn_remove");
         Assert.Empty(OfficeManager.GetInstance().GetDiyPropsComboList());
-        Console.WriteLine(GameHost.Screen());
+        GameHost.Click("StoreOfficeUI", "btn_out");
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 1000));
     }
 
-    /// <summary>Picks the row at index of the open small list and confirms; returns its data.</summary>
-    private static BaseVO PickSmallListRow(int index)
+    /// <summary>Picks the shown row of the open small list whose data has this id (-1: the first row) and confirms; returns its data.</summary>
+    private static BaseVO PickSmallListRow(int id)
     {
         Assert.True(CommonSignSmallSizeListUI.Instance.isShow);
-        PropsSaleModComboSelectItemUI row = CommonSignSmallSizeListUI.Instance.GetItemEntity<PropsSaleModComboSelectItemUI>(index);
+        PropsSaleModComboSelectItemUI row = Enumerable.Range(0, 9).Select(i => CommonSignSmallSizeListUI.Instance.GetItemEntity<PropsSaleModComboSelectItemUI>(i))
+            .First(r => r.isShow && (id == -1 || r.vo.id == id));
         row.gameObject.GetComponent<Button>().onClick.Invoke();
         GameHost.Frames(5);
         Assert.True(CommonSignSmallSizeListUI.Instance.btn_confirm.interactable);
@@ -349,6 +404,8 @@ public class StoreLayoutTests
         new[] { "StoryTalkCoverUI", "btn_skip" },
         new[] { "ShowGetStoryTaskUI", "panel/btn_confirm" },
         new[] { "ShowNewSceneUI", "panel/btn_confirm" },
+        new[] { "ShowTipEffUI", "btn" },
+        new[] { "SignSupplierDoneUI", "panel/btn_confirm" },
     };
 
     /// <summary>Runs frames as a player who answers each pop-up with its own button, until done.</summary>
