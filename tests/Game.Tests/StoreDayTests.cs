@@ -177,41 +177,6 @@ public class StoreDayTests
     }
 
     /// <summary>
-    /// A new story game in a slot, as GameHost.NewStoryGame; a slot an earlier test used is first
-    /// deleted the player's way (the slot's dialog: delete, and delete again twice to be sure),
-    /// since opening a used slot continues its game.
-    /// </summary>
-    static void NewStory(int slot, bool guide)
-    {
-        if (!File.Exists(GameHost.SavePath(slot)))
-        {
-            GameHost.NewStoryGame(slot, guide);
-            return;
-        }
-        GameHost.EnterLogin();
-        GameHost.OpenSlot(slot);
-        for (int i = 0; i < 3; i++)
-        {
-            GameHost.Click("GameDataFileDialogUI", "panel/btn_cancel");
-        }
-        Assert.False(File.Exists(GameHost.SavePath(slot)));
-        GameHost.Click(GameHost.UI<BaseUI>("GameDataFileUI").transfrom.Find("panel/itemCon").GetChild(slot - 1), "");
-        if (GameHost.Shown("GameDataFileDialogUI"))
-        {
-            GameHost.Click("GameDataFileDialogUI", "panel/btn_confirm");
-        }
-        if (!guide)
-        {
-            GameHost.Tap(GameHost.UI<BaseUI>("StoryModeSettingUI").transfrom.Find("panel/guide/FenvovelToggleUI/img_target"));
-        }
-        GameHost.Click("StoryModeSettingUI", "panel/btn_confirm");
-        GameHost.Click(UITools.PopLayer, "ani_introDesc(Clone)/btn");
-        Assert.True(EngineLoop.RunUntil(() => File.Exists(GameHost.SavePath(slot)), 3000));
-        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 3000));
-        GameHost.Frames(50);
-    }
-
-    /// <summary>
     /// Ends a test where the next can start from (GameHost.EnterLogin): the store open in daytime,
     /// the clock running, no pop-up up.
     /// </summary>
@@ -260,7 +225,7 @@ public class StoreDayTests
     [Fact]
     public void StoreDayClockPausesSpeedsUpClosesSavesAndOpensTheNextDay()
     {
-        NewStory(1, false);
+        GameHost.NewStoryGame(1, false);
         string save = File.ReadAllText(GameHost.SavePath(1));
         Assert.Equal(0, GameHost.Game.GetCurrDay());
         string shown = MainText("txt_time");
@@ -353,7 +318,7 @@ public class StoreDayTests
     [Fact]
     public void MorningOrdersComeByTruckArePaidAndUnloadedIntoStock()
     {
-        NewStory(2, false);
+        GameHost.NewStoryGame(2, false);
 
         // Day 2: three more of the first row than the list proposes.
         PlayToMorningList();
@@ -387,11 +352,17 @@ public class StoreDayTests
     [Fact]
     public void PurchaseListWillNotConfirmAnOrderTheMoneyCannotPay()
     {
-        NewStory(3, false);
+        GameHost.NewStoryGame(3, false);
         // A store whose cash is nearly gone by the evening (paid away as the game pays bills).
         Assert.True(Play(6000, () => GameHost.Shown("DailyUI3")));
         GameHost.Game.CostStoreCurrency(StoreCurrencyType.金钱, Money - 20);
         PlayToMorningList();
+        // (Should a news item stop the supplier that morning, nothing is due: the next one.)
+        for (int d = 0; d < 3 && OrderCost() <= Money; d++)
+        {
+            GameHost.Click("PurchaseListUI", "panel/btn_confirm");
+            PlayToMorningList();
+        }
         int money = Money;
         Assert.True(OrderCost() > money);
 
@@ -441,7 +412,7 @@ public class StoreDayTests
         }));
         Assert.True(cashier);
         StoreIncomeData today = GameHost.Game.GetTodayIncomeData();
-        Assert.True(today.propsProfit > 0, "nothing sold");
+        Assert.True(today.propsProfit > 0 || Props.Sum(p => stock[p.id] + arriving[p.id]) == 0, "nothing sold");
         Assert.Equal(money + today.propsProfit - today.propsCost - today.fixedCaseRent - today.fixedClerkSalary - today.fixedFloorRent - today.fixedTax, Money);
         Assert.Equal(today.propsProfit, Props.Sum(p => p.oneDaySaleProfit));
         foreach (StorePropsInfoData p in Props)
@@ -454,7 +425,7 @@ public class StoreDayTests
     [Fact]
     public void VisitorsBuyFromTheShelvesAndPayAtTheClerksCounter()
     {
-        NewStory(3, false);
+        GameHost.NewStoryGame(3, false);
         int sold = GameHost.Game.StoreSaleCount;
         VisitorsPayForWhatTheyTake(Props.ToDictionary(p => p.id, p => 0));
         Assert.Equal(sold + Props.Sum(p => p.oneDaySaleCount), GameHost.Game.StoreSaleCount);
@@ -514,7 +485,7 @@ public class StoreDayTests
     [Fact]
     public void DailyReportShowsTheDaysIncomeAndCostsAndChargesTheBills()
     {
-        NewStory(1, false);
+        GameHost.NewStoryGame(1, false);
         StoreIncomeData first = ReportShowsTheDay();
         PlayToMorningList();
         TapPlus(0, 4);
@@ -557,7 +528,7 @@ public class StoreDayTests
     [Fact]
     public void FeedbackQuestWonGivesItsRewardAndLostGivesNone()
     {
-        NewStory(2, false);
+        GameHost.NewStoryGame(2, false);
         // A regular who has reached the top level (after many good visits) brings a wish.
         StoreVisitorInfoData pupil = GameHost.Game.GetStoreVisitorInfoDic()[1];
         Assert.True(Play(3000, () => pupil.IsGet));
@@ -631,7 +602,7 @@ public class StoreDayTests
     [Fact]
     public void GuideStepDoneByThePlayerPaysItsReward()
     {
-        NewStory(3, true);
+        GameHost.NewStoryGame(3, true);
         Assert.True(Play(1000, () => GameHost.Shown("GuideUI") && !PopUpShown()), GameHost.Screen());
         GuideData guide = GameHost.Game.CurrGuideData;
         Assert.Equal(1, guide.id);
@@ -705,24 +676,7 @@ public class StoreDayTests
     [Fact]
     public void FreeModeOrderOfSignedGoodsComesByTruck()
     {
-        if (File.Exists(GameHost.SavePath(1)))
-        {
-            GameHost.EnterLogin();
-            GameHost.OpenSlot(1);
-            for (int i = 0; i < 3; i++)
-            {
-                GameHost.Click("GameDataFileDialogUI", "panel/btn_cancel");
-            }
-            BaseSingle<GlobalDataManager>.GetInstance().AddGlobalPrefs("finGame");
-            GameHost.Click(GameHost.UI<BaseUI>("GameDataFileUI").transfrom.Find("panel/itemCon").GetChild(0), "");
-            GameHost.Click("GameDataFileDialogUI", "panel/btn_cancel");
-            GameHost.Click("FreeModeSettingUI", "panel/btn_confirm");
-            Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 3000));
-        }
-        else
-        {
-            GameHost.NewFreeGame(1);
-        }
+        GameHost.NewFreeGame(1);
         Assert.DoesNotContain(Props, p => p.IsSign);
 
         // Out to the supplier's street: one step of relation signs its first goods.

@@ -42,6 +42,7 @@ public class StoreLayoutTests
         Assert.False(slot.HasCase());
         Assert.Equal(5, wood.RemainCount);
         Assert.False(GameHost.Shown("StoreCaseInfoUI"));
+        Settle();
     }
 
     /// <summary>J13, a harmless mistake: a front slot lists the counter, but with none left in stock it cannot be chosen.</summary>
@@ -66,6 +67,7 @@ public class StoreLayoutTests
         Assert.False(front.HasCase());
         Assert.Equal(0, counter.RemainCount);
         GameHost.Click("StoreUI", "optionBar/CommonOptionBarUI/btn_back");
+        Settle();
     }
 
     /// <summary>J14: a signed product goes on an empty shelf box (moved from its old box) and is taken off again.</summary>
@@ -104,6 +106,7 @@ public class StoreLayoutTests
         Assert.False(empty.scbEtyDA.HasProps());
         Assert.False(colaInfo.IsOnSell);
         Assert.Empty(shelf.propsComboList);
+        Settle();
     }
 
     /// <summary>J15: the builder on the street takes the floor's cost; the floor is finished after its build time.</summary>
@@ -112,6 +115,7 @@ public class StoreLayoutTests
     {
         GameHost.NewStoryGame(2, false);
         int money = GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱);
+        Diag("start");
         FloorInfoVO second = BaseSingle<ConfigManager>.GetInstance().GetFloorInfoVO(2);
         EnterStreet(10);
         ClickCard("建筑队");
@@ -129,13 +133,14 @@ public class StoreLayoutTests
         GameHost.Click("StreetUI", "btn_out");
         ClickCity(11);
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI"), 500));
+        Diag("back");
         int clerks = GameHost.Game.MaxClerkCount;
         int capacity = GameHost.Game.StoreBaseCapacity;
         int done = floors[1].buildTime;
         bool completed = false;
         EventDelegate onComplete = e => completed = true;
         EventManager.GetInstance().AddListener("FLOOR_BUILDING_COMPLETE", onComplete);
-        Assert.True(Play(200000, () => completed), string.Join(",", MyStoreManager.GetInstance().storeUI.popUIList.Select(u => u.gameObject.name)) + " " + GameHost.Game.GameTime + "\n" + GameHost.Screen());
+        Assert.True(Play(200000, () => completed), GameHost.Screen());
         EventManager.GetInstance().RemoveListener("FLOOR_BUILDING_COMPLETE", onComplete);
         Assert.False(floors[1].IsBuilding);
         Assert.True(GameHost.Game.GameTime >= done);
@@ -156,6 +161,7 @@ public class StoreLayoutTests
         GameHost.Click("StreetUI", "btn_out");
         ClickCity(11);
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 500));
+        Settle();
     }
 
     /// <summary>J16: the store view's floor info sets, replaces and unsets an owned theme; the skin screen sets an unlocked skin.</summary>
@@ -215,6 +221,7 @@ public class StoreLayoutTests
 
         GameHost.Click("StoreViewFloorUI", "btn_out");
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 500));
+        Settle();
     }
 
     /// <summary>J17: a product's combo book lists every combo with it, and on its second tab those within reach.</summary>
@@ -238,6 +245,7 @@ public class StoreLayoutTests
         Assert.Equal(1, rows.Cast<Transform>().Count(t => t.gameObject.activeSelf));
         Assert.Contains("可乐", GameHost.Screen());
         ClickBack("PropsComboDicUI");
+        Settle();
     }
 
     /// <summary>J14: a shelf's products are saved as a preset, applied again to the shelf, and the preset removed.</summary>
@@ -281,6 +289,7 @@ public class StoreLayoutTests
         Assert.False(first.IsCreated);
         ClickBack("PropsShelfRegisterUI");
         GameHost.Click("StoreUI", "optionBar/CommonOptionBarUI/btn_back");
+        Settle();
     }
 
     /// <summary>J17: the sales office designs a custom combo of two products and an effect for its cost, then removes it.</summary>
@@ -338,6 +347,7 @@ public class StoreLayoutTests
         Assert.Empty(OfficeManager.GetInstance().GetDiyPropsComboList());
         GameHost.Click("StoreOfficeUI", "btn_out");
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 1000));
+        Settle();
     }
 
     /// <summary>Picks the shown row of the open small list whose data has this id (-1: the first row) and confirms; returns its data.</summary>
@@ -465,6 +475,17 @@ public class StoreLayoutTests
             }
         }
         Assert.Fail("no option " + text + " on " + ui.gameObject.name + ":\n" + GameHost.Screen());
+    }
+
+    private static void Diag(string w)
+    {
+        Console.WriteLine("DIAG " + w + " " + GameHost.Game.GameTime + " " + string.Join(",", MyStoreManager.GetInstance().storeUI.popUIList.Select(u => u.gameObject.name)) + " news " + GameHost.Shown("NewsUI"));
+    }
+
+    /// <summary>Answers the pop-ups still shown, so the next test starts from a store with none.</summary>
+    private static void Settle()
+    {
+        Assert.True(Play(500, () => Array.TrueForAll(Answers, a => !GameHost.Shown(a[0]))), GameHost.Screen());
     }
 
     /// <summary>A tap on a store object (case slot, shelf box, front slot): its own button.</summary>
