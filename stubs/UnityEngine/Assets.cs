@@ -228,7 +228,15 @@ namespace UnityEngine
             Object o;
             if (t == typeof(GameObject)) return Prefab(name);
             if (t == typeof(Sprite)) return BlankSprite(name);
-            if (t == typeof(Texture2D) || t == typeof(Texture)) o = new Texture2D(SpriteSize, SpriteSize);
+            if (t == typeof(Texture2D) || t == typeof(Texture))
+            {
+                // An opaque white square, so code that reads a shape from the art (alpha) finds one.
+                Color[] white = new Color[SpriteSize * SpriteSize];
+                Array.Fill(white, Color.white);
+                Texture2D tex = new Texture2D(SpriteSize, SpriteSize);
+                tex.SetPixels(white);
+                o = tex;
+            }
             else if (t == typeof(AudioClip)) o = new AudioClip();
             else if (t == typeof(Material)) o = new Material();
             else if (t == typeof(TextAsset)) return null;

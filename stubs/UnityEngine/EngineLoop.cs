@@ -42,6 +42,11 @@ namespace UnityEngine
         /// <summary>Application.version.</summary>
         public static string AppVersion = "1.0";
 
+        /// <summary>The pointer (mouse button 0) for Input: the host moves/holds it between frames.</summary>
+        public static Vector3 MousePosition;
+
+        public static bool MouseHeld;
+
         public static bool QuitRequested { get; private set; }
 
         public static int FrameCount { get { return s_FrameCount; } }
@@ -62,6 +67,7 @@ namespace UnityEngine
         static bool s_InFrame;
         static bool s_InEndOfFrame;
         static bool s_QuitPending;
+        internal static bool s_HeldNow, s_HeldBefore; // MouseHeld at the start of this frame and of the one before
         static ExceptionDispatchInfo s_Rethrow;
 
         // ---------------------------------------------------------------- public loop
@@ -76,6 +82,8 @@ namespace UnityEngine
             {
                 ProcessDestroys();
                 s_FrameCount++;
+                s_HeldBefore = s_HeldNow;
+                s_HeldNow = MouseHeld;
                 s_UnscaledTime += FrameStep;
                 s_Time += FrameStep * (double)s_TimeScale;
 
@@ -150,7 +158,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Back to a fresh start: destroys every object (OnDisable/OnDestroy are sent), stops all
-        /// coroutines, sets time, frame count and timeScale back, forgets the PlayerPrefs cache (read
+        /// coroutines, sets time, frame count, timeScale and the pointer back, forgets the PlayerPrefs cache (read
         /// again from the file at next use), the Resources placeholders, log callbacks, logs and Quit.
         /// FrameStep keeps its value.
         /// </summary>
@@ -169,6 +177,8 @@ namespace UnityEngine
             s_FrameCount = 0;
             s_TimeScale = 1f;
             s_QuitPending = false;
+            MousePosition = Vector3.zero;
+            MouseHeld = s_HeldNow = s_HeldBefore = false;
             s_Rethrow = null;
             QuitRequested = false;
             Exceptions.Clear();

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: UnityEngine.Input (no real input: no mouse button is down, no touch).
+// Stand-in for the Unity engine: UnityEngine.Input (one mouse: the pointer the host sets in
+// EngineLoop.MousePosition/MouseHeld between frames, as button 0; no touch).
 using System;
 
 namespace UnityEngine
@@ -23,13 +24,14 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static Vector3 mousePosition { get { return EngineLoop.MousePosition; } }
 
-        public static bool GetMouseButton(int button) { return false; }
+        public static bool GetMouseButton(int button) { return button == 0 && EngineLoop.MouseHeld; }
 
-        public static bool GetMouseButtonDown(int button) { return false; }
+        /// <summary>True in the first frame that starts with the button held (Up: released).</summary>
+        public static bool GetMouseButtonDown(int button) { return button == 0 && EngineLoop.s_HeldNow && !EngineLoop.s_HeldBefore; }
 
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && !EngineLoop.s_HeldNow && EngineLoop.s_HeldBefore; }
 
         public static int touchCount { get { return 0; } }
 

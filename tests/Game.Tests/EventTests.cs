@@ -471,6 +471,27 @@ public class EventTests
         Assert.Equal(coins - 5, GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱));
         Assert.True(GameHost.Shown("ScratchCardUI"));
         Assert.NotEqual("", GameHost.UI<BaseUI>("ScratchCardUI").transfrom.Find("Stamp/item/txt_name").GetComponent<Text>().text);
+
+        // scratched: the pointer held and drawn to and fro across the card's middle (the card sits
+        // at the screen centre; its inner 140x80 reference units must be cleared)
+        OfficeManager office = BaseSingle<OfficeManager>.GetInstance();
+        int prizes = office.GetTextbookCount(1) + office.GetCaseBlueprintCount(1) + office.GetIdeaCount(1);
+        Vector2 reference = BaseSingle<UIManager>.GetInstance().canvasScaler.referenceResolution;
+        EngineLoop.MouseHeld = true;
+        for (int y = -30; y <= 30 && GameHost.Shown("ScratchCardUI"); y += 30)
+        {
+            for (int x = -60; x <= 60 && GameHost.Shown("ScratchCardUI"); x += 20)
+            {
+                EngineLoop.MousePosition = new Vector3((x / reference.x + 0.5f) * Screen.width, (y / reference.y + 0.5f) * Screen.height, 0f);
+                GameHost.Frames(1);
+            }
+        }
+        EngineLoop.MouseHeld = false;
+        GameHost.Frames(1);
+        Assert.False(GameHost.Shown("ScratchCardUI"));
+        Assert.Equal(prizes + 1, office.GetTextbookCount(1) + office.GetCaseBlueprintCount(1) + office.GetIdeaCount(1));
+        ClickThrough();
+        Assert.True(panel.gameObject.activeInHierarchy, GameHost.Screen());
     }
 
     /// <summary>Pop-ups of the store day and the button a player answers each with.</summary>
@@ -672,56 +693,11 @@ public class EventTests
     }
 
     /// <summary>
-    /// A new story game without the guide in the slot, from wherever the last test left the game:
-    /// to the title's save list, a save already in the slot deleted through its dialogs (continue
-    /// / delete → delete → delete), then the slot, story mode, the guide switched off, the intro.
+    /// A new story game without the guide in the slot, from wherever the last test left the game.
     /// </summary>
     static void NewGame(int slot)
     {
-        if (GameHost.Shown("GameDataFileDialogUI"))
-        {
-            GameHost.Click("GameDataFileDialogUI", "UI_mask");
-        }
-        if (!GameHost.Shown("GameDataFileUI"))
-        {
-            if (GameHost.UI<BaseUI>("LoginUI") == null)
-            {
-                GameHost.EnterLogin();
-            }
-            else if (!GameHost.Shown("LoginUI"))
-            {
-                // back to the main menu, as the menu's button does, from whatever screen is up
-                LoadUI.HideLoadingUI();
-                EventData e = new EventData("STOP_GAME_BACK_MAINMENU");
-                e.Send();
-                e.CleanUp();
-                Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("LoginUI"), 1000));
-                GameHost.Frames(10);
-            }
-            GameHost.Click("LoginUI", "btn_start");
-        }
-        Transform item = GameHost.UI<BaseUI>("GameDataFileUI").transfrom.Find("panel/itemCon").GetChild(slot - 1);
-        if (File.Exists(GameHost.SavePath(slot)))
-        {
-            GameHost.Click(item, "");
-            for (int i = 0; i < 3; i++)
-            {
-                GameHost.Click("GameDataFileDialogUI", "panel/btn_cancel");
-            }
-            Assert.False(File.Exists(GameHost.SavePath(slot)));
-            Assert.True(GameHost.Shown("GameDataFileUI"));
-        }
-        GameHost.Click(item, "");
-        if (GameHost.Shown("GameDataFileDialogUI"))
-        {
-            GameHost.Click("GameDataFileDialogUI", "panel/btn_confirm");
-        }
-        GameHost.Tap(GameHost.UI<BaseUI>("StoryModeSettingUI").transfrom.Find("panel/guide/FenvovelToggleUI/img_target"));
-        GameHost.Click("StoryModeSettingUI", "panel/btn_confirm");
-        GameHost.Click(UITools.PopLayer, "ani_introDesc(Clone)/btn");
-        Assert.True(EngineLoop.RunUntil(() => File.Exists(GameHost.SavePath(slot)), 3000));
-        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 3000));
-        GameHost.Frames(50);
+        GameHost.NewStoryGame(slot, false);
         Assert.Equal(GameHost.Config("defaultNoGuideMoney"), GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱));
     }
 

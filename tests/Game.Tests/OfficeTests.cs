@@ -280,6 +280,28 @@ public class OfficeTests
         GameHost.Click("ClerkInfoUI", "CommonOptionBarUI/btn_back");
         Press(List.btn_close);
 
+        // Promotion: only a clerk with full experience can be promoted.
+        GameHost.Click("StoreOfficeHRUI", "btnCon/btn_Promo");
+        foreach (ClerkData clerk in new[] { first, second })
+        {
+            Row(RowOf(clerk));
+            Assert.Equal(clerk.CanLevelUp(), List.btn_confirm.interactable);
+        }
+        ClerkData ready = new[] { first, second }.FirstOrDefault(c => c.CanLevelUp());
+        output.WriteLine("promote " + (ready == null ? "none" : ready.name + " lv " + ready.lv));
+        if (ready != null)
+        {
+            int lv = ready.lv;
+            Row(RowOf(ready));
+            Press(List.btn_confirm);
+            Transform up = GameHost.UI<BaseUI>("ShowClerkLvUPUI").transfrom;
+            Assert.True(EngineLoop.RunUntil(() => up.Find("panel/btn_confirm").gameObject.activeSelf, 2000));
+            GameHost.Click(up, "panel/btn_confirm");
+            Talk();
+            Assert.Equal(lv + 1, ready.lv);
+        }
+        Press(List.btn_close);
+
         // Training, now that the department has a manager: without a textbook nothing can be used.
         Assert.Empty(BaseSingle<OfficeManager>.GetInstance().GetHasTextbookList());
         GameHost.Click("StoreOfficeHRUI", "btnCon/btn_Train");
@@ -321,6 +343,10 @@ public class OfficeTests
             Press(List.btn_close);
         }
         BackToStore("StoreOfficeHRUI");
+        // Back in the store the day goes on with the two clerks left.
+        int t = GameHost.Game.GameTime;
+        Assert.True(RunStoreUntil(() => GameHost.Game.GameTime > t + 3600));
+        Assert.Equal(2, GameHost.Game.GetClerkDic().Count);
     }
 
     /// <summary>The row index of a clerk on the shown clerk list's first page.</summary>
@@ -470,11 +496,6 @@ public class OfficeTests
         output.WriteLine("design " + (success ? "success " : "fail ") + (Products() - products));
         Assert.Equal(success, Products() > products);
         Assert.True(GameHost.Game.GamePassTime >= due);
-        output.WriteLine("textbooks " + string.Join(",", GameHost.Game.StoreOffice.textBookDic));
-        if (GameHost.Game.StoreOffice.textBookDic.Values.Sum() > 0)
-        {
-            TrainWithTheTextbook();
-        }
 
         // The guide's shelf blueprint fitted to the first shelf, for its cost.
         EnterOfficeAgain();
@@ -500,23 +521,6 @@ public class OfficeTests
         GameHost.Click("CaseSetModUI", "CommonOptionBarUI/btn_back");
         GameHost.Click("CaseReformSelectUI", "CommonOptionBarUI/btn_back");
         BackToStore("StoreOfficeDesignUI");
-    }
-
-    /// <summary>The design gave a textbook: HR trains the clerk with it (success or not, one is used).</summary>
-    void TrainWithTheTextbook()
-    {
-        int books = GameHost.Game.StoreOffice.textBookDic.Values.Sum();
-        EnterOfficeAgain();
-        OpenDoor("人事部");
-        SetManager("StoreOfficeHRUI");
-        GameHost.Click("StoreOfficeHRUI", "btnCon/btn_Train");
-        Press(List.btn_confirm);
-        Press(GameHost.UI<BaseUI>("ClerkTrainUI").transfrom.Find("panel/btn_confirm").GetComponent<Button>());
-        Assert.True(EngineLoop.RunUntil(() => GameHost.Game.TrainClerkCount == 1, 1000));
-        Assert.Equal(books - 1, GameHost.Game.StoreOffice.textBookDic.Values.Sum());
-        GameHost.Click("ClerkTrainUI", "CommonOptionBarUI/btn_back");
-        Press(List.btn_close);
-        BackToStore("StoreOfficeHRUI");
     }
 
     /// <summary>Closes the department's screen and goes back to the store.</summary>
@@ -577,7 +581,6 @@ public class OfficeTests
         var before = adv.GetUnFindVisitorList().Select(v => v.id).ToList();
         GameHost.Click("StoreOfficePRUI", "CommonOptionBarUI/btn_back");
         LeaveOffice();
-        UnityEngine.Random.InitState(int.Parse(Environment.GetEnvironmentVariable("OFFICE_SEED") ?? "1"));
         bool success = false, fail = false;
         Assert.True(RunStoreUntil(() =>
         {

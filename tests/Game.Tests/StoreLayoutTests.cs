@@ -12,6 +12,7 @@ public class StoreLayoutTests
     public void PlaceReplaceAndRemoveAShelf()
     {
         GameHost.NewStoryGame(2, false);
+        Settle();
         StoreCaseInfoData wood = GameHost.Game.GetStoreCaseInfoDic()[1];
         Assert.Equal(5, wood.RemainCount);
         StoreInsideCaseEntityData slot = GameHost.Game.GetStoreFloorEtyList()[0].caseEtyList[1];
@@ -50,6 +51,7 @@ public class StoreLayoutTests
     public void ACaseWithNoStockLeftCannotBeBuilt()
     {
         GameHost.NewStoryGame(2, false);
+        Settle();
         StoreCaseInfoData counter = GameHost.Game.GetStoreCaseInfoDic()[10];
         Assert.Equal(0, counter.RemainCount);
         StoreFrontCaseEntityData front = GameHost.Game.GetStoreFrontCaseEtyList().First(f => !f.HasCase());
@@ -75,6 +77,7 @@ public class StoreLayoutTests
     public void StockAndTakeOffAProduct()
     {
         GameHost.NewStoryGame(2, false);
+        Settle();
         StoreInsideCaseEntityData shelf = GameHost.Game.GetStoreFloorEtyList()[0].caseEtyList[0];
         Assert.NotEmpty(shelf.propsComboList);
         StoreCaseBoxItemUI cola = shelf.itemUI.boxItemList[1];
@@ -114,8 +117,8 @@ public class StoreLayoutTests
     public void BuildANewFloor()
     {
         GameHost.NewStoryGame(2, false);
+        Settle();
         int money = GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱);
-        Diag("start");
         FloorInfoVO second = BaseSingle<ConfigManager>.GetInstance().GetFloorInfoVO(2);
         EnterStreet(10);
         ClickCard("建筑队");
@@ -133,7 +136,6 @@ public class StoreLayoutTests
         GameHost.Click("StreetUI", "btn_out");
         ClickCity(11);
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI"), 500));
-        Diag("back");
         int clerks = GameHost.Game.MaxClerkCount;
         int capacity = GameHost.Game.StoreBaseCapacity;
         int done = floors[1].buildTime;
@@ -169,6 +171,7 @@ public class StoreLayoutTests
     public void SetAFloorThemeAndAStoreSkin()
     {
         GameHost.NewStoryGame(2, false);
+        Settle();
         StoreFloorEntityData floor = GameHost.Game.GetStoreFloorEtyList()[0];
         List<string> owned = OfficeManager.GetInstance().GetHasFloorThemeList();
         Assert.Equal(new[] { "1", "2" }, owned);
@@ -229,6 +232,7 @@ public class StoreLayoutTests
     public void TheComboBookListsAProductsCombos()
     {
         GameHost.NewStoryGame(2, false);
+        Settle();
         StoreCaseBoxItemUI chips = GameHost.Game.GetStoreFloorEtyList()[0].caseEtyList[0].itemUI.boxItemList[0];
         Assert.Equal(1, chips.scbEtyDA.propsID);
         int withChips = BaseSingle<PropsComboManager>.GetInstance().propsComboDic.Values.Count(c => c.comboIDList.Contains(1));
@@ -253,6 +257,7 @@ public class StoreLayoutTests
     public void SaveApplyAndRemoveAShelfPreset()
     {
         GameHost.NewStoryGame(2, false);
+        Settle();
         StoreInsideCaseEntityData shelf = GameHost.Game.GetStoreFloorEtyList()[0].caseEtyList[0];
         List<int> onShelf = shelf.GetOnSellProps();
         Assert.Equal(new[] { 1, 2, -1 }, onShelf);
@@ -299,6 +304,7 @@ public class StoreLayoutTests
         // Chips and cola already combine, so a third product is signed first: chocolate at the
         // wholesale market's first supplier, for coins the store has earned.
         GameHost.NewStoryGame(2, false);
+        Settle();
         GameHost.Game.AddStoreCurrency(StoreCurrencyType.铜钱, 500);
         EnterStreet(13);
         GameHost.Click(GameHost.UI<BaseUI>("StreetUI").transfrom.Find("npcCon").GetChild(0), "");
@@ -477,12 +483,7 @@ public class StoreLayoutTests
         Assert.Fail("no option " + text + " on " + ui.gameObject.name + ":\n" + GameHost.Screen());
     }
 
-    private static void Diag(string w)
-    {
-        Console.WriteLine("DIAG " + w + " " + GameHost.Game.GameTime + " " + string.Join(",", MyStoreManager.GetInstance().storeUI.popUIList.Select(u => u.gameObject.name)) + " news " + GameHost.Shown("NewsUI"));
-    }
-
-    /// <summary>Answers the pop-ups still shown, so the next test starts from a store with none.</summary>
+    /// <summary>Answers the pop-ups shown (as a player does before anything else), so none is left behind.</summary>
     private static void Settle()
     {
         Assert.True(Play(500, () => Array.TrueForAll(Answers, a => !GameHost.Shown(a[0]))), GameHost.Screen());
