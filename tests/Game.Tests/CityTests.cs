@@ -6,40 +6,15 @@ using Xunit;
 
 public class CityTests
 {
-    /// <summary>The store's go-out button, until the city shows.</summary>
-    static void GoOut()
-    {
-        GameHost.Click("StoreUI", "btnCon/btn_goOut");
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("City(Clone)") != null && !GameHost.Shown("BlackUI"), 500));
-    }
-
-    /// <summary>A press on the city building whose title sprite is the scene's id.</summary>
-    static void ClickBuilding(int sceneId)
-    {
-        Transform layer = GameObject.Find("City(Clone)/mainLayer").transform;
-        for (int i = 0; i < layer.childCount; i++)
-        {
-            Transform t = layer.GetChild(i);
-            SpriteRenderer sr = t.GetComponent<SpriteRenderer>();
-            if (t.gameObject.activeSelf && t.name == "buildingTitle(Clone)" && sr.sprite != null && sr.sprite.name == sceneId.ToString())
-            {
-                t.gameObject.SendMessage("OnMouseDown");
-                GameHost.Frames(30);
-                return;
-            }
-        }
-        Assert.Fail("no building " + sceneId + " in the city");
-    }
-
     [Fact]
     public void TravelTheCityIntoEachKindOfBuilding()
     {
         GameHost.NewStoryGame(1, false);
-        GoOut();
+        GameHost.GoOut();
         Assert.False(GameHost.Shown("StoreUI"));
 
         // talent market (type 2) → street, whose out button goes back to the city
-        ClickBuilding(12);
+        GameHost.ClickBuilding(12);
         Assert.True(GameHost.Shown("StreetUI"), GameHost.Screen());
         Assert.Contains("人才市场", GameHost.Screen());
         GameHost.Click("StreetUI", "btn_out");
@@ -47,12 +22,12 @@ public class CityTests
         Assert.NotNull(GameObject.Find("City(Clone)"));
 
         // wholesale market (type 3)
-        ClickBuilding(13);
+        GameHost.ClickBuilding(13);
         Assert.Contains("批发市场", GameHost.Screen());
         GameHost.Click("StreetUI", "btn_out");
 
         // station (type 5)
-        ClickBuilding(15);
+        GameHost.ClickBuilding(15);
         Assert.True(GameHost.Shown("StationUI"));
         Assert.Null(GameObject.Find("City(Clone)"));
         GameHost.Click("StationUI", "CommonOptionBarUI/btn_back");
@@ -60,17 +35,17 @@ public class CityTests
         Assert.NotNull(GameObject.Find("City(Clone)"));
 
         // illustration hall (type 7) and newsstand (type 8) open their screens over the city
-        ClickBuilding(18);
+        GameHost.ClickBuilding(18);
         Assert.True(GameHost.Shown("GameIllustrationsUI"));
         GameHost.Click("GameIllustrationsUI", "CommonOptionBarUI/btn_back");
         Assert.False(GameHost.Shown("GameIllustrationsUI"));
-        ClickBuilding(19);
+        GameHost.ClickBuilding(19);
         Assert.True(GameHost.Shown("NewsstandUI"));
         GameHost.Click("NewsstandUI", "panel/btn_confirm");
         Assert.False(GameHost.Shown("NewsstandUI"));
 
         // my store (type 1)
-        ClickBuilding(11);
+        GameHost.ClickBuilding(11);
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI"), 500));
         Assert.Null(GameObject.Find("City(Clone)"));
     }
@@ -78,25 +53,9 @@ public class CityTests
     /// <summary>The city, then a building's street.</summary>
     static void EnterStreet(int sceneId)
     {
-        GoOut();
-        ClickBuilding(sceneId);
+        GameHost.GoOut();
+        GameHost.ClickBuilding(sceneId);
         Assert.True(GameHost.Shown("StreetUI"), GameHost.Screen());
-    }
-
-    /// <summary>A tap on the street's visitor card that shows this name.</summary>
-    static void ClickNpc(string name)
-    {
-        Transform npcCon = GameHost.UI<BaseUI>("StreetUI").transfrom.Find("npcCon");
-        for (int i = 0; i < npcCon.childCount; i++)
-        {
-            Transform t = npcCon.GetChild(i);
-            if (t.gameObject.activeSelf && t.Find("txt_nickname").GetComponent<Text>().text == name)
-            {
-                GameHost.Click(t, "");
-                return;
-            }
-        }
-        Assert.Fail("no card " + name + " in the street:\n" + GameHost.Screen());
     }
 
     /// <summary>A tap on the street's n-th card (from 0).</summary>
@@ -151,7 +110,7 @@ public class CityTests
         {
             GameHost.Click("StreetUI", "btn_out");
         }
-        ClickBuilding(11);
+        GameHost.ClickBuilding(11);
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 500));
     }
 
@@ -306,11 +265,11 @@ public class CityTests
     public void CaseSupplierSellsCasesForMoney()
     {
         GameHost.NewStoryGame(1, false);
-        GoOut();
+        GameHost.GoOut();
         // a limited offer beside the unlimited ones (-1): two of case 12
         CaseSupplierData supplier = GameHost.Game.GetCaseSupplier(1);
         supplier.AddSellCase(12, 2);
-        ClickBuilding(14);
+        GameHost.ClickBuilding(14);
         ClickNpc(0);
         ClosePopups();
         Assert.True(GameHost.Shown("BuyCaseUI"), GameHost.Screen());
@@ -365,7 +324,7 @@ public class CityTests
         int casePrice = BaseSingle<ConfigManager>.GetInstance().GetCaseVO(spare.id).price / 5;
 
         EnterStreet(10);
-        ClickNpc("废品回收");
+        GameHost.ClickNpc("废品回收");
         Assert.True(GameHost.Shown("RecoveryUI"), GameHost.Screen());
         MoveToSell(0);
         GameHost.Click("RecoveryUI", "panel/btnCon/btn_type2");
@@ -383,7 +342,7 @@ public class CityTests
 
         // an idea (400 / 5) on the sell side is paid and leaves the office too
         office.AddIdea(2, 1);
-        ClickNpc("废品回收");
+        GameHost.ClickNpc("废品回收");
         Assert.True(GameHost.Shown("RecoveryUI"), GameHost.Screen());
         GameHost.Click("RecoveryUI", "panel/btnCon/btn_type4");
         MoveToSell(0);
@@ -393,7 +352,7 @@ public class CityTests
         Assert.Equal(0, office.GetIdeaCount(2));
 
         // everything sold: the dealer only talks (conversation 134) and his screen stays shut
-        ClickNpc("废品回收");
+        GameHost.ClickNpc("废品回收");
         Transform left = GameHost.UI<BaseUI>("RecoveryUI").transfrom.Find("panel/leftCon/scrView/itemCon");
         foreach (string tab in new[] { "btn_type1", "btn_type2", "btn_type3" })
         {
@@ -407,7 +366,7 @@ public class CityTests
         GameHost.Click("RecoveryUI", "panel/btn_sell");
         Assert.DoesNotContain(GameHost.Game.GetStoreCaseInfoDic().Values, c => c.RemainCount > 0);
         Assert.Empty(GameHost.Game.StoreOffice.caseBlueprintDic);
-        ClickNpc("废品回收");
+        GameHost.ClickNpc("废品回收");
         Assert.False(GameHost.Shown("RecoveryUI"));
         Assert.True(GameHost.Shown("ConversationUI"));
         BackToStore();
@@ -432,12 +391,12 @@ public class CityTests
         Assert.Single(GameHost.Game.GetNewsList());
         Assert.False(BaseSingle<NewsManager>.GetInstance().Has新闻影响(StoreEffectType.新闻_供应商停供));
 
-        GoOut();
-        ClickBuilding(19);
+        GameHost.GoOut();
+        GameHost.ClickBuilding(19);
         Assert.True(GameHost.Shown("NewsstandUI"));
         Assert.Contains("零食节", GameHost.Screen());
         GameHost.Click("NewsstandUI", "panel/btn_confirm");
-        ClickBuilding(13);
+        GameHost.ClickBuilding(13);
         ClickNpc(0);
         Assert.Contains("小熊食品", GameHost.Screen());
         GameHost.Click("StreetUI", "btn_out");
@@ -447,7 +406,7 @@ public class CityTests
         GameHost.Frames(5);
         BaseSingle<NewsManager>.GetInstance().CheckGameNewsInNewDay();
         Assert.Contains(1, BaseSingle<NewsManager>.GetInstance().Get停供供应商());
-        ClickBuilding(13);
+        GameHost.ClickBuilding(13);
         ClickNpc(0);
         Assert.DoesNotContain("小熊食品", GameHost.Screen());
         Assert.Contains("阳光日化", GameHost.Screen());
@@ -499,8 +458,8 @@ public class CityTests
         GameHost.Click("StreetUI", "btn_out");
 
         // the recommendation (500) brings a candidate who signs without a game
-        ClickBuilding(10);
-        ClickNpc("社会人");
+        GameHost.ClickBuilding(10);
+        GameHost.ClickNpc("社会人");
         Assert.True(GameHost.Shown("RecommendUI"), GameHost.Screen());
         int money = Money;
         GameHost.Click("RecommendUI", "panel/btn_confirm");
@@ -513,16 +472,16 @@ public class CityTests
         // recommended ones until the staff is full: then the offer is closed and an applicant cannot sign
         while (GameHost.Game.GetClerkDic().Count < GameHost.Game.MaxClerkCount)
         {
-            ClickNpc("社会人");
+            GameHost.ClickNpc("社会人");
             GameHost.Click("RecommendUI", "panel/btn_confirm");
             Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("InterviewUI"), 500));
             GameHost.Click("InterviewUI", "panel/btn_sign");
             ClosePopups();
         }
-        ClickNpc("社会人");
+        GameHost.ClickNpc("社会人");
         Assert.False(GameHost.UI<BaseUI>("RecommendUI").transfrom.Find("panel/btn_confirm").GetComponent<Button>().interactable);
         GameHost.Click("StreetUI", "btn_out");
-        ClickBuilding(12);
+        GameHost.ClickBuilding(12);
         ClickNpc(0);
         int full = GameHost.Game.GetClerkDic().Count;
         int waiting = GameHost.Game.OutClerkDic.Count;

@@ -250,7 +250,7 @@ public class EventTests
         NewGame(3);
         JumpToStory(4);
         GoOut();
-        ClickBuilding(16);
+        GameHost.ClickBuilding(16);
         PlayStoryTalks();
         LoanData loan = GameHost.Game.CurrLoanData;
         Assert.NotNull(loan);
@@ -273,7 +273,7 @@ public class EventTests
         Assert.Equal(5, GameHost.Game.GameStory.id);
         Assert.False(GameHost.UI<BaseUI>("StreetUI").transfrom.Find("btn_story").gameObject.activeSelf);
         GameHost.Click("StreetUI", "btn_out");
-        ClickBuilding(11);
+        GameHost.ClickBuilding(11);
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI"), 500));
     }
 
@@ -328,26 +328,7 @@ public class EventTests
     {
         // the pop-ups over the store first (they block the screen for a player)
         PlayStoryTalks();
-        GameHost.Click("StoreUI", "btnCon/btn_goOut");
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("City(Clone)") != null && !GameHost.Shown("BlackUI"), 500));
-    }
-
-    /// <summary>A press on the city building whose title sprite is the scene's id.</summary>
-    static void ClickBuilding(int sceneId)
-    {
-        Transform layer = GameObject.Find("City(Clone)/mainLayer").transform;
-        for (int i = 0; i < layer.childCount; i++)
-        {
-            Transform t = layer.GetChild(i);
-            SpriteRenderer sr = t.GetComponent<SpriteRenderer>();
-            if (t.gameObject.activeSelf && t.name == "buildingTitle(Clone)" && sr.sprite != null && sr.sprite.name == sceneId.ToString())
-            {
-                t.gameObject.SendMessage("OnMouseDown");
-                GameHost.Frames(30);
-                return;
-            }
-        }
-        Assert.Fail("no building " + sceneId + " in the city");
+        GameHost.GoOut();
     }
 
     /// <summary>The rules card (first play only) and the countdown.</summary>
@@ -383,30 +364,14 @@ public class EventTests
         Assert.Fail("popups do not end:\n" + GameHost.Screen());
     }
 
-    /// <summary>A press on the street's card of the named character.</summary>
-    static void ClickNpc(string name)
-    {
-        Transform npcCon = GameHost.UI<BaseUI>("StreetUI").transfrom.Find("npcCon");
-        for (int i = 0; i < npcCon.childCount; i++)
-        {
-            Transform c = npcCon.GetChild(i);
-            if (c.gameObject.activeSelf && c.Find("txt_nickname").GetComponent<Text>().text.Contains(name))
-            {
-                GameHost.Click(c, "");
-                return;
-            }
-        }
-        Assert.Fail("no " + name + " in the street:\n" + GameHost.Screen());
-    }
-
     // J33: 白小姐 on the pedestrian street: the review reward (once), the festival ticket (fight), a scratch card.
     [Fact]
     public void TheActivityNpcGivesTheReviewRewardOnceTheTicketAndScratchCards()
     {
         NewGame(1);
         GoOut();
-        ClickBuilding(16);
-        ClickNpc("活动");
+        GameHost.ClickBuilding(16);
+        GameHost.ClickNpc("活动");
         Assert.True(GameHost.Shown("ActivityUI"), GameHost.Screen());
         Transform panel = GameHost.UI<BaseUI>("ActivityUI").transfrom.Find("panel");
 
@@ -431,10 +396,10 @@ public class EventTests
         Transform ticket = panel.Find("scratchCon/scrView/itemCon/ActivityItemUI1");
         Assert.True(ticket.gameObject.activeSelf);
         Assert.False(ticket.Find("btn_get").GetComponent<Button>().interactable);
-        ClickNpc("活动");
+        GameHost.ClickNpc("活动");
         Assert.False(GameHost.Shown("ActivityUI"));
         GameHost.Game.AddStoreCurrency(StoreCurrencyType.铜钱, 500);
-        ClickNpc("活动");
+        GameHost.ClickNpc("活动");
         int coins = GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱);
         Press(ticket.Find("btn_get"));
         PassMiniGameIntro();
@@ -452,7 +417,7 @@ public class EventTests
 
         // scratch card 1 (5 coins): bought, the card with its prize comes up
         GameHost.Game.AddStoreCurrency(StoreCurrencyType.铜钱, 10);
-        ClickNpc("活动");
+        GameHost.ClickNpc("活动");
         Assert.False(ticket.gameObject.activeSelf);
         coins = GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱);
         Transform items = panel.Find("scratchCon/scrView/itemCon");
@@ -573,7 +538,7 @@ public class EventTests
         NewGame(3);
         JumpToStory(3);
         GoOut();
-        ClickBuilding(10);
+        GameHost.ClickBuilding(10);
         PlayStoryTalks();
         Assert.NotNull(GameHost.Game.GameProject);
         Assert.Equal(1, GameHost.Game.GameProject.id);
@@ -583,7 +548,7 @@ public class EventTests
         GameHost.Click("StoryProjectUI", "panel/btn_confirm");
         Assert.Equal(1, GameHost.Game.GameProject.id);
         GameHost.Click("StreetUI", "btn_out");
-        ClickBuilding(11);
+        GameHost.ClickBuilding(11);
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI"), 500));
 
         PlayUntil(() => GameHost.Shown("ShowProjectProcessUI"), 12000);
@@ -614,7 +579,7 @@ public class EventTests
         NewGame(1);
         JumpToStory(2);
         GoOut();
-        ClickBuilding(10);
+        GameHost.ClickBuilding(10);
         PlayStoryTalks();
 
         // money short of the fee: the sign-up button is off
@@ -637,7 +602,7 @@ public class EventTests
         Assert.Equal(money - 1000, GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱));
         Assert.True(GameHost.Game.GameFair.IsSign);
         GameHost.Click("StreetUI", "btn_out");
-        ClickBuilding(11);
+        GameHost.ClickBuilding(11);
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI"), 500));
 
         // the fair's morning: no clerk picked, no go; one clerk picked, off to the fair
@@ -757,7 +722,7 @@ public class EventTests
     /// <summary>The station: the first track's destination, then its team-up screen with a leader and the cheapest budget.</summary>
     static Transform OpenTeamUp()
     {
-        ClickBuilding(15);
+        GameHost.ClickBuilding(15);
         Assert.True(GameHost.Shown("StationUI"), GameHost.Screen());
         GameHost.Click(GameHost.UI<BaseUI>("StationUI").transfrom, "stationScene/track1/btn");
         GameHost.Click(GameHost.UI<BaseUI>("StationUI").transfrom, "infoPanel/btn_teamUP");
@@ -790,8 +755,8 @@ public class EventTests
         GameHost.Click("StationUI", "CommonOptionBarUI/btn_back");
 
         // a second clerk: 白小姐's review reward
-        ClickBuilding(16);
-        ClickNpc("活动");
+        GameHost.ClickBuilding(16);
+        GameHost.ClickNpc("活动");
         Transform eval = GameHost.UI<BaseUI>("ActivityUI").transfrom.Find("panel/evalCon");
         if (eval.Find("btn_eval").gameObject.activeSelf)
         {
@@ -800,7 +765,7 @@ public class EventTests
         Press(eval.Find("btn_reward"));
         ClickThrough();
         Assert.Equal(2, GameHost.Game.GetClerkDic().Count);
-        ClickNpc("活动");
+        GameHost.ClickNpc("活动");
         GameHost.Click("StreetUI", "btn_out");
 
         // coins short of the ticket: the button is off
@@ -824,7 +789,7 @@ public class EventTests
         Assert.Equal(coins - ticket, GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱));
         ClickThrough();
         Assert.True(EngineLoop.RunUntil(() => GameObject.Find("City(Clone)") != null && !GameHost.Shown("BlackUI"), 500));
-        ClickBuilding(11);
+        GameHost.ClickBuilding(11);
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI"), 500));
         PlayUntil(() => leader.IsTravel, 3000);
 
@@ -852,9 +817,9 @@ public class EventTests
     {
         NewGame(2);
         GoOut();
-        ClickBuilding(10);
+        GameHost.ClickBuilding(10);
         int money = GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱);
-        ClickNpc("剁手节");
+        GameHost.ClickNpc("剁手节");
         Assert.True(GameHost.Shown("FreeFairUI"), GameHost.Screen());
         GameFairData fair = GameHost.Game.GameFair;
         Assert.NotNull(fair);
@@ -870,7 +835,7 @@ public class EventTests
         Assert.False(BaseSingle<FairManager>.GetInstance().CanJoinFair());
         Assert.Equal(money, GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱));
         GameHost.Click("StreetUI", "btn_out");
-        ClickBuilding(11);
+        GameHost.ClickBuilding(11);
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI"), 500));
     }
 }

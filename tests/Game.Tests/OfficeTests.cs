@@ -280,38 +280,84 @@ public class OfficeTests
         GameHost.Click("ClerkInfoUI", "CommonOptionBarUI/btn_back");
         Press(List.btn_close);
 
-        // Promotion: only a clerk with full experience can be promoted.
-        GameHost.Click("StoreOfficeHRUI", "btnCon/btn_Promo");
-        foreach (ClerkData clerk in new[] { first, second })
-        {
-            Row(RowOf(clerk));
-            Assert.Equal(clerk.CanLevelUp(), List.btn_confirm.interactable);
-        }
-        ClerkData ready = new[] { first, second }.FirstOrDefault(c => c.CanLevelUp());
-        output.WriteLine("promote " + (ready == null ? "none" : ready.name + " lv " + ready.lv));
-        if (ready != null)
-        {
-            int lv = ready.lv;
-            Row(RowOf(ready));
-            Press(List.btn_confirm);
-            Transform up = GameHost.UI<BaseUI>("ShowClerkLvUPUI").transfrom;
-            Assert.True(EngineLoop.RunUntil(() => up.Find("panel/btn_confirm").gameObject.activeSelf, 2000));
-            GameHost.Click(up, "panel/btn_confirm");
-            Talk();
-            Assert.Equal(lv + 1, ready.lv);
-        }
-        Press(List.btn_close);
-
         // Training, now that the department has a manager: without a textbook nothing can be used.
         Assert.Empty(BaseSingle<OfficeManager>.GetInstance().GetHasTextbookList());
         GameHost.Click("StoreOfficeHRUI", "btnCon/btn_Train");
         Row(RowOf(other));
         Press(List.btn_confirm);
         Assert.True(GameHost.Shown("ClerkTrainUI"));
-        Assert.False(GameHost.UI<BaseUI>("ClerkTrainUI").transfrom.Find("panel/btn_confirm").GetComponent<Button>().interactable);
+        Transform train = GameHost.UI<BaseUI>("ClerkTrainUI").transfrom;
+        Button trainBtn = train.Find("panel/btn_confirm").GetComponent<Button>();
+        Assert.False(trainBtn.interactable);
         GameHost.Click("ClerkTrainUI", "CommonOptionBarUI/btn_back");
         Press(List.btn_close);
         Assert.Equal(0, GameHost.Game.TrainClerkCount);
+
+        // Two copies of a textbook the clerk can still learn from (a design result adds them the
+        // same way). Each try uses one; the roll fails once, then succeeds and raises the ability
+        // the book names (by its value and the manager's bonus, up to the clerk's potential).
+        OfficeManager office = BaseSingle<OfficeManager>.GetInstance();
+        TextbookVO book = BaseSingle<ConfigManager>.GetInstance().textbookDic.Values.Where(b => b.CanUse(other))
+            .OrderByDescending(b => ClerkFormulaUtility.Get培训成功机率(other, b)).First();
+        var effect = (ProductEffectValueData_801)book.effect.effectValue;
+        ClerkAbilityType ability = (ClerkAbilityType)effect.attType;
+        int chance = ClerkFormulaUtility.Get培训成功机率(other, book);
+        output.WriteLine("train " + book.name + " " + ability + " " + other.GetBaseAbility(ability) + "/" + other.GetPotential(ability) + " chance " + chance);
+        Assert.InRange(chance, 1, 99);
+        office.AddTextbook(book.id, 2);
+        GameHost.Click("StoreOfficeHRUI", "btnCon/btn_Train");
+        Row(RowOf(other));
+        Press(List.btn_confirm);
+        for (int n = 1; n <= 2; n++)
+        {
+            bool success = n == 2;
+            int before = other.GetBaseAbility(ability);
+            int room = other.GetPotential(ability) - before;
+            // A seed whose first roll falls on the wanted side of the chance.
+            int seed = Enumerable.Range(0, 1000).First(s =>
+            {
+                UnityEngine.Random.InitState(s);
+                return UnityEngine.Random.Range(0, 100) < chance == success;
+            });
+            UnityEngine.Random.InitState(seed);
+            Press(trainBtn);
+            Assert.Equal(2 - n, office.GetTextbookCount(book.id));
+            Assert.True(GameHost.Shown("ShowTrainResultUI"));
+            Assert.Equal(success, GameHost.UI<BaseUI>("ShowTrainResultUI").transfrom.Find("Success").gameObject.activeSelf);
+            Assert.True(EngineLoop.RunUntil(() => !GameHost.Shown("ShowTrainResultUI"), 1000));
+            Assert.True(GameHost.Shown("ClerkTrainUI"));
+            Assert.Equal(n, GameHost.Game.TrainClerkCount);
+            int gain = success ? Math.Min(effect.addValue + ClerkFormulaUtility.Get经理培训加成(mgr), room) : 0;
+            Assert.Equal(before + gain, other.GetBaseAbility(ability));
+        }
+        // Both copies are used up.
+        Assert.DoesNotContain(book.id.ToString(), office.GetHasTextbookList());
+        Assert.False(trainBtn.interactable);
+        GameHost.Click("ClerkTrainUI", "CommonOptionBarUI/btn_back");
+        Press(List.btn_close);
+
+        // Promotion: only a clerk with full experience can be promoted; the other one gets a full
+        // bar of experience (as a day's work gives it), and the level-up spends it.
+        other.AddExp(other.MaxExp);
+        Assert.True(other.CanLevelUp());
+        GameHost.Click("StoreOfficeHRUI", "btnCon/btn_Promo");
+        foreach (ClerkData clerk in new[] { first, second })
+        {
+            Row(RowOf(clerk));
+            Assert.Equal(clerk.CanLevelUp(), List.btn_confirm.interactable);
+        }
+        int lv = other.lv;
+        int exp = other.exp - other.MaxExp;
+        Row(RowOf(other));
+        Press(List.btn_confirm);
+        Transform up = GameHost.UI<BaseUI>("ShowClerkLvUPUI").transfrom;
+        Assert.True(EngineLoop.RunUntil(() => up.Find("panel/btn_confirm").gameObject.activeSelf, 2000));
+        GameHost.Click(up, "panel/btn_confirm");
+        Talk();
+        Assert.Equal(lv + 1, other.lv);
+        Assert.Equal(exp, other.exp);
+        Assert.False(List.btn_confirm.interactable);
+        Press(List.btn_close);
 
         // Firing: with one clerk besides the manager, no one may be fired (a dialog says so).
         GameHost.Click("StoreOfficeHRUI", "btnCon/btn_Fire");

@@ -29,11 +29,13 @@ public class StoreDayTests
         new[] { "ShowNewSceneUI", "panel/btn_confirm" },
         new[] { "ShowTipEffUI", "btn" },
         new[] { "MiniGameRuleUI", "panel/btn" },
+        new[] { "ShowSaleLvUPUI", "panel/btn_confirm" },
     };
 
     /// <summary>
     /// Runs frames as a player who answers each pop-up with its own button (the day's report with
-    /// "next", the morning list with its order as it stands), until until() holds or frames ran out.
+    /// "next", a new rank once its rewards are paid, the morning list with its order as it stands),
+    /// until until() holds or frames ran out.
     /// </summary>
     static bool Play(int frames, Func<bool> until = null)
     {
@@ -56,6 +58,10 @@ public class StoreDayTests
             else if (GameHost.Shown("DailyUI3") && Child(GameHost.UI<BaseUI>("DailyUI3").transfrom, "panel/btn_next").gameObject.activeInHierarchy)
             {
                 GameHost.Click("DailyUI3", "panel/btn_next");
+            }
+            else if (GameHost.Shown("ShowProfitRecordUI") && Child(GameHost.UI<BaseUI>("ShowProfitRecordUI").transfrom, "panel/btn").gameObject.activeInHierarchy)
+            {
+                GameHost.Click("ShowProfitRecordUI", "panel/btn");
             }
             else if (confirmOrder && GameHost.Shown("PurchaseListUI"))
             {
@@ -496,6 +502,65 @@ public class StoreDayTests
         LeaveTheStoreOpen();
     }
 
+
+    [Fact]
+    public void TurnoverRecordShowsTheRankUpAndPaysItsRewards()
+    {
+        // (With the ground floor's rent of the data, 100 a day, a new store's day of ~110 in sales
+        // always ends in a loss, so no record is ever set: this test's store pays none.)
+        FloorInfoVO ground = BaseSingle<ConfigManager>.GetInstance().floorInfoDic.Values.First(f => f.floorCount == 1);
+        int rent = ground.rentCost;
+        ground.rentCost = 0;
+        try
+        {
+            PlayADayThatSetsTheRecord();
+        }
+        finally
+        {
+            ground.rentCost = rent;
+        }
+    }
+
+    static void PlayADayThatSetsTheRecord()
+    {
+        GameHost.NewStoryGame(2, false);
+        RankUpVO rank = BaseSingle<ConfigManager>.GetInstance().GetRankUpVO(1);
+        Assert.Equal(0, GameHost.Game.TotalTurnoverExp);
+        Assert.False(GameHost.Game.GetSupplier(3).IsOpen);
+        StoreCaseInfoData case2 = GameHost.Game.GetStoreCaseInfoData(2);
+        int cases = case2.storeCount;
+
+        // The first day sells its stock; its turnover beats the record (none yet) and rank 1's exp.
+        Assert.True(Play(6000, () => GameHost.Shown("DailyUI3") && Child(GameHost.UI<BaseUI>("DailyUI3").transfrom, "panel/btn_next").gameObject.activeInHierarchy));
+        int turnover = GameHost.Game.GetTodayIncomeData().Turnover;
+        Assert.True(turnover >= rank.exp, "turnover " + turnover);
+        int money = Money;
+        int coins = GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱);
+        GameHost.Click("DailyUI3", "panel/btn_next");
+        GameHost.Click("DailyUI3", "panel/btn_next");
+
+        // As the report closes the record panel shows the rank and pays its rewards row by row:
+        // 1000 cash, 10 coins, a case 2, and supplier 3 opens.
+        Transform record = null;
+        Assert.True(Play(2000, () => GameHost.Shown("ShowProfitRecordUI") && Child(record = GameHost.UI<BaseUI>("ShowProfitRecordUI").transfrom, "panel/btn").gameObject.activeInHierarchy),
+            "no record panel; the screen:\n" + GameHost.Screen());
+        Assert.Equal(rank.exp.ToString(), Child(record, "panel/rankInfo/profitTxtCon/txt/txt_profit").GetComponent<Text>().text);
+        Transform rows = Child(record, "panel/scrView/itemCon");
+        Assert.Equal(4, Enumerable.Range(0, rows.childCount).Count(k => rows.GetChild(k).gameObject.activeSelf));
+        Assert.Equal(money + 1000, Money);
+        Assert.Equal(coins + 10, GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱));
+        Assert.Equal(cases + 1, case2.storeCount);
+        Assert.True(GameHost.Game.GetSupplier(3).IsOpen);
+        Assert.Equal(turnover, GameHost.Game.TotalTurnoverExp);
+
+        // Its button closes it and the night goes on to the next morning.
+        GameHost.Click("ShowProfitRecordUI", "panel/btn");
+        Assert.False(GameHost.Shown("ShowProfitRecordUI"));
+        PlayToMorningList();
+        Assert.Equal(1, GameHost.Game.GetCurrDay());
+        GameHost.Click("PurchaseListUI", "panel/btn_confirm");
+        LeaveTheStoreOpen();
+    }
 
     // ------------------------------------------------------------------ J12
 

@@ -308,6 +308,9 @@ public class StoreLayoutTests
         GameHost.Game.AddStoreCurrency(StoreCurrencyType.铜钱, 500);
         EnterStreet(13);
         GameHost.Click(GameHost.UI<BaseUI>("StreetUI").transfrom.Find("npcCon").GetChild(0), "");
+        Transform chocolate = GameHost.UI<BaseUI>("SupplierUI").transfrom.Find("panel/propsCon/scrView/itemCon").Cast<Transform>()
+            .First(t => t.gameObject.activeSelf && t.Find("txt_name").GetComponent<Text>().text.Contains("巧克力"));
+        GameHost.Click(chocolate, "");
         GameHost.Click("SupplierUI", "panel/propsCon/btn_sign");
         Assert.True(Play(1000, () => !GameHost.Shown("ShowSignProcessingUI") && !GameHost.Shown("ConversationUI") && !GameHost.Shown("SignSupplierDoneUI")));
         Assert.True(GameHost.Game.GetStorePropsInfoData(3).IsSign);
@@ -422,6 +425,7 @@ public class StoreLayoutTests
         new[] { "ShowNewSceneUI", "panel/btn_confirm" },
         new[] { "ShowTipEffUI", "btn" },
         new[] { "SignSupplierDoneUI", "panel/btn_confirm" },
+        new[] { "ShowProfitRecordUI", "panel/btn" },
     };
 
     /// <summary>Runs frames as a player who answers each pop-up with its own button, until done.</summary>
