@@ -53,8 +53,8 @@ public class HonorGainUI : BaseUI
 	private static void CheckHasNewHonor()
 	{
 		if(idList.Count > 0){
-			HonorVO hvo = BaseSingle<ConfigManager>.GetInstance().GetHonorVO(idList.Dequeue());
-			BaseSingle<UIManager>.GetInstance().ShowUI(UIName, UITools.BlackScreenLayer.parent);
+			HonorVO hvo = configMgr.GetHonorVO(idList.Dequeue());
+			uiMgr.ShowUI(UIName, UITools.BlackScreenLayer.parent);
 			Instance.itemUI.SetData(hvo);
 			Instance.txt_name.text = hvo.name;
 			fun = WaitToHide;
@@ -63,14 +63,14 @@ public class HonorGainUI : BaseUI
 		}else{
 			// The count change is sent once, after the last queued honour has closed.
 			runner.Stop();
-			BaseSingle<EventManager>.GetInstance().Send("GAME_HONOR_COUNT_CHANGE");
+			eventMgr.Send("GAME_HONOR_COUNT_CHANGE");
 		}
 	}
 
 	private static void WaitToHide()
 	{
 		if(Time.unscaledTime >= time){
-			BaseSingle<UIManager>.GetInstance().HideUI(UIName);
+			uiMgr.HideUI(UIName);
 			fun = null;
 		}
 	}

@@ -15,11 +15,11 @@ public class SupplierFreeUI : BaseStreetUI
 
     /// <summary>
     /// Instance is set in InitUI, so ShowUI must run before SetData; the screen has to be built by
-    /// UIManager.ShowUI first.
+    /// uiMng.ShowUI first.
     /// </summary>
     public static void ShowSupplierUI(SupplierVO data)
     {
-        BaseSingle<UIManager>.GetInstance().ShowUI(UIName, UITools.PopLayer);
+        uiMng.ShowUI(UIName, UITools.PopLayer);
         Instance.SetData(data);
     }
 

@@ -18,7 +18,7 @@ public class SupplierSelectPropsUI : BaseUI {
     /// </summary>
     public static void ShowSupplierUI(List<PropsVO> list)
     {
-        BaseSingle<UIManager>.GetInstance().ShowUI(UIName, UITools.PopLayer);
+        uiMng.ShowUI(UIName, UITools.PopLayer);
         Instance.SetData(list);
     }
 
