@@ -19,10 +19,11 @@ public class NewsManager : BaseSingle<NewsManager>
 
 	/// <summary>
 	/// Appends every condition-0 news id to the open list without checking for duplicates, so it
-	/// should run once per new game.
+	/// should run once per new game. A new game starts with no news effects in force.
 	/// </summary>
 	public void InitGameNews ( )
 	{
+		this.takrEffectList.Clear ( );
 		List<int> list = this.gameMgr.OpenNewsList;
 		List<NewsVO> newsListWithCondition = this.configMgr.GetNewsListWithCondition (0);
 		if (newsListWithCondition != null) {
