@@ -64,48 +64,10 @@ public class CityTests
         GameHost.Click(GameHost.UI<BaseUI>("StreetUI").transfrom.Find("npcCon").GetChild(index), "");
     }
 
-    /// <summary>Waits out the pop-ups that follow a deal: talks, the signing animation, tips.</summary>
-    static void ClosePopups()
-    {
-        for (int n = 0; n < 100; n++)
-        {
-            GameHost.Frames(20);
-            if (GameHost.Shown("ConversationUI"))
-            {
-                GameHost.Click("ConversationUI", "UI_mask");
-            }
-            else if (GameHost.Shown("ShowTipEffUI"))
-            {
-                GameHost.Click("ShowTipEffUI", "btn");
-            }
-            else if (GameHost.Shown("NewsUI"))
-            {
-                GameHost.Click("NewsUI", "btn");
-            }
-            else if (GameHost.Shown("DialogUI"))
-            {
-                GameHost.Click("DialogUI", "panel/btn_confirm");
-            }
-            else if (GameHost.Shown("ShowRelationLVUPUI"))
-            {
-                GameHost.Click("ShowRelationLVUPUI", "panel/btn_confirm");
-            }
-            else if (GameHost.Shown("SignSupplierDoneUI"))
-            {
-                GameHost.Click("SignSupplierDoneUI", "panel/btn_confirm");
-            }
-            else if (!GameHost.Shown("ShowSignProcessingUI"))
-            {
-                return;
-            }
-        }
-        Assert.Fail("pop-ups never ended:\n" + GameHost.Screen());
-    }
-
     /// <summary>Closes the street's panel, the street's out button, then the store's building.</summary>
     static void BackToStore()
     {
-        ClosePopups();
+        GameHost.ClosePopups();
         if (GameHost.Shown("StreetUI"))
         {
             GameHost.Click("StreetUI", "btn_out");
@@ -199,7 +161,7 @@ public class CityTests
         ClickNpc(0);
         ClickNpc(0);
         GameHost.Click("SupplierUI", "panel/propsCon/btn_sign");
-        ClosePopups();
+        GameHost.ClosePopups();
         Assert.True(GameHost.Game.GetStorePropsInfoData(3).IsSign);
         Assert.Equal(1350, Coins);
         Assert.True(BaseSingle<GlobalDataManager>.GetInstance().HasPropsIllustrations(3));
@@ -210,11 +172,11 @@ public class CityTests
         Assert.True(GameHost.Shown("SupplierUI"));
         Assert.Contains("阳光日化", GameHost.Screen());
         GameHost.Click("SupplierUI", "panel/corpCon/btn_corp");
-        ClosePopups();
+        GameHost.ClosePopups();
         Assert.True(GameHost.Game.GetSupplier(2).IsCorp);
         Assert.Equal(550, Coins);
         GameHost.Click("SupplierUI", "panel/propsCon/btn_sign");
-        ClosePopups();
+        GameHost.ClosePopups();
         // the first signable one is chosen: shampoo (200)
         Assert.True(GameHost.Game.GetStorePropsInfoData(5).IsSign);
         Assert.False(GameHost.Game.GetStorePropsInfoData(6).IsSign);
@@ -241,7 +203,7 @@ public class CityTests
         {
             int coins = Coins;
             GameHost.Click("SupplierFreeUI", "panel/btn_order");
-            ClosePopups();
+            GameHost.ClosePopups();
             Assert.Equal(lv + 1, first.GetFreeRelationLV());
             Assert.Equal(coins - GameHost.Game.FreeModeSupplierCost(lv), Coins);
             foreach (int id in first.GetFreeSupplierProps(lv + 1))
@@ -255,7 +217,7 @@ public class CityTests
         // with fewer coins than the next level's 20 nothing happens
         GameHost.Game.CostStoreCurrency(StoreCurrencyType.铜钱, Coins - 19);
         GameHost.Click("SupplierFreeUI", "panel/btn_order");
-        ClosePopups();
+        GameHost.ClosePopups();
         Assert.Equal(2, first.GetFreeRelationLV());
         Assert.Equal(19, Coins);
         BackToStore();
@@ -271,7 +233,7 @@ public class CityTests
         supplier.AddSellCase(12, 2);
         GameHost.ClickBuilding(14);
         ClickNpc(0);
-        ClosePopups();
+        GameHost.ClosePopups();
         Assert.True(GameHost.Shown("BuyCaseUI"), GameHost.Screen());
         Transform items = GameHost.UI<BaseUI>("BuyCaseUI").transfrom.Find("panel/itemCon");
 
@@ -279,7 +241,7 @@ public class CityTests
         int money = Money;
         int have = GameHost.Game.GetStoreCaseInfoData(1).storeCount;
         GameHost.Click("BuyCaseUI", "panel/btn_buy");
-        ClosePopups();
+        GameHost.ClosePopups();
         Assert.Equal(money - 300, Money);
         Assert.Equal(have + 1, GameHost.Game.GetStoreCaseInfoData(1).storeCount);
         Assert.Equal(-1, supplier.GetSellCaseCount(1));
@@ -290,7 +252,7 @@ public class CityTests
         for (int n = 0; n < 2; n++)
         {
             GameHost.Click("BuyCaseUI", "panel/btn_buy");
-            ClosePopups();
+            GameHost.ClosePopups();
         }
         Assert.False(GameHost.Enabled("BuyCaseUI", "panel/btn_buy"));
         Assert.Equal(money - 300 - 800, Money);
@@ -387,7 +349,7 @@ public class CityTests
             else if (GameHost.Shown("DialogUI")) GameHost.Click("DialogUI", "panel/btn_confirm");
         }
         Assert.True(GameHost.Shown("NewsUI") && GameHost.Screen().Contains("零食节"), GameHost.Screen());
-        ClosePopups();
+        GameHost.ClosePopups();
         Assert.Single(GameHost.Game.GetNewsList());
         Assert.False(BaseSingle<NewsManager>.GetInstance().Has新闻影响(StoreEffectType.新闻_供应商停供));
 
@@ -439,7 +401,7 @@ public class CityTests
         // a lost game: no hire, the applicant keeps waiting
         GameHost.Click("InterviewUI", "panel/btn_sign");
         PlayMiniGame(false);
-        ClosePopups();
+        GameHost.ClosePopups();
         Assert.Equal(staff, GameHost.Game.GetClerkDic().Count);
         Assert.True(GameHost.Game.OutClerkDic.ContainsKey(applicant));
 
@@ -451,7 +413,7 @@ public class CityTests
         }
         GameHost.Click("InterviewUI", "panel/btn_sign");
         PlayMiniGame(true);
-        ClosePopups();
+        GameHost.ClosePopups();
         Assert.Equal(staff + 1, GameHost.Game.GetClerkDic().Count);
         Assert.False(GameHost.Game.OutClerkDic.ContainsKey(applicant));
         Assert.Contains(applicant, GameHost.Game.GetClerkDic().Values);
@@ -466,7 +428,7 @@ public class CityTests
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("InterviewUI"), 500), GameHost.Screen());
         Assert.Equal(money - GameHost.Config("recommendCost"), Money);
         GameHost.Click("InterviewUI", "panel/btn_sign");
-        ClosePopups();
+        GameHost.ClosePopups();
         Assert.Equal(staff + 2, GameHost.Game.GetClerkDic().Count);
 
         // recommended ones until the staff is full: then the offer is closed and an applicant cannot sign
@@ -476,7 +438,7 @@ public class CityTests
             GameHost.Click("RecommendUI", "panel/btn_confirm");
             Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("InterviewUI"), 500));
             GameHost.Click("InterviewUI", "panel/btn_sign");
-            ClosePopups();
+            GameHost.ClosePopups();
         }
         GameHost.ClickNpc("社会人");
         Assert.False(GameHost.UI<BaseUI>("RecommendUI").transfrom.Find("panel/btn_confirm").GetComponent<Button>().interactable);

@@ -145,49 +145,6 @@ public class OfficeTests
         return cond();
     }
 
-    /// <summary>Waits out the pop-ups that follow a signing: talks, the signing animation, tips.</summary>
-    static void ClosePopups()
-    {
-        for (int n = 0; n < 100; n++)
-        {
-            GameHost.Frames(20);
-            if (GameHost.Shown("ConversationUI"))
-            {
-                GameHost.Click("ConversationUI", "UI_mask");
-            }
-            else if (GameHost.Shown("ShowTipEffUI"))
-            {
-                GameHost.Click("ShowTipEffUI", "btn");
-            }
-            else if (GameHost.Shown("DialogUI"))
-            {
-                GameHost.Click("DialogUI", "panel/btn_confirm");
-            }
-            else if (!GameHost.Shown("ShowSignProcessingUI"))
-            {
-                return;
-            }
-        }
-        Assert.Fail("pop-ups never ended:\n" + GameHost.Screen());
-    }
-
-    /// <summary>A press on the city building whose title sprite is the scene's id.</summary>
-    static void ClickBuilding(int sceneId)
-    {
-        Transform layer = GameObject.Find("City(Clone)/mainLayer").transform;
-        foreach (Transform t in layer)
-        {
-            SpriteRenderer sr = t.GetComponent<SpriteRenderer>();
-            if (t.gameObject.activeSelf && t.name == "buildingTitle(Clone)" && sr.sprite != null && sr.sprite.name == sceneId.ToString())
-            {
-                t.gameObject.SendMessage("OnMouseDown");
-                GameHost.Frames(30);
-                return;
-            }
-        }
-        Assert.Fail("no building " + sceneId + " in the city");
-    }
-
     /// <summary>
     /// A second clerk, hired as a player does: out to the city, the recommender (社会人) in
     /// building 10 for the recommendation fee, sign, and back to the store.
@@ -195,18 +152,17 @@ public class OfficeTests
     static ClerkData HireRecommended()
     {
         var before = GameHost.Game.GetClerkDic().Values.ToList();
-        GameHost.Click("StoreUI", "btnCon/btn_goOut");
-        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("City(Clone)") != null && !GameHost.Shown("BlackUI"), 500));
-        ClickBuilding(10);
+        GameHost.GoOut();
+        GameHost.ClickBuilding(10);
         Transform npcCon = GameHost.UI<BaseUI>("StreetUI").transfrom.Find("npcCon");
         Transform card = npcCon.Cast<Transform>().First(t => t.gameObject.activeSelf && t.Find("txt_nickname").GetComponent<Text>().text == "社会人");
         GameHost.Click(card, "");
         GameHost.Click("RecommendUI", "panel/btn_confirm");
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("InterviewUI"), 500));
         GameHost.Click("InterviewUI", "panel/btn_sign");
-        ClosePopups();
+        GameHost.ClosePopups();
         GameHost.Click("StreetUI", "btn_out");
-        ClickBuilding(11);
+        GameHost.ClickBuilding(11);
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 500));
         return GameHost.Game.GetClerkDic().Values.Single(c => !before.Contains(c));
     }
