@@ -117,10 +117,10 @@ public class TitleTests
     [Fact]
     public void SettingsKeepSoundSwitchesAndLeadBackToTheMenu()
     {
+        GameHost.EnterLogin();
         MusicManager music = BaseSingle<MusicManager>.GetInstance();
         bool bgm = music.IsPlayBGM;
         bool sfx = music.IsPlaySoundEffect;
-        GameHost.EnterLogin();
         OpenTitleSettings();
         Transform page = GameHost.UI<BaseUI>("GameIllustrationsUI").transfrom.Find("panel/panelCon/StoreInfoSettingUI/settingCon");
         GameHost.Tap(page.Find("scrView/itemCon/bgmCon/tog_bgm/FenvovelToggleUI/img_target"));
@@ -140,6 +140,14 @@ public class TitleTests
         Assert.Equal(bgm ? 1 : 0, PlayerPrefs.GetInt("IsPlayBGM"));
         GameHost.Tap(page.Find("scrView/itemCon/effectCon/tog_effect/FenvovelToggleUI/img_target"));
         Assert.Equal(sfx ? 1 : 0, PlayerPrefs.GetInt("IsPlaySoundEffect"));
+
+        // The music volume follows its knob dragged along the bar; at the far left the music is off.
+        Transform knob = page.Find("scrView/itemCon/bgmCon/sld_bgmValue/img_value");
+        Drag(knob, 1000f);
+        Assert.Equal(1f, PlayerPrefs.GetFloat("BGMVolume"));
+        Drag(knob, -1000f);
+        Assert.Equal(0f, PlayerPrefs.GetFloat("BGMVolume"));
+        Assert.Equal(0, PlayerPrefs.GetInt("IsPlayBGM"));
 
         // Back to the main menu: "cancel" at the question stays in the game, "confirm" leaves.
         GameHost.Click("StoreInfoUI", "panel/panelCon/StoreInfoSettingUI/settingCon/btn_mainMenu");
@@ -245,6 +253,21 @@ public class TitleTests
     }
 
     /// <summary>Title → start → the save list's settings button (GameIllustrationsUI.ShowGameSetting).</summary>
+    /// <summary>A press on a knob, the pointer moved by dx pixels, and a release.</summary>
+    private static void Drag(Transform knob, float dx)
+    {
+        UnityEngine.EventSystems.PointerEventData data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+        EngineLoop.MousePosition = Vector3.zero;
+        EngineLoop.MouseHeld = true;
+        knob.GetComponent<UIEventListener>().OnPointerDown(data);
+        GameHost.Frames(2);
+        EngineLoop.MousePosition = new Vector3(dx, 0f, 0f);
+        GameHost.Frames(5);
+        EngineLoop.MouseHeld = false;
+        knob.GetComponent<UIEventListener>().OnPointerUp(data);
+        GameHost.Frames(5);
+    }
+
     private static void OpenTitleSettings()
     {
         GameHost.Click("LoginUI", "btn_start");
