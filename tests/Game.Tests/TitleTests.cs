@@ -160,6 +160,45 @@ public class TitleTests
         ContinueSlot(1);
     }
 
+    /// <summary>
+    /// J4: the screen mode can be chosen only on a notched (fringe) phone screen, where it insets
+    /// the layers; the language row shows the one shipped pack with both arrows greyed.
+    /// </summary>
+    [Fact]
+    public void ScreenModeIsChosenOnlyOnAFringeScreen()
+    {
+        GameHost.EnterLogin();
+        OpenTitleSettings();
+        Transform page = GameHost.UI<BaseUI>("GameIllustrationsUI").transfrom.Find("panel/panelCon/StoreInfoSettingUI/settingCon/scrView/itemCon");
+        Toggle smooth = page.Find("screenModeCon/scMode1").GetComponent<Toggle>();
+        Toggle fringe = page.Find("screenModeCon/scMode2").GetComponent<Toggle>();
+        Assert.False(fringe.interactable);
+        Assert.Equal("简体中文", page.Find("languageCon/CommonPageUI/txt_lang").GetComponent<Text>().text);
+        Assert.False(page.Find("languageCon/CommonPageUI/btn_prePage").GetComponent<Button>().interactable);
+        Assert.False(page.Find("languageCon/CommonPageUI/btn_nextPage").GetComponent<Button>().interactable);
+        CloseByOptionBar("GameIllustrationsUI");
+
+        Screen.SetResolution(1080, 2340, true);
+        try
+        {
+            OpenTitleSettings();
+            Assert.True(fringe.interactable);
+            // The view keeps the two modes in one group: turning one on turns the other off.
+            smooth.group = fringe.group = page.gameObject.AddComponent<ToggleGroup>();
+            fringe.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+            Assert.Equal((int)UIScreenMode.Fringe, PlayerPrefs.GetInt("UIScreenMode"));
+            Assert.Equal(-88f, UITools.UILayer.sizeDelta.y);
+            smooth.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+            Assert.Equal((int)UIScreenMode.Smooth, PlayerPrefs.GetInt("UIScreenMode"));
+            Assert.Equal(0f, UITools.UILayer.sizeDelta.y);
+            CloseByOptionBar("GameIllustrationsUI");
+        }
+        finally
+        {
+            Screen.SetResolution(1280, 720, true);
+        }
+    }
+
     /// <summary>J4: wiping all data (after a first "no") deletes every slot file and the global file.</summary>
     [Fact]
     public void WipeAllDataDeletesSlotsAndGlobalFile()
