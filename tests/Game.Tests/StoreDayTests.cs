@@ -506,23 +506,6 @@ public class StoreDayTests
     [Fact]
     public void TurnoverRecordShowsTheRankUpAndPaysItsRewards()
     {
-        // (With the ground floor's rent of the data, 100 a day, a new store's day of ~110 in sales
-        // always ends in a loss, so no record is ever set: this test's store pays none.)
-        FloorInfoVO ground = BaseSingle<ConfigManager>.GetInstance().floorInfoDic.Values.First(f => f.floorCount == 1);
-        int rent = ground.rentCost;
-        ground.rentCost = 0;
-        try
-        {
-            PlayADayThatSetsTheRecord();
-        }
-        finally
-        {
-            ground.rentCost = rent;
-        }
-    }
-
-    static void PlayADayThatSetsTheRecord()
-    {
         GameHost.NewStoryGame(2, false);
         RankUpVO rank = BaseSingle<ConfigManager>.GetInstance().GetRankUpVO(1);
         Assert.Equal(0, GameHost.Game.TotalTurnoverExp);
@@ -530,10 +513,32 @@ public class StoreDayTests
         StoreCaseInfoData case2 = GameHost.Game.GetStoreCaseInfoData(2);
         int cases = case2.storeCount;
 
-        // The first day sells its stock; its turnover beats the record (none yet) and rank 1's exp.
-        Assert.True(Play(6000, () => GameHost.Shown("DailyUI3") && Child(GameHost.UI<BaseUI>("DailyUI3").transfrom, "panel/btn_next").gameObject.activeInHierarchy));
-        int turnover = GameHost.Game.GetTodayIncomeData().Turnover;
+        // The proposed five of each sell out but don't cover the day's bills; from the next
+        // morning on the player keeps twenty of each until a day's turnover beats rank 1's exp.
+        int turnover = 0;
+        for (int day = 0; day < 12; day++)
+        {
+            Assert.True(Play(6000, () => GameHost.Shown("DailyUI3") && Child(GameHost.UI<BaseUI>("DailyUI3").transfrom, "panel/btn_next").gameObject.activeInHierarchy));
+            turnover = GameHost.Game.GetTodayIncomeData().Turnover;
+            if (turnover >= rank.exp)
+            {
+                break;
+            }
+            PlayToMorningList();
+            if (day == 0)
+            {
+                TapPlus(0, 15);
+                TapPlus(1, 15);
+            }
+            GameHost.Click("PurchaseListUI", "panel/btn_confirm");
+        }
         Assert.True(turnover >= rank.exp, "turnover " + turnover);
+        int recordDay = GameHost.Game.GetCurrDay();
+        // A day in profit pays tax on it, shown on the report.
+        StoreIncomeData today = GameHost.Game.GetTodayIncomeData();
+        Assert.True(today.Tax > 0);
+        Assert.Equal(today.Tax, today.fixedTax);
+        Assert.Equal("-" + today.Tax, DailyValue("taxCost"));
         int money = Money;
         int coins = GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱);
         GameHost.Click("DailyUI3", "panel/btn_next");
@@ -557,7 +562,7 @@ public class StoreDayTests
         GameHost.Click("ShowProfitRecordUI", "panel/btn");
         Assert.False(GameHost.Shown("ShowProfitRecordUI"));
         PlayToMorningList();
-        Assert.Equal(1, GameHost.Game.GetCurrDay());
+        Assert.Equal(recordDay + 1, GameHost.Game.GetCurrDay());
         GameHost.Click("PurchaseListUI", "panel/btn_confirm");
         LeaveTheStoreOpen();
     }
