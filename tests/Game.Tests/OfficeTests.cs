@@ -525,6 +525,33 @@ public class OfficeTests
         BackToStore("StoreOfficeDesignUI");
     }
 
+    /// <summary>J17: a sales manager opens more custom-combo slots, as many as the manager's restock ability gives.</summary>
+    [Fact]
+    public void SalesManagerOpensMoreComboSlots()
+    {
+        OfficeWithManagers(2);
+        OpenDoor("销售部");
+        Transform slots = GameHost.UI<BaseUI>("StoreOfficeSaleUI").transfrom.Find("btnCon");
+        Assert.False(slots.Find("btn_combo2").GetComponent<Button>().interactable);
+        SetManager("StoreOfficeSaleUI");
+        Assert.True(BaseSingle<ClerkManager>.GetInstance().TryGetStoreMgr(ClerkJobType.首席市场官, out ClerkData mgr));
+        int open = ClerkFormulaUtility.Get销售经理能组合商品的总数(mgr);
+        Assert.True(open >= 2);
+        for (int i = 1; i <= 3; i++)
+        {
+            Assert.Equal(i <= open, slots.Find("btn_combo" + i).GetComponent<Button>().interactable);
+            Assert.False(slots.Find("btn_combo" + i + "/state_noManager").gameObject.activeSelf);
+        }
+        // The second slot now opens the designer, with nothing chosen yet.
+        GameHost.Click(slots, "btn_combo2");
+        Assert.True(GameHost.Shown("PropsSaleModComboUI"));
+        Transform designer = GameHost.UI<BaseUI>("PropsSaleModComboUI").transfrom;
+        Assert.False(designer.Find("panel/btn_confirm").GetComponent<Button>().interactable);
+        GameHost.Click(designer.GetComponentsInChildren<Button>().First(b => b.name == "btn_back").transform, "");
+        Assert.False(GameHost.Shown("PropsSaleModComboUI"));
+        BackToStore("StoreOfficeSaleUI");
+    }
+
     /// <summary>Closes the department's screen and goes back to the store.</summary>
     static void BackToStore(string ui)
     {
