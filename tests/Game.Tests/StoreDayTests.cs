@@ -445,6 +445,34 @@ public class StoreDayTests
         LeaveTheStoreOpen();
     }
 
+    /// <summary>J4: with the settings' switch for sold-out goods on, a product that sells out leaves its shelf box.</summary>
+    [Fact]
+    public void SoldOutGoodsLeaveTheShelfWhenTheSettingIsOn()
+    {
+        GameHost.NewStoryGame(1, false);
+        Settle();
+        GameHost.Click("StoreUI", "btnCon/btn_more");
+        GameHost.Click("StoreInfoUI", "panel/btnCon/btn_Setting");
+        Transform toggle = GameHost.UI<BaseUI>("StoreInfoUI").transfrom.Find("panel/panelCon/StoreInfoSettingUI/settingCon/scrView/itemCon/gameSetCon/tog_game1/FenvovelToggleUI/img_target");
+        GameHost.Tap(toggle);
+        Assert.Equal(1, PlayerPrefs.GetInt("gameSet1"));
+        Button close = GameHost.UI<BaseUI>("StoreInfoUI").transfrom.GetComponentsInChildren<Button>().First(b => b.name == "btn_back" && b.gameObject.activeInHierarchy);
+        GameHost.Click(close.transform, "");
+        try
+        {
+            StorePropsInfoData chips = GameHost.Game.GetStorePropsInfoData(1);
+            StoreCaseBoxEntityData box = BaseSingle<MyStoreManager>.GetInstance().GetStoreCaseBoxEtyData(chips.caseBoxPos);
+            Assert.True(box.HasProps());
+            Assert.True(Play(6000, () => chips.storeCount == 0 && !chips.IsOnSell), "chips left " + chips.storeCount);
+            Assert.False(box.HasProps());
+        }
+        finally
+        {
+            PlayerPrefs.SetInt("gameSet1", 0);
+        }
+        LeaveTheStoreOpen();
+    }
+
     // ------------------------------------------------------------------ J11
 
     static string DailyText(string name)
