@@ -114,7 +114,7 @@ public class GameFormulaUtility
         {
             key = clerkList[UnityEngine.Random.Range(0, clerkList.Count)];
             clerkList.Remove(key);
-            if (randomValue <= dic[key])
+            if (randomValue < dic[key])
                 return key;
             randomValue -= dic[key];
         }

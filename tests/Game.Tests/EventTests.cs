@@ -810,6 +810,21 @@ public class EventTests
         PlayUntil(() => StoreOpenOn(GameHost.Game.GetCurrDay()), 3000);
     }
 
+    // The day's trains are drawn by weight: the guide's own train (weight 0, free) never comes up.
+    [Fact]
+    public void AWeightlessTrainIsNeverDrawn()
+    {
+        GameHost.Boot();
+        Dictionary<int, int> weights = BaseSingle<ConfigManager>.GetInstance().stationTrainInfoDic.Values.ToDictionary(t => t.id, t => t.weight);
+        Assert.Contains(0, weights.Values);
+        for (int seed = 0; seed < 500; seed++)
+        {
+            UnityEngine.Random.InitState(seed);
+            int id = GameFormulaUtility.GetRandomDicKey(weights);
+            Assert.True(weights[id] > 0, "seed " + seed + " drew train " + id);
+        }
+    }
+
     // J29 free fair: 小马哥 on the shopping street offers the next day's fair; signing up marks it
     // signed for the next morning (the free fair's fee only gates the button).
     [Fact]

@@ -515,11 +515,13 @@ public class OfficeTests
         GameHost.Click(item, "");
         money = GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱);
         int mods = shelf.GetCaseModCount();
+        // (The design above may have given more copies of it.)
+        int copies = GameHost.Game.StoreOffice.caseBlueprintDic["103"];
         Press(mod.Find("panel/btn_confirm").GetComponent<Button>());
         GameHost.Frames(600);
         Assert.Equal(money - 300, GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱));
         Assert.Equal(mods + 1, shelf.GetCaseModCount());
-        Assert.False(GameHost.Game.StoreOffice.caseBlueprintDic.TryGetValue("103", out int left) && left > 0);
+        Assert.Equal(copies - 1, GameHost.Game.StoreOffice.caseBlueprintDic.TryGetValue("103", out int left) ? left : 0);
         GameHost.Click("CaseSetModUI", "CommonOptionBarUI/btn_back");
         GameHost.Click("CaseReformSelectUI", "CommonOptionBarUI/btn_back");
         BackToStore("StoreOfficeDesignUI");
