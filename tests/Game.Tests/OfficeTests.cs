@@ -549,8 +549,7 @@ public class OfficeTests
         Assert.True(GameHost.Shown("PropsSaleModComboUI"));
         Transform designer = GameHost.UI<BaseUI>("PropsSaleModComboUI").transfrom;
         Assert.False(designer.Find("panel/btn_confirm").GetComponent<Button>().interactable);
-        GameHost.Click(designer.GetComponentsInChildren<Button>().First(b => b.name == "btn_back").transform, "");
-        Assert.False(GameHost.Shown("PropsSaleModComboUI"));
+        GameHost.ClickBack("PropsSaleModComboUI");
         BackToStore("StoreOfficeSaleUI");
     }
 

@@ -456,8 +456,7 @@ public class StoreDayTests
         Transform toggle = GameHost.UI<BaseUI>("StoreInfoUI").transfrom.Find("panel/panelCon/StoreInfoSettingUI/settingCon/scrView/itemCon/gameSetCon/tog_game1/FenvovelToggleUI/img_target");
         GameHost.Tap(toggle);
         Assert.Equal(1, PlayerPrefs.GetInt("gameSet1"));
-        Button close = GameHost.UI<BaseUI>("StoreInfoUI").transfrom.GetComponentsInChildren<Button>().First(b => b.name == "btn_back" && b.gameObject.activeInHierarchy);
-        GameHost.Click(close.transform, "");
+        GameHost.ClickBack("StoreInfoUI");
         try
         {
             StorePropsInfoData chips = GameHost.Game.GetStorePropsInfoData(1);

@@ -196,8 +196,8 @@ public class StoreLayoutTests
         Assert.Equal(new[] { "1", "2" }, owned);
         GameHost.Click("StoreSetFloorThemeUI", "panel/btn_unset");
         Assert.False(floor.HasTheme());
-        ClickBack("StoreSetFloorThemeUI");
-        ClickBack("StoreFloorInfoUI");
+        GameHost.ClickBack("StoreSetFloorThemeUI");
+        GameHost.ClickBack("StoreFloorInfoUI");
 
         // A finished story (normal difficulty) unlocks the second skin; the building, tapped twice, opens the skins.
         EventData fin = new EventData("FIN_GAME");
@@ -220,7 +220,7 @@ public class StoreLayoutTests
         GameHost.Click(building, "");
         GameHost.Click("StoreSetSkinUI", "panel/btn_nextPage");
         Assert.False(set.interactable);
-        ClickBack("StoreSetSkinUI");
+        GameHost.ClickBack("StoreSetSkinUI");
 
         GameHost.Click("StoreViewFloorUI", "btn_out");
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 500));
@@ -248,7 +248,7 @@ public class StoreLayoutTests
         GameHost.Click("PropsComboDicUI", "panel/btnCon/btn_type2");
         Assert.Equal(1, rows.Cast<Transform>().Count(t => t.gameObject.activeSelf));
         Assert.Contains("可乐", GameHost.Screen());
-        ClickBack("PropsComboDicUI");
+        GameHost.ClickBack("PropsComboDicUI");
         Settle();
     }
 
@@ -271,7 +271,7 @@ public class StoreLayoutTests
         ClickOptionText(GameHost.UI<BaseUI>("PropsShelfRegisterUI"), "保存货架目录");
         Assert.True(first.IsCreated);
         Assert.Equal(onShelf, first.propsList);
-        ClickBack("PropsShelfRegisterUI");
+        GameHost.ClickBack("PropsShelfRegisterUI");
         GameHost.Click("StoreUI", "optionBar/CommonOptionBarUI/btn_back");
 
         // Cola comes off the shelf; applying the preset puts it back in its box.
@@ -292,7 +292,7 @@ public class StoreLayoutTests
         ClickOption(GameHost.UI<BaseUI>("StoreUI"), "b_33");
         ClickOption(GameHost.UI<BaseUI>("PropsShelfRegisterUI"), "b_36");
         Assert.False(first.IsCreated);
-        ClickBack("PropsShelfRegisterUI");
+        GameHost.ClickBack("PropsShelfRegisterUI");
         GameHost.Click("StoreUI", "optionBar/CommonOptionBarUI/btn_back");
         Settle();
     }
@@ -371,15 +371,6 @@ public class StoreLayoutTests
         CommonSignSmallSizeListUI.Instance.btn_confirm.onClick.Invoke();
         GameHost.Frames(30);
         return row.vo;
-    }
-
-    /// <summary>The back button of a screen's option bar.</summary>
-    private static void ClickBack(string ui)
-    {
-        Button back = GameHost.UI<BaseUI>(ui).transfrom.GetComponentsInChildren<Button>().First(b => b.name == "btn_back" && b.gameObject.activeInHierarchy);
-        back.onClick.Invoke();
-        GameHost.Frames(30);
-        Assert.False(GameHost.Shown(ui));
     }
 
     /// <summary>The store's go-out button, the city, then the street of a scene.</summary>
