@@ -10,13 +10,20 @@ using UnityEngine;
 public class FairFormulaUtility
 {
     /// <summary>
+    /// A time that starts at start seconds and falls by perStep for every 25 points of the
+    /// ability, never below min.
+    /// </summary>
+    private static float StepTime(ClerkData clerkDA, ClerkAbilityType type, float start, float perStep, float min)
+    {
+        return Mathf.Max(start - clerkDA.GetAbility(type) / 25.0f * perStep, min);
+    }
+
+    /// <summary>
     /// 展会收银时间(s)：收银 50 时 1.75s，不少于 0.25s
     /// </summary>
     public static float FairClerkPaymentTime(ClerkData clerkDA)
     {
-        int cashier = clerkDA.GetAbility(ClerkAbilityType.cashier);
-        float res = 2.25f - cashier / 25.0f * 0.25f;
-        return Mathf.Max(res, 0.25f);
+        return StepTime(clerkDA, ClerkAbilityType.cashier, 2.25f, 0.25f, 0.25f);
     }
 
     /// <summary>
@@ -24,9 +31,7 @@ public class FairFormulaUtility
     /// </summary>
     public static float FairDestructionBoxTime(ClerkData clerkDA)
     {
-        int carry = clerkDA.GetAbility(ClerkAbilityType.carry);
-        float res = 10f - carry / 25.0f * 1f;
-        return Mathf.Max(res, 2f);
+        return StepTime(clerkDA, ClerkAbilityType.carry, 10f, 1f, 2f);
     }
 
     /// <summary>
@@ -34,9 +39,7 @@ public class FairFormulaUtility
     /// </summary>
     public static float FairFixBoxTime(ClerkData clerkDA)
     {
-        int build = clerkDA.GetAbility(ClerkAbilityType.build);
-        float res = 8f - build / 25.0f * 1f;
-        return Mathf.Max(res, 1.5f);
+        return StepTime(clerkDA, ClerkAbilityType.build, 8f, 1f, 1.5f);
     }
 
     /// <summary>
@@ -44,9 +47,7 @@ public class FairFormulaUtility
     /// </summary>
     public static float FairRobGuest(ClerkData clerkDA)
     {
-        int eloq = clerkDA.GetAbility(ClerkAbilityType.eloq);
-        float res = 10f - eloq / 25.0f * 1f;
-        return Mathf.Max(res, 2f);
+        return StepTime(clerkDA, ClerkAbilityType.eloq, 10f, 1f, 2f);
     }
 
     /// <summary>
