@@ -11,6 +11,7 @@ public class ClerkImageUI : BaseUI
         return UITools.GetUIEntity<ClerkImageUI>("ClerkImageUI");
     }
 
+    public Button btn;
     private GameObject norAssets;
     public RawImage img_head;
     public RawImage img_body;
@@ -30,6 +31,7 @@ public class ClerkImageUI : BaseUI
     protected override void InitUI()
     {
         base.InitUI();
+        btn = transfrom.GetComponent<Button>();
         norAssets = transfrom.Find("norAssets").gameObject;
         img_head = norAssets.GetComponent<RawImage>();
         img_body = img_head.transform.GetComponentByChild<RawImage>("img_body");

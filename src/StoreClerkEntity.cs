@@ -38,6 +38,7 @@ public class StoreClerkEntity
         clerkDA = da;
         assets = ClerkImageUI.GetNewEntity();
         assets.SetData(clerkDA);
+        assets.btn.onClick.AddListener(OnClerkClickHandle);
         assets.transfrom.localScale = Vector3.one;
 
         talkUI = TalkUI.GetNewEntity();
@@ -392,6 +393,7 @@ public class StoreClerkEntity
         talkUI = null;
         assets.RecoveryPendant();
         UITools.RecoveryUIEntity(assets);
+        assets.btn.onClick.RemoveListener(OnClerkClickHandle);
         assets = null;
         clerkDA = null;
         mgr = null;

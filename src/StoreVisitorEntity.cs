@@ -34,6 +34,7 @@ public class StoreVisitorEntity {
 		//美术资源
 		assets = VisitorImageUI.GetNewEntity();
 		assets.SetImage(vVO.icon);
+		assets.btn.onClick.AddListener(OnVisitorClickHandle);
 		//talk资源
 		talkUI = TalkUI.GetNewEntity();
 		talkUI.SetParent(assets.transfrom);

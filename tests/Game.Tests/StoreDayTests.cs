@@ -814,4 +814,41 @@ public class StoreDayTests
         Assert.True(Play(3000, () => Props.All(p => p.storeCount + p.oneDaySaleCount == stock[p.id] + order[p.id])));
         LeaveTheStoreOpen();
     }
+
+    /// <summary>The store's info panel, after a tap on the first shown picture of that name (a visitor's or a clerk's).</summary>
+    static Transform TapInStore(string picture, string button)
+    {
+        StoreUI store = GameHost.UI<StoreUI>("StoreUI");
+        Transform shown = null;
+        Assert.True(Play(6000, () => (shown = store.frontUI.transfrom.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == picture)) != null));
+        GameHost.Click(shown, button);
+        Assert.True(store.etyInfoUI.isShow);
+        return store.etyInfoUI.transfrom.Find("panel");
+    }
+
+    /// <summary>J10: a tap on a visitor's picture shows the info panel with that visitor.</summary>
+    [Fact]
+    public void TappingAVisitorShowsItsInfo()
+    {
+        GameHost.NewStoryGame(2, false);
+        Transform panel = TapInStore("VisitorImageUI", "img_icon/img");
+        Texture icon = panel.Find("visitorInfo/item/img_icon").GetComponent<RawImage>().texture;
+        VisitorVO visitor = BaseSingle<ConfigManager>.GetInstance().visitorDic.Values.First(v => v.icon == icon.name);
+        Assert.True(panel.Find("visitorInfo").gameObject.activeSelf);
+        Assert.Equal(visitor.ColorName, panel.Find("visitorInfo/txt_name").GetComponent<Text>().text);
+        GameHost.Click(panel, "btn_close");
+        LeaveTheStoreOpen();
+    }
+
+    /// <summary>J10: a tap on a clerk's picture shows the info panel with that clerk.</summary>
+    [Fact]
+    public void TappingAClerkShowsItsInfo()
+    {
+        GameHost.NewStoryGame(2, false);
+        Transform panel = TapInStore("ClerkImageUI", "");
+        Assert.True(panel.Find("clerkInfo").gameObject.activeSelf);
+        Assert.Equal(GameHost.Game.GetClerkDic().Values.Single().ColorName, panel.Find("clerkInfo/txt_name").GetComponent<Text>().text);
+        GameHost.Click(panel, "btn_close");
+        LeaveTheStoreOpen();
+    }
 }
