@@ -70,6 +70,7 @@ public class StoreOfficeHRUI : StoreOfficeBaseUI
     public override void ShowUI()
     {
         base.ShowUI();
+        btn_Fire.interactable = true;
         RenderPanel();
     }
 

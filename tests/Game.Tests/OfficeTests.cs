@@ -733,4 +733,29 @@ public class OfficeTests
         Assert.True(GameHost.Game.GetStoreTalentDic()["2c"].isActivity);
         Assert.Equal(max + 1, GameHost.Game.MaxClerkCount);
     }
+
+    /// <summary>J24: firing down to the last clerk turns the fire button off; after a new hire it is on again.</summary>
+    [Fact]
+    public void FireButtonIsOnAgainAfterANewHire()
+    {
+        GameHost.NewStoryGame(2, false);
+        HireRecommended();
+        EnterOfficeAgain();
+        OpenDoor("人事部");
+        GameHost.Click("StoreOfficeHRUI", "btnCon/btn_Fire");
+        Row(0);
+        Press(List.btn_confirm);
+        GameHost.Click("DialogUI", "panel/btn_confirm");
+        Talk();
+        Assert.False(List.isShow);
+        Assert.False(GameHost.Enabled("StoreOfficeHRUI", "btnCon/btn_Fire"));
+        BackToStore("StoreOfficeHRUI");
+        HireRecommended();
+        EnterOfficeAgain();
+        OpenDoor("人事部");
+        GameHost.Click("StoreOfficeHRUI", "btnCon/btn_Fire");
+        Assert.True(List.isShow);
+        Press(List.btn_close);
+        BackToStore("StoreOfficeHRUI");
+    }
 }
