@@ -293,6 +293,18 @@ public class ShowFairResultUI : BaseCustomUI
                     str = str + configMgr.gameTextDic["c_41"] + "+" + dic[key] + "\n";
                     _gm.AddStoreCurrency(StoreCurrencyType.铜钱, dic[key]);
                     break;
+                case FairRewardType.图纸:
+                    str = str + BaseSingle<ConfigManager>.GetInstance().GetCaseBlueprintVO(dic[key]).ColorName + "\n"; _spd.type = StoreProductType.设计图blueprint;
+                    _spd.productID = dic[key];
+                    _spd.count = 1;
+                    _gm.AddStoreProductAndShowTip(_spd);
+                    break;
+                case FairRewardType.教材:
+                    str = str + BaseSingle<ConfigManager>.GetInstance().GetTextbookVO(dic[key]).ColorName + "\n"; _spd.type = StoreProductType.教材textbook;
+                    _spd.productID = dic[key];
+                    _spd.count = 1;
+                    _gm.AddStoreProductAndShowTip(_spd);
+                    break;
             }
         }
         // Each reward adds one line, so the text ends with a trailing newline.

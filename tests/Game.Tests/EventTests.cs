@@ -853,4 +853,30 @@ public class EventTests
         GameHost.ClickBuilding(11);
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI"), 500));
     }
+
+    /// <summary>J29: a blueprint and a textbook won at the fair are given with its result, as a case prize is.</summary>
+    [Fact]
+    public void TheFairResultGivesItsBlueprintAndTextbookPrizes()
+    {
+        TheFreeFairIsSignedAtXiaoMaGe();
+        int day = GameHost.Game.GetCurrDay();
+        PlayUntil(() => GameHost.Shown("FairPrepareUI"), 12000);
+        Transform prepare = GameHost.UI<BaseUI>("FairPrepareUI").transfrom;
+        GameHost.Click(prepare, "panel/clerklist/clerk1");
+        GameHost.Click(CommonSignNormalSizeListUI.Instance.btn_confirm.transform, "");
+        Press(prepare.Find("panel/btn_confirm"));
+        PlayUntil(() => GameHost.Shown("FairChartUI"), 30000, new[] { FairAnswers[0] });
+        // The rank reached pays a blueprint and a textbook, as a free fair draws them for its first two ranks.
+        int blueprint = BaseSingle<ConfigManager>.GetInstance().GetCaseBlueprintWhitLevel(2)[0].id;
+        int textbook = BaseSingle<ConfigManager>.GetInstance().GetTextbookWithLevel(2)[0].id;
+        int rank = BaseSingle<FairManager>.GetInstance().GetMyFairStoreData().sellRank;
+        GameHost.Game.GameFair.SetFairReward(rank, new Dictionary<string, int> { { "6", blueprint }, { "7", textbook } });
+        OfficeManager office = BaseSingle<OfficeManager>.GetInstance();
+        int blueprints = office.GetCaseBlueprintCount(blueprint);
+        int textbooks = office.GetTextbookCount(textbook);
+        PlayUntil(() => GameHost.Shown("ShowFairResultUI"), 3000, new[] { FairAnswers[1] });
+        Assert.Equal(blueprints + 1, office.GetCaseBlueprintCount(blueprint));
+        Assert.Equal(textbooks + 1, office.GetTextbookCount(textbook));
+        PlayUntil(() => StoreOpenOn(day + 2), 12000, FairAnswers);
+    }
 }
