@@ -89,10 +89,15 @@ namespace UnityEngine
             Object o;
             if (s_Placeholders.TryGetValue(key, out o) && !Object.IsNull(o)) return o;
             o = Placeholders.Create(t, name);
-            // A view file <path>.prefab lists parts (a path a line) the code counts before it looks them up.
+            // A view file <path>.prefab lists parts (a path a line) the code counts or looks for; their
+            // parents are plain objects that hold the listed parts and no others.
             if (file != null && o is GameObject && file.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase))
+            {
+                var parts = new List<Transform>();
                 foreach (string part in File.ReadAllLines(file))
-                    if (part.Trim().Length > 0) ((GameObject)o).transform.Find(part.Trim());
+                    if (part.Trim().Length > 0) parts.Add(((GameObject)o).transform.Find(part.Trim()));
+                foreach (Transform part in parts) part.parent.gameObject.m_Auto = false;
+            }
             if (o != null) s_Placeholders[key] = o;
             return o;
         }

@@ -879,4 +879,29 @@ public class EventTests
         Assert.Equal(textbooks + 1, office.GetTextbookCount(textbook));
         PlayUntil(() => StoreOpenOn(day + 2), 12000, FairAnswers);
     }
+
+    /// <summary>J29: the opponents tab of the story fair's and the free fair's sign-up shows the first rival clerk's six abilities.</summary>
+    [Fact]
+    public void TheFairsOpponentsTabShowsTheRivalClerks()
+    {
+        NewGame(1);
+        JumpToStory(2);
+        GoOut();
+        GameHost.ClickBuilding(10);
+        PlayStoryTalks();
+        GameHost.Click("StreetUI", "btn_story");
+        foreach (string ui in new[] { "StoryFairUI", "FreeFairUI" })
+        {
+            GameHost.Click(ui, "panel/btnCon/btn_type2");
+            Transform opp = GameHost.UI<BaseUI>(ui).transfrom.Find("panel/opponentCon");
+            Assert.True(opp.gameObject.activeSelf);
+            Assert.Contains(BaseSingle<ConfigManager>.GetInstance().fairClerkDic.Values, c => opp.Find("txt_clerkName").GetComponent<Text>().text.Contains(c.name));
+            Assert.Equal(6, opp.Find("info").Cast<Transform>().Count(t => t.Find("txt_score").GetComponent<Text>().text != ""));
+            GameHost.Click(ui, "CommonOptionBarUI/btn_back");
+            if (ui == "StoryFairUI")
+            {
+                GameHost.ClickNpc("剁手节");
+            }
+        }
+    }
 }
