@@ -59,6 +59,7 @@ public class UpdateLogUI : BaseUI
         btn_type2 = _btnCon.Find("btn_type2").GetComponent<Button>();
 
         opBarHandleDic = new Dictionary<string, Action>();
+        opBarHandleDic.Add("提意见", OnBtnClick);
     }
 
     public override void ShowUI()

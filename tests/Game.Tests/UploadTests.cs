@@ -6,23 +6,20 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class UploadTests
 {
-    // What GameDataManager.UpdateGameData uploads to: ftp://ftp.example:21/gameData/ as FTP_USER.
-    const string Host = "ftp.example";
+    // The game's FTP port; each upload names its host, folder and user.
     const int Port = 21;
 
     /// <summary>J4: the settings page's upload button puts the slot's save, byte for byte, on the FTP server.</summary>
     [Fact]
     public void UploadButtonSendsTheSaveToTheFtpServer()
     {
-        IPAddress address = LoopbackAddressOf(Host);
-        string root = Path.Combine(Path.GetTempPath(), "ftp-root-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(Path.Combine(root, "gameData"));
-        Process server = StartServer(address, root);
-        try
+        // What GameDataManager.UpdateGameData uploads to: ftp://ftp.example:21/gameData/ as FTP_USER.
+        WithServer("ftp.example", "gameData", "FTP_USER", "FTP_PASSWORD", dir =>
         {
             GameHost.NewStoryGame(1, true);
             GameHost.Click("StoreUI", "btnCon/btn_more");
@@ -33,7 +30,7 @@ public class UploadTests
             string screen = GameHost.Screen();
             Assert.Contains("上传完成", screen);
 
-            string[] files = Directory.GetFiles(Path.Combine(root, "gameData"));
+            string[] files = Directory.GetFiles(dir);
             string file = Assert.Single(files);
             string code = Path.GetFileName(file).Substring("gqxd_".Length).Replace(".sd", "");
             Assert.Contains(code, screen);
@@ -42,6 +39,53 @@ public class UploadTests
             GameHost.Click("DialogUI", "panel/btn_confirm");
             GameHost.Click("StoreInfoUI", "CommonOptionBarUI/btn_back");
             Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 1000));
+        });
+    }
+
+    /// <summary>J38: the update log's proposal page sends a typed proposal to the feedback server; an empty one is not sent.</summary>
+    [Fact]
+    public void AProposalIsSentToTheFeedbackServer()
+    {
+        WithServer("ftp.feedback.example", "proposal", "FTP_USER", "FTP_PASSWORD", dir =>
+        {
+            GameHost.EnterLogin();
+            GameHost.Click("LoginUI", "btn_start");
+            GameHost.Click("GameDataFileUI", "panel/btn_log");
+            Transform ui = GameHost.UI<BaseUI>("UpdateLogUI").transfrom;
+            GameHost.Click(ui.Find("CommonOptionBarUI/btnCon").Cast<Transform>().Single(t => t.gameObject.activeSelf && t.Find("Text").GetComponent<Text>().text == "提意见"), "");
+            GameHost.Click(ui, "panel/proposalCon/btn_send");
+            Assert.False(GameHost.Shown("DialogUI"));
+            Assert.Empty(Directory.GetFiles(dir));
+            ui.Find("panel/proposalCon/txt").GetComponent<InputField>().text = "多一些货架";
+            GameHost.Click(ui, "panel/proposalCon/btn_send");
+            Assert.True(GameHost.Shown("DialogUI"));
+            Assert.Equal("多一些货架", File.ReadAllText(Assert.Single(Directory.GetFiles(dir))));
+            GameHost.Click("DialogUI", "panel/btn_confirm");
+            GameHost.ClickBack("UpdateLogUI");
+        });
+    }
+
+    /// <summary>J38: an error the game logs goes to the error-log server (a release build: GameConst.IsDebug off).</summary>
+    [Fact]
+    public void ALoggedErrorIsSentToTheErrorLogServer()
+    {
+        WithServer("ftp.logs.example", "erroeLog", "<FTP_USER>", "<FTP_PASSWORD>", dir =>
+        {
+            GameHost.EnterLogin();
+            UnityEngine.Debug.LogError("an error of the game");
+            Assert.Contains("an error of the game", File.ReadAllText(Assert.Single(Directory.GetFiles(dir))));
+        });
+    }
+
+    /// <summary>Runs test with the FTP server of that host on loopback, given the path of its folder dir.</summary>
+    static void WithServer(string host, string dir, string user, string password, Action<string> test)
+    {
+        string root = Path.Combine(Path.GetTempPath(), "ftp-root-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(root, dir));
+        Process server = StartServer(LoopbackAddressOf(host), root, user, password);
+        try
+        {
+            test(Path.Combine(root, dir));
         }
         finally
         {
@@ -68,11 +112,11 @@ public class UploadTests
     }
 
     /// <summary>Debian's pyftpdlib with the game's user, write access, on the game's port; waits until it listens.</summary>
-    static Process StartServer(IPAddress address, string root)
+    static Process StartServer(IPAddress address, string root, string user, string password)
     {
         ProcessStartInfo info = new ProcessStartInfo("/usr/bin/python3");
         foreach (string arg in new[] { "-m", "pyftpdlib", "-i", address.ToString(), "-p", Port.ToString(), "-w",
-            "-d", root, "-u", "FTP_USER", "-P", "FTP_PASSWORD" })
+            "-d", root, "-u", user, "-P", password })
         {
             info.ArgumentList.Add(arg);
         }
