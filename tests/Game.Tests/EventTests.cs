@@ -860,11 +860,7 @@ public class EventTests
     {
         TheFreeFairIsSignedAtXiaoMaGe();
         int day = GameHost.Game.GetCurrDay();
-        PlayUntil(() => GameHost.Shown("FairPrepareUI"), 12000);
-        Transform prepare = GameHost.UI<BaseUI>("FairPrepareUI").transfrom;
-        GameHost.Click(prepare, "panel/clerklist/clerk1");
-        GameHost.Click(CommonSignNormalSizeListUI.Instance.btn_confirm.transform, "");
-        Press(prepare.Find("panel/btn_confirm"));
+        GoToTheFair();
         PlayUntil(() => GameHost.Shown("FairChartUI"), 30000, new[] { FairAnswers[0] });
         // The rank reached pays a blueprint and a textbook, as a free fair draws them for its first two ranks.
         int blueprint = BaseSingle<ConfigManager>.GetInstance().GetCaseBlueprintWhitLevel(2)[0].id;
@@ -878,6 +874,18 @@ public class EventTests
         Assert.Equal(blueprints + 1, office.GetCaseBlueprintCount(blueprint));
         Assert.Equal(textbooks + 1, office.GetTextbookCount(textbook));
         PlayUntil(() => StoreOpenOn(day + 2), 12000, FairAnswers);
+    }
+
+    /// <summary>The signed fair's morning: one clerk picked, off to the fair, past its rules.</summary>
+    static void GoToTheFair()
+    {
+        PlayUntil(() => GameHost.Shown("FairPrepareUI"), 12000);
+        Transform prepare = GameHost.UI<BaseUI>("FairPrepareUI").transfrom;
+        GameHost.Click(prepare, "panel/clerklist/clerk1");
+        GameHost.Click(CommonSignNormalSizeListUI.Instance.btn_confirm.transform, "");
+        Press(prepare.Find("panel/btn_confirm"));
+        PlayUntil(() => GameHost.Shown("ShowFairRuleUI"), 3000);
+        PlayUntil(() => !GameHost.Shown("ShowFairRuleUI"), 500, FairAnswers);
     }
 
     /// <summary>J29: the opponents tab of the story fair's and the free fair's sign-up shows the first rival clerk's six abilities.</summary>
@@ -903,5 +911,20 @@ public class EventTests
                 GameHost.ClickNpc("剁手节");
             }
         }
+    }
+
+    /// <summary>J29: at the fair, the info panel's opponents tab shows the first rival clerk's six abilities.</summary>
+    [Fact]
+    public void TheFairsInfoPanelShowsTheRivalClerks()
+    {
+        TheFreeFairIsSignedAtXiaoMaGe();
+        int day = GameHost.Game.GetCurrDay();
+        GoToTheFair();
+        GameHost.Click(GameHost.UI<BaseUI>("FairUI").transfrom, "btnCon/btn_more");
+        GameHost.Click("FairInfoUI", "panel/btnCon/btn_Opp");
+        Transform info = GameHost.UI<BaseUI>("FairInfoUI").transfrom.Find("panel/panelCon/FairInfoOpponentUI/info");
+        Assert.Equal(6, info.Cast<Transform>().Count(t => t.Find("txt_score").GetComponent<Text>().text != ""));
+        GameHost.Click("FairInfoUI", "CommonOptionBarUI/btn_back");
+        PlayUntil(() => StoreOpenOn(day + 2), 45000, FairAnswers);
     }
 }
