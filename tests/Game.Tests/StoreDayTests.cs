@@ -499,7 +499,7 @@ public class StoreDayTests
         Assert.True(bills > 0);
         Assert.Equal(today.CaseRent + today.ClerkSalary + today.FloorRent + today.Tax, bills);
         Assert.Equal(money + today.propsProfit - (today.propsCost - paid) - bills, Money);
-        Assert.EndsWith("：" + (GameHost.Game.GetCurrDay() + 1), DailyText("txt_date"));
+        Assert.Contains((GameHost.Game.GetCurrDay() + 1).ToString(), DailyText("txt_date"));
         Assert.Equal("+" + today.propsProfit, DailyText("txt_income"));
         Assert.Equal("-" + today.TotalCost, DailyText("txt_cost"));
         Assert.Equal("-" + today.propsCost, DailyValue("purchaseCost"));

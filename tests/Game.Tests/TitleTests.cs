@@ -113,6 +113,33 @@ public class TitleTests
         GameHost.NewStoryGame(3, true);
     }
 
+    /// <summary>J3, J4: the save dialog's buttons, the guide switch and the settings tab read what they do.</summary>
+    [Fact]
+    public void LabelsSayWhatTheyDo()
+    {
+        GameHost.NewStoryGame(1, true);
+        GameHost.EnterLogin();
+        GameHost.OpenSlot(1);
+        // An occupied slot: confirm continues, cancel (red) deletes.
+        Assert.Equal("继续游戏", Label("GameDataFileDialogUI", "panel/btn_confirm/Text"));
+        Assert.Contains("删除", Label("GameDataFileDialogUI", "panel/btn_cancel/Text"));
+        GameHost.EmptySlot(1);
+        GameHost.OpenSlot(1);
+        if (GameHost.Shown("GameDataFileDialogUI"))
+        {
+            GameHost.Click("GameDataFileDialogUI", "panel/btn_confirm");
+        }
+        // The guide switch is on when the panel opens, and on plays the guide.
+        Assert.Equal("播放新手引导", Label("StoryModeSettingUI", "panel/guide/txt_guide"));
+        GameHost.Click("StoryModeSettingUI", "panel/btn_confirm");
+        GameHost.Click(UITools.PopLayer, "ani_introDesc(Clone)/btn");
+        GameHost.WaitForStore(1);
+        GameHost.Click("StoreUI", "btnCon/btn_more");
+        Assert.Equal("设置", Label("StoreInfoUI", "panel/btnCon/btn_Setting/Text"));
+        Assert.Equal("商品", Label("StoreInfoUI", "panel/btnCon/btn_Props/Text"));
+        GameHost.ClickBack("StoreInfoUI");
+    }
+
     /// <summary>J4: sound switches kept in PlayerPrefs, from the title's settings and from the store's.</summary>
     [Fact]
     public void SettingsKeepSoundSwitchesAndLeadBackToTheMenu()
@@ -405,6 +432,11 @@ public class TitleTests
         GameHost.Click("GameDataFileDialogUI", "panel/btn_confirm");
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 3000));
         GameHost.Frames(50);
+    }
+
+    private static string Label(string ui, string path)
+    {
+        return GameHost.UI<BaseUI>(ui).transfrom.Find(path).GetComponent<Text>().text;
     }
 
     private static string Text(string key)
