@@ -89,7 +89,7 @@ public class CityTests
     /// tap when the marker is inside the zone (win) or outside it (lose); the gauge (type 2) by
     /// holding the button while the gauge is below the target (win) or above it (lose).
     /// </summary>
-    static void PlayMiniGame(bool win)
+    internal static void PlayMiniGame(bool win)
     {
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("MiniGameUI_type1") || GameHost.Shown("MiniGameUI_type2"), 200), GameHost.Screen());
         if (GameHost.Shown("MiniGameRuleUI"))

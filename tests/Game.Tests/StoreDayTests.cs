@@ -814,4 +814,54 @@ public class StoreDayTests
         Assert.True(Play(3000, () => Props.All(p => p.storeCount + p.oneDaySaleCount == stock[p.id] + order[p.id])));
         LeaveTheStoreOpen();
     }
+
+    static bool GuideDonePanel()
+    {
+        return GameHost.Shown("ShowTipGuideDoneUI") && Child(GameHost.UI<BaseUI>("ShowTipGuideDoneUI").transfrom, "panel/btn").gameObject.activeInHierarchy;
+    }
+
+    /// <summary>J7: each guide step can be done once given: goods on shelves, a product signed in the city, a clerk hired there; then the story starts.</summary>
+    [Fact]
+    public void GuideStepsCanEachBeDoneWhenGiven()
+    {
+        GameHost.NewStoryGame(2, true);
+        Assert.True(Play(1000, () => GameHost.Shown("GuideUI") && !PopUpShown()), GameHost.Screen());
+        GuideData guide = GameHost.Game.CurrGuideData;
+        MyStoreManager store = BaseSingle<MyStoreManager>.GetInstance();
+        StoreCaseBoxEntityData first = store.GetStoreCaseBoxEtyData(GameHost.Game.GetStorePropsInfoData(1).caseBoxPos);
+        StoreInsideCaseEntityData shelf = store.GetStoreInsideCaseEtyData(first.floorIndex, first.caseIndex);
+        PutOnBox((shelf.function as SCBaseShelfFunctionData).boxList.First(b => !b.HasProps()), 1);
+        Assert.True(Play(2000, () => guide.GetData(1) == 1));
+        PutOnBox(first, 2);
+        Assert.True(Play(2000, GuideDonePanel));
+        GameHost.Click("ShowTipGuideDoneUI", "panel/btn");
+        Assert.True(Play(500, () => guide.id == 2 && !PopUpShown()));
+
+        // Step 2: the first step's reward lets the player out, with the coins for chocolate (200).
+        GameHost.GoOut();
+        GameHost.ClickBuilding(13);
+        GameHost.Click(GameHost.UI<BaseUI>("StreetUI").transfrom.Find("npcCon").GetChild(0), "");
+        GameHost.Click("SupplierUI", "panel/propsCon/btn_sign");
+        Assert.True(Play(2000, GuideDonePanel), GameHost.Screen());
+        Assert.True(GameHost.Game.GetStorePropsInfoData(3).IsSign);
+        GameHost.Click("ShowTipGuideDoneUI", "panel/btn");
+        Assert.True(Play(500, () => guide.id == 3 && !PopUpShown()));
+
+        // Step 3: an applicant of the talent market hired (the interview's game won).
+        GameHost.Click("StreetUI", "btn_out");
+        GameHost.ClickBuilding(12);
+        Transform cards = GameHost.UI<BaseUI>("StreetUI").transfrom.Find("npcCon");
+        GameHost.Click(cards.GetChild(0), "");
+        GameHost.Click("InterviewUI", "panel/btn_sign");
+        CityTests.PlayMiniGame(true);
+        Assert.True(Play(2000, GuideDonePanel), GameHost.Screen());
+        Assert.Equal(2, GameHost.Game.GetClerkDic().Count);
+        GameHost.Click("ShowTipGuideDoneUI", "panel/btn");
+        Assert.True(Play(500, () => GameHost.Game.CurrGuideData == null && !PopUpShown()));
+        Assert.Equal(1, GameHost.Game.GameStory.id);
+        GameHost.Click("StreetUI", "btn_out");
+        GameHost.ClickBuilding(11);
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 500));
+        LeaveTheStoreOpen();
+    }
 }
