@@ -853,4 +853,49 @@ public class EventTests
         GameHost.ClickBuilding(11);
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI"), 500));
     }
+
+    /// <summary>J31: chapter 5's trip (its talk at the station first) meets the story's event, so its report ends the chapter and the ending follows.</summary>
+    [Fact]
+    public void TheStoryTripEndsChapterFiveAndTheEndingFollows()
+    {
+        NewGame(1);
+        JumpToStory(5);
+        GoOut();
+        // a second clerk keeps the store: 白小姐's review reward
+        GameHost.ClickBuilding(16);
+        GameHost.ClickNpc("活动");
+        Transform eval = GameHost.UI<BaseUI>("ActivityUI").transfrom.Find("panel/evalCon");
+        if (eval.Find("btn_eval").gameObject.activeSelf)
+        {
+            GameHost.Click(eval, "btn_eval");
+        }
+        Press(eval.Find("btn_reward"));
+        ClickThrough();
+        GameHost.ClickNpc("活动");
+        GameHost.Click("StreetUI", "btn_out");
+        GameHost.ClickBuilding(15);
+        PlayStoryTalks();
+        GameHost.ClickBack("StationUI");
+
+        // the story's trip is the first track
+        Assert.True(StationManager.Instance.GetStationList()[0].IsStory);
+        Press(OpenTeamUp().Find("btn_confirm"));
+        TeamtravelData trip = GameHost.Game.GameStation.travelDA;
+        ClerkData leader = GameHost.Game.GetClerk(trip.leaderId);
+        ClickThrough();
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("City(Clone)") != null && !GameHost.Shown("BlackUI"), 500));
+        GameHost.ClickBuilding(11);
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI"), 500));
+        PlayUntil(() => leader.IsTravel, 3000);
+        PlayUntil(() => GameHost.Shown("ShowStationReportEndUI"), 60000, null, AnswerTrip);
+        Assert.True(trip.HasDataPrefs("1"));
+        Transform reportBtn = GameHost.UI<BaseUI>("ShowStationReportEndUI").transfrom.Find("btn");
+        Assert.True(EngineLoop.RunUntil(() => reportBtn.gameObject.activeSelf, 2000));
+        Press(reportBtn);
+        Assert.Equal(6, GameHost.Game.GameStory.id);
+        PlayUntil(() => GameHost.Shown("FinalSceneUI"), 20000);
+        Assert.Null(GameHost.Game.GameStory);
+        GameHost.Click("FinalSceneUI", "obj/btn");
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("LoginUI"), 1000));
+    }
 }
