@@ -243,7 +243,7 @@ public class EventTests
         return n;
     }
 
-    // J32: chapter 4's talk on the pedestrian street gives the loan; the street's story button repays it.
+    // J32: chapter 4's talk on the pedestrian street gives the loan; the street's story button repays it, and the chapter's reward clerk joins.
     [Fact]
     public void TheStoryLoanIsRepaidFromTheStreetAndTheStoryMovesOn()
     {
@@ -257,9 +257,11 @@ public class EventTests
         Assert.Equal(5000, loan.reLoan);
         Assert.Equal(30, loan.reLoanTime);
 
-        // the loan page shows, the back button leaves it unpaid
+        // the loan page shows, its second tab the chapter's reward clerk; the back button leaves it unpaid
         GameHost.Click("StreetUI", "btn_story");
         Assert.True(GameHost.Shown("StoryLoanUI"));
+        GameHost.Click("StoryLoanUI", "panel/btnCon/btn_type2");
+        Assert.Contains("阿福", GameHost.UI<BaseUI>("StoryLoanUI").transfrom.Find("panel/clerkCon/txt_name").GetComponent<Text>().text);
         GameHost.Click("StoryLoanUI", "CommonOptionBarUI/btn_back");
         Assert.NotNull(GameHost.Game.CurrLoanData);
 
@@ -271,6 +273,7 @@ public class EventTests
         Assert.Equal(money - 5000, GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱));
         PlayStoryTalks();
         Assert.Equal(5, GameHost.Game.GameStory.id);
+        Assert.Contains(GameHost.Game.GetClerkDic().Values, c => c.name == "阿福");
         Assert.False(GameHost.UI<BaseUI>("StreetUI").transfrom.Find("btn_story").gameObject.activeSelf);
         GameHost.Click("StreetUI", "btn_out");
         GameHost.ClickBuilding(11);
