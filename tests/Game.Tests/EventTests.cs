@@ -901,4 +901,53 @@ public class EventTests
         GameHost.Click("FinalSceneUI", "obj/btn");
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("LoginUI"), 1000));
     }
+
+    /// <summary>J33: on the festival ticket's day the station lists its trip first, can be left, and sends a team on it (the ticket is its fare).</summary>
+    [Fact]
+    public void TheFestivalTicketsTripGoesFromTheStation()
+    {
+        NewGame(2);
+        GoOut();
+        // a second clerk keeps the store (白小姐's review reward), then the ticket won
+        GameHost.ClickBuilding(16);
+        GameHost.ClickNpc("活动");
+        Transform panel = GameHost.UI<BaseUI>("ActivityUI").transfrom.Find("panel");
+        if (panel.Find("evalCon/btn_eval").gameObject.activeSelf)
+        {
+            GameHost.Click("ActivityUI", "panel/evalCon/btn_eval");
+        }
+        Press(panel.Find("evalCon/btn_reward"));
+        ClickThrough();
+        GameHost.ClickNpc("活动");
+        GameHost.Game.AddStoreCurrency(StoreCurrencyType.铜钱, 250);
+        GameHost.ClickNpc("活动");
+        Press(panel.Find("scratchCon/scrView/itemCon/ActivityItemUI1/btn_get"));
+        PassMiniGameIntro();
+        PlayType3(GameHost.UI<BaseUI>("MiniGameUI_type3").transfrom, true);
+        ClickThrough();
+        Assert.True(BaseSingle<ActivityManager>.GetInstance().Has元宵门票());
+        GameHost.Click("StreetUI", "btn_out");
+
+        GameHost.ClickBuilding(15);
+        Assert.True(GameHost.Shown("StationUI"));
+        Assert.Equal(102, StationManager.Instance.GetStationList()[0].id);
+        GameHost.ClickBack("StationUI");
+        Assert.NotNull(GameObject.Find("City(Clone)"));
+
+        int coins = GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱);
+        Press(OpenTeamUp().Find("btn_confirm"));
+        TeamtravelData trip = GameHost.Game.GameStation.travelDA;
+        Assert.Equal(102, trip.siVO.id);
+        Assert.Equal(coins, GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱));
+        ClickThrough();
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("City(Clone)") != null && !GameHost.Shown("BlackUI"), 500));
+        GameHost.ClickBuilding(11);
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI"), 500));
+        PlayUntil(() => GameHost.Shown("ShowStationReportEndUI"), 60000, null, AnswerTrip);
+        Transform reportBtn = GameHost.UI<BaseUI>("ShowStationReportEndUI").transfrom.Find("btn");
+        Assert.True(EngineLoop.RunUntil(() => reportBtn.gameObject.activeSelf, 2000));
+        Press(reportBtn);
+        Assert.Null(GameHost.Game.GameStation.travelDA);
+        PlayUntil(() => StoreOpenOn(GameHost.Game.GetCurrDay()), 3000);
+    }
 }
