@@ -733,4 +733,48 @@ public class OfficeTests
         Assert.True(GameHost.Game.GetStoreTalentDic()["2c"].isActivity);
         Assert.Equal(max + 1, GameHost.Game.MaxClerkCount);
     }
+
+    /// <summary>J30: the talent 团队出差 (3b, after 1a and 2a) opens the trip's member slots; a trip then takes a member.</summary>
+    [Fact]
+    public void TheTeamTalentOpensTheTripsMemberSlots()
+    {
+        EnterOffice(1);
+        foreach (string pos in new[] { "1a", "2a", "3b" })
+        {
+            Assert.True(GameHost.Game.GetStoreTalentDic()[pos].isOpen);
+            StartTalent(pos);
+            LeaveOffice();
+            Assert.True(RunStoreUntil(() => GameHost.Game.GetStoreTalentDic()[pos].isActivity && !ClosePopupShown()));
+            if (pos != "3b")
+            {
+                EnterOfficeAgain();
+            }
+        }
+        Assert.True(GameHost.Game.HasGamePrefs(StoreEffectType.发展路线_解锁火车站的团员位置.ToString()));
+
+        // a leader, a member and a clerk who keeps the store
+        HireRecommended();
+        HireRecommended();
+        GameHost.GoOut();
+        GameHost.ClickBuilding(15);
+        Transform station = GameHost.UI<BaseUI>("StationUI").transfrom;
+        GameHost.Click(station, "stationScene/track1/btn");
+        GameHost.Click(station, "infoPanel/btn_teamUP");
+        Transform panel = GameHost.UI<BaseUI>("StationTeamUPUI").transfrom.Find("panel");
+        Assert.False(panel.Find("memberCon/lock").gameObject.activeSelf);
+        GameHost.Click(panel, "memberCon/content/leader");
+        GameHost.Click(CommonSignNormalSizeListUI.Instance.btn_confirm.transform, "");
+        GameHost.Click(panel, "memberCon/content/member1");
+        GameHost.Click(CommonSignNormalSizeListUI.Instance.btn_confirm.transform, "");
+        GameHost.Click(panel, "memberCon/budget");
+        GameHost.Click(CommonSignSmallSizeListUI.Instance.btn_confirm.transform, "");
+        GameHost.Click(panel, "btn_confirm");
+        TeamtravelData trip = GameHost.Game.GameStation.travelDA;
+        Assert.Single(trip.MemberList);
+        Assert.NotEqual(trip.leaderId, trip.MemberList[0]);
+        GameHost.ClosePopups();
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("City(Clone)") != null && !GameHost.Shown("BlackUI"), 500));
+        GameHost.ClickBuilding(11);
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 500));
+    }
 }
