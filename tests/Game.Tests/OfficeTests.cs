@@ -752,9 +752,10 @@ public class OfficeTests
         }
         Assert.True(GameHost.Game.HasGamePrefs(StoreEffectType.发展路线_解锁火车站的团员位置.ToString()));
 
-        // a leader, a member and a clerk who keeps the store
+        // a leader, a member and a clerk who keeps the store; coins for two tickets
         HireRecommended();
         HireRecommended();
+        GameHost.Game.AddStoreCurrency(StoreCurrencyType.铜钱, 100);
         GameHost.GoOut();
         GameHost.ClickBuilding(15);
         Transform station = GameHost.UI<BaseUI>("StationUI").transfrom;

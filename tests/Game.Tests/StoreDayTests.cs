@@ -815,6 +815,7 @@ public class StoreDayTests
         LeaveTheStoreOpen();
     }
 
+    /// <summary>The guide's done panel, its button up once the step's rewards are paid.</summary>
     static bool GuideDonePanel()
     {
         return GameHost.Shown("ShowTipGuideDoneUI") && Child(GameHost.UI<BaseUI>("ShowTipGuideDoneUI").transfrom, "panel/btn").gameObject.activeInHierarchy;
