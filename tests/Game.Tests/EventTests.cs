@@ -243,7 +243,7 @@ public class EventTests
         return n;
     }
 
-    // J32: chapter 4's talk on the pedestrian street gives the loan; the street's story button repays it.
+    // J32: chapter 4's talk on the pedestrian street gives the loan; the street's story button repays it, and the chapter's reward clerk joins.
     [Fact]
     public void TheStoryLoanIsRepaidFromTheStreetAndTheStoryMovesOn()
     {
@@ -257,9 +257,11 @@ public class EventTests
         Assert.Equal(5000, loan.reLoan);
         Assert.Equal(30, loan.reLoanTime);
 
-        // the loan page shows, the back button leaves it unpaid
+        // the loan page shows, its second tab the chapter's reward clerk; the back button leaves it unpaid
         GameHost.Click("StreetUI", "btn_story");
         Assert.True(GameHost.Shown("StoryLoanUI"));
+        GameHost.Click("StoryLoanUI", "panel/btnCon/btn_type2");
+        Assert.Contains("阿福", GameHost.UI<BaseUI>("StoryLoanUI").transfrom.Find("panel/clerkCon/txt_name").GetComponent<Text>().text);
         GameHost.Click("StoryLoanUI", "CommonOptionBarUI/btn_back");
         Assert.NotNull(GameHost.Game.CurrLoanData);
 
@@ -271,6 +273,7 @@ public class EventTests
         Assert.Equal(money - 5000, GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱));
         PlayStoryTalks();
         Assert.Equal(5, GameHost.Game.GameStory.id);
+        Assert.Contains(GameHost.Game.GetClerkDic().Values, c => c.name == "阿福");
         Assert.False(GameHost.UI<BaseUI>("StreetUI").transfrom.Find("btn_story").gameObject.activeSelf);
         GameHost.Click("StreetUI", "btn_out");
         GameHost.ClickBuilding(11);
@@ -926,5 +929,99 @@ public class EventTests
         Assert.Equal(6, info.Cast<Transform>().Count(t => t.Find("txt_score").GetComponent<Text>().text != ""));
         GameHost.Click("FairInfoUI", "CommonOptionBarUI/btn_back");
         PlayUntil(() => StoreOpenOn(day + 2), 45000, FairAnswers);
+    }
+
+    /// <summary>J31: chapter 5's trip (its talk at the station first) meets the story's event, so its report ends the chapter and the ending follows.</summary>
+    [Fact]
+    public void TheStoryTripEndsChapterFiveAndTheEndingFollows()
+    {
+        NewGame(1);
+        JumpToStory(5);
+        GoOut();
+        // a second clerk keeps the store: 白小姐's review reward
+        GameHost.ClickBuilding(16);
+        GameHost.ClickNpc("活动");
+        Transform eval = GameHost.UI<BaseUI>("ActivityUI").transfrom.Find("panel/evalCon");
+        if (eval.Find("btn_eval").gameObject.activeSelf)
+        {
+            GameHost.Click(eval, "btn_eval");
+        }
+        Press(eval.Find("btn_reward"));
+        ClickThrough();
+        GameHost.ClickNpc("活动");
+        GameHost.Click("StreetUI", "btn_out");
+        GameHost.ClickBuilding(15);
+        PlayStoryTalks();
+        GameHost.ClickBack("StationUI");
+
+        // the story's trip is the first track
+        Assert.True(StationManager.Instance.GetStationList()[0].IsStory);
+        Press(OpenTeamUp().Find("btn_confirm"));
+        TeamtravelData trip = GameHost.Game.GameStation.travelDA;
+        ClerkData leader = GameHost.Game.GetClerk(trip.leaderId);
+        ClickThrough();
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("City(Clone)") != null && !GameHost.Shown("BlackUI"), 500));
+        GameHost.ClickBuilding(11);
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI"), 500));
+        PlayUntil(() => leader.IsTravel, 3000);
+        PlayUntil(() => GameHost.Shown("ShowStationReportEndUI"), 60000, null, AnswerTrip);
+        Assert.True(trip.HasDataPrefs("1"));
+        Transform reportBtn = GameHost.UI<BaseUI>("ShowStationReportEndUI").transfrom.Find("btn");
+        Assert.True(EngineLoop.RunUntil(() => reportBtn.gameObject.activeSelf, 2000));
+        Press(reportBtn);
+        Assert.Equal(6, GameHost.Game.GameStory.id);
+        PlayUntil(() => GameHost.Shown("FinalSceneUI"), 20000);
+        Assert.Null(GameHost.Game.GameStory);
+        GameHost.Click("FinalSceneUI", "obj/btn");
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("LoginUI"), 1000));
+    }
+
+    /// <summary>J33: on the festival ticket's day the station lists its trip first, can be left, and sends a team on it (the ticket is its fare).</summary>
+    [Fact]
+    public void TheFestivalTicketsTripGoesFromTheStation()
+    {
+        NewGame(2);
+        GoOut();
+        // a second clerk keeps the store (白小姐's review reward), then the ticket won
+        GameHost.ClickBuilding(16);
+        GameHost.ClickNpc("活动");
+        Transform panel = GameHost.UI<BaseUI>("ActivityUI").transfrom.Find("panel");
+        if (panel.Find("evalCon/btn_eval").gameObject.activeSelf)
+        {
+            GameHost.Click("ActivityUI", "panel/evalCon/btn_eval");
+        }
+        Press(panel.Find("evalCon/btn_reward"));
+        ClickThrough();
+        GameHost.ClickNpc("活动");
+        GameHost.Game.AddStoreCurrency(StoreCurrencyType.铜钱, 250);
+        GameHost.ClickNpc("活动");
+        Press(panel.Find("scratchCon/scrView/itemCon/ActivityItemUI1/btn_get"));
+        PassMiniGameIntro();
+        PlayType3(GameHost.UI<BaseUI>("MiniGameUI_type3").transfrom, true);
+        ClickThrough();
+        Assert.True(BaseSingle<ActivityManager>.GetInstance().Has元宵门票());
+        GameHost.Click("StreetUI", "btn_out");
+
+        GameHost.ClickBuilding(15);
+        Assert.True(GameHost.Shown("StationUI"));
+        Assert.Equal(102, StationManager.Instance.GetStationList()[0].id);
+        GameHost.ClickBack("StationUI");
+        Assert.NotNull(GameObject.Find("City(Clone)"));
+
+        int coins = GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱);
+        Press(OpenTeamUp().Find("btn_confirm"));
+        TeamtravelData trip = GameHost.Game.GameStation.travelDA;
+        Assert.Equal(102, trip.siVO.id);
+        Assert.Equal(coins, GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱));
+        ClickThrough();
+        Assert.True(EngineLoop.RunUntil(() => GameObject.Find("City(Clone)") != null && !GameHost.Shown("BlackUI"), 500));
+        GameHost.ClickBuilding(11);
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI"), 500));
+        PlayUntil(() => GameHost.Shown("ShowStationReportEndUI"), 60000, null, AnswerTrip);
+        Transform reportBtn = GameHost.UI<BaseUI>("ShowStationReportEndUI").transfrom.Find("btn");
+        Assert.True(EngineLoop.RunUntil(() => reportBtn.gameObject.activeSelf, 2000));
+        Press(reportBtn);
+        Assert.Null(GameHost.Game.GameStation.travelDA);
+        PlayUntil(() => StoreOpenOn(GameHost.Game.GetCurrDay()), 3000);
     }
 }
