@@ -758,17 +758,8 @@ public class EventTests
         GameHost.Click("StationUI", "CommonOptionBarUI/btn_back");
 
         // a second clerk: 白小姐's review reward
-        GameHost.ClickBuilding(16);
-        GameHost.ClickNpc("活动");
-        Transform eval = GameHost.UI<BaseUI>("ActivityUI").transfrom.Find("panel/evalCon");
-        if (eval.Find("btn_eval").gameObject.activeSelf)
-        {
-            GameHost.Click(eval, "btn_eval");
-        }
-        Press(eval.Find("btn_reward"));
-        ClickThrough();
+        TakeTheReviewClerk();
         Assert.Equal(2, GameHost.Game.GetClerkDic().Count);
-        GameHost.ClickNpc("活动");
         GameHost.Click("StreetUI", "btn_out");
 
         // coins short of the ticket: the button is off
@@ -939,16 +930,7 @@ public class EventTests
         JumpToStory(5);
         GoOut();
         // a second clerk keeps the store: 白小姐's review reward
-        GameHost.ClickBuilding(16);
-        GameHost.ClickNpc("活动");
-        Transform eval = GameHost.UI<BaseUI>("ActivityUI").transfrom.Find("panel/evalCon");
-        if (eval.Find("btn_eval").gameObject.activeSelf)
-        {
-            GameHost.Click(eval, "btn_eval");
-        }
-        Press(eval.Find("btn_reward"));
-        ClickThrough();
-        GameHost.ClickNpc("活动");
+        TakeTheReviewClerk();
         GameHost.Click("StreetUI", "btn_out");
         GameHost.ClickBuilding(15);
         PlayStoryTalks();
@@ -983,16 +965,8 @@ public class EventTests
         NewGame(2);
         GoOut();
         // a second clerk keeps the store (白小姐's review reward), then the ticket won
-        GameHost.ClickBuilding(16);
-        GameHost.ClickNpc("活动");
+        TakeTheReviewClerk();
         Transform panel = GameHost.UI<BaseUI>("ActivityUI").transfrom.Find("panel");
-        if (panel.Find("evalCon/btn_eval").gameObject.activeSelf)
-        {
-            GameHost.Click("ActivityUI", "panel/evalCon/btn_eval");
-        }
-        Press(panel.Find("evalCon/btn_reward"));
-        ClickThrough();
-        GameHost.ClickNpc("活动");
         GameHost.Game.AddStoreCurrency(StoreCurrencyType.铜钱, 250);
         GameHost.ClickNpc("活动");
         Press(panel.Find("scratchCon/scrView/itemCon/ActivityItemUI1/btn_get"));
@@ -1023,5 +997,20 @@ public class EventTests
         Press(reportBtn);
         Assert.Null(GameHost.Game.GameStation.travelDA);
         PlayUntil(() => StoreOpenOn(GameHost.Game.GetCurrDay()), 3000);
+    }
+
+    /// <summary>白小姐's review reward on the pedestrian street: a second clerk; her panel is closed again.</summary>
+    static void TakeTheReviewClerk()
+    {
+        GameHost.ClickBuilding(16);
+        GameHost.ClickNpc("活动");
+        Transform eval = GameHost.UI<BaseUI>("ActivityUI").transfrom.Find("panel/evalCon");
+        if (eval.Find("btn_eval").gameObject.activeSelf)
+        {
+            GameHost.Click(eval, "btn_eval");
+        }
+        Press(eval.Find("btn_reward"));
+        ClickThrough();
+        GameHost.ClickNpc("活动");
     }
 }
