@@ -733,4 +733,33 @@ public class OfficeTests
         Assert.True(GameHost.Game.GetStoreTalentDic()["2c"].isActivity);
         Assert.Equal(max + 1, GameHost.Game.MaxClerkCount);
     }
+
+    /// <summary>J26: a designed 人气图纸 (shelf goods' popularity) fits a shelf, for its coins.</summary>
+    [Fact]
+    public void ThePopularBlueprintFitsAShelf()
+    {
+        EnterOffice(1);
+        // As a design's success gives it.
+        BaseSingle<OfficeManager>.GetInstance().AddCaseBlueprint(3, 1);
+        OpenDoor("设计部");
+        CloseTips();
+        GameHost.Click("StoreOfficeDesignUI", "btnCon/btn_modCase");
+        Transform select = GameHost.UI<BaseUI>("CaseReformSelectUI").transfrom;
+        StoreInsideCaseEntityData shelf = GameHost.Game.GetStoreFloorEtyList()[0].caseEtyList[0];
+        GameHost.Click(select, "panel/infoCon/CaseCon/item1");
+        GameHost.Click(select, "panel/infoCon/CaseCon/item1");
+        Transform mod = GameHost.UI<BaseUI>("CaseSetModUI").transfrom;
+        Transform item = mod.Find("panel/itemCon/content").Cast<Transform>().Where(t => t.gameObject.activeSelf).FirstOrDefault(t => t.GetComponentsInChildren<Text>().Any(x => x.text.Contains("人气图纸")));
+        Assert.True(item != null, "no 人气图纸 for the shelf:\n" + GameHost.Screen());
+        GameHost.Click(item, "");
+        int coins = GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱);
+        Press(mod.Find("panel/btn_confirm").GetComponent<Button>());
+        GameHost.Frames(600);
+        Assert.Equal(coins - 10, GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱));
+        Assert.Equal(1, shelf.GetCaseModCount());
+        Assert.Equal(0, GameHost.Game.StoreOffice.caseBlueprintDic.TryGetValue("3", out int left) ? left : 0);
+        GameHost.Click("CaseSetModUI", "CommonOptionBarUI/btn_back");
+        GameHost.Click("CaseReformSelectUI", "CommonOptionBarUI/btn_back");
+        BackToStore("StoreOfficeDesignUI");
+    }
 }

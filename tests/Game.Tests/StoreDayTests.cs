@@ -814,4 +814,35 @@ public class StoreDayTests
         Assert.True(Play(3000, () => Props.All(p => p.storeCount + p.oneDaySaleCount == stock[p.id] + order[p.id])));
         LeaveTheStoreOpen();
     }
+
+    /// <summary>
+    /// J12, J22: the furniture shop's 大展台, built and stocked, makes its shoppers praise: a visitor
+    /// earns feedback points at payment; a morning's new visitor brings news 9999, whose tip names the store.
+    /// </summary>
+    [Fact]
+    public void ShoppersAtThePraiseStandEarnFeedbackPoints()
+    {
+        GameHost.NewStoryGame(2, false);
+        Settle();
+        GameHost.BuyCase("大展台");
+        Settle();
+        StoreInsideCaseEntityData stand = GameHost.Game.GetStoreFloorEtyList()[0].caseEtyList[1];
+        GameHost.Click(stand.itemUI.transfrom, "");
+        GameHost.Click(stand.itemUI.transfrom, "");
+        CommonMultiNormalSizeListUI list = CommonMultiNormalSizeListUI.Instance;
+        StoreCaseBuildingListItemUI row = Enumerable.Range(0, 3).Select(i => list.GetItemEntity<StoreCaseBuildingListItemUI>(i)).First(r => r.sciDA.caseVO.id == 5);
+        GameHost.Click(row.transfrom, "");
+        list.btn_confirm.onClick.Invoke();
+        Assert.True(Play(5000, () => stand.HasCase() && !stand.IsBuilding));
+        PutOnBox((stand.function as SCBaseShelfFunctionData).boxList[0], 1);
+        Assert.True(Play(12000, () => GameHost.Game.GetStoreVisitorInfoDic().Values.Any(v => v.Level > 0 || v.Feedback > 0)));
+
+        Assert.True(Play(30000, () => GameHost.Shown("NewsUI") && GameHost.Screen().Contains("顾客动向")));
+        // Its tip follows the news.
+        Assert.True(Play(500, () => GameHost.Shown("DialogUI")));
+        string tip = string.Join("|", GameHost.UI<BaseUI>("DialogUI").transfrom.GetComponentsInChildren<Text>().Select(t => t.text));
+        Assert.Contains(BaseSingle<ConfigManager>.GetInstance().GetOpponentVO(1).name, tip);
+        Assert.DoesNotContain("[", tip);
+        LeaveTheStoreOpen();
+    }
 }

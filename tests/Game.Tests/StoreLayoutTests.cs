@@ -301,28 +301,7 @@ public class StoreLayoutTests
     [Fact]
     public void DesignAndRemoveACustomCombo()
     {
-        // Chips and cola already combine, so a third product is signed first: chocolate at the
-        // wholesale market's first supplier, for coins the store has earned.
-        GameHost.NewStoryGame(2, false);
-        Settle();
-        GameHost.Game.AddStoreCurrency(StoreCurrencyType.铜钱, 500);
-        EnterStreet(13);
-        GameHost.Click(GameHost.UI<BaseUI>("StreetUI").transfrom.Find("npcCon").GetChild(0), "");
-        Transform chocolate = GameHost.UI<BaseUI>("SupplierUI").transfrom.Find("panel/propsCon/scrView/itemCon").Cast<Transform>()
-            .First(t => t.gameObject.activeSelf && t.Find("txt_name").GetComponent<Text>().text.Contains("巧克力"));
-        GameHost.Click(chocolate, "");
-        GameHost.Click("SupplierUI", "panel/propsCon/btn_sign");
-        Assert.True(Play(1000, () => !GameHost.Shown("ShowSignProcessingUI") && !GameHost.Shown("ConversationUI") && !GameHost.Shown("SignSupplierDoneUI")));
-        Assert.True(GameHost.Game.GetStorePropsInfoData(3).IsSign);
-        GameHost.Click("StreetUI", "btn_out");
-        ClickCity(11);
-        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 500));
-
-        GameHost.Click("StoreUI", "btnCon/btn_talent");
-        Assert.True(EngineLoop.RunUntil(() => !GameHost.Shown("BlackUI"), 500));
-        Transform door = UITools.SceneLayer.Cast<Transform>().First(t => t.name == "StoreOfficeDoorUI(Clone)" && t.gameObject.activeSelf && t.Find("txt_name").GetComponent<Text>().text == "销售部");
-        GameHost.Click(door, "");
-        Assert.True(GameHost.Shown("StoreOfficeSaleUI"));
+        OpenSalesOffice(500);
         Assert.Empty(OfficeManager.GetInstance().GetDiyPropsComboList());
         // Without a sales manager only the first slot can design; the second waits for one.
         Transform slots = GameHost.UI<BaseUI>("StoreOfficeSaleUI").transfrom.Find("btnCon");
@@ -357,6 +336,34 @@ public class StoreLayoutTests
         GameHost.Click("StoreOfficeUI", "btn_out");
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 1000));
         Settle();
+    }
+
+    /// <summary>
+    /// A new game's sales office. Chips and cola already combine, so a third product is signed first:
+    /// chocolate at the wholesale market's first supplier, for coins the store has earned.
+    /// </summary>
+    private static void OpenSalesOffice(int earnedCoins)
+    {
+        GameHost.NewStoryGame(2, false);
+        Settle();
+        GameHost.Game.AddStoreCurrency(StoreCurrencyType.铜钱, earnedCoins);
+        EnterStreet(13);
+        GameHost.Click(GameHost.UI<BaseUI>("StreetUI").transfrom.Find("npcCon").GetChild(0), "");
+        Transform chocolate = GameHost.UI<BaseUI>("SupplierUI").transfrom.Find("panel/propsCon/scrView/itemCon").Cast<Transform>()
+            .First(t => t.gameObject.activeSelf && t.Find("txt_name").GetComponent<Text>().text.Contains("巧克力"));
+        GameHost.Click(chocolate, "");
+        GameHost.Click("SupplierUI", "panel/propsCon/btn_sign");
+        Assert.True(Play(1000, () => !GameHost.Shown("ShowSignProcessingUI") && !GameHost.Shown("ConversationUI") && !GameHost.Shown("SignSupplierDoneUI")));
+        Assert.True(GameHost.Game.GetStorePropsInfoData(3).IsSign);
+        GameHost.Click("StreetUI", "btn_out");
+        ClickCity(11);
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 500));
+
+        GameHost.Click("StoreUI", "btnCon/btn_talent");
+        Assert.True(EngineLoop.RunUntil(() => !GameHost.Shown("BlackUI"), 500));
+        Transform door = UITools.SceneLayer.Cast<Transform>().First(t => t.name == "StoreOfficeDoorUI(Clone)" && t.gameObject.activeSelf && t.Find("txt_name").GetComponent<Text>().text == "销售部");
+        GameHost.Click(door, "");
+        Assert.True(GameHost.Shown("StoreOfficeSaleUI"));
     }
 
     /// <summary>Picks the shown row of the open small list whose data has this id (-1: the first row) and confirms; returns its data.</summary>
@@ -489,5 +496,89 @@ public class StoreLayoutTests
     {
         item.transfrom.GetComponent<Button>().onClick.Invoke();
         GameHost.Frames(10);
+    }
+
+    /// <summary>J13: the door, bought at the furniture shop, is built in a front slot and removed again; the stock comes back.</summary>
+    [Fact]
+    public void BuildAndRemoveTheFrontDoor()
+    {
+        GameHost.NewStoryGame(2, false);
+        Settle();
+        GameHost.BuyCase("大门");
+        Settle();
+        StoreCaseInfoData door = GameHost.Game.GetStoreCaseInfoDic()[12];
+        Assert.Equal(1, door.RemainCount);
+        StoreFrontCaseEntityData front = GameHost.Game.GetStoreFrontCaseEtyList().First(f => !f.HasCase());
+        Transform slot = front.itemUI.transfrom.Find("btn");
+        GameHost.Click(slot, "");
+        GameHost.Click(slot, "");
+        int row = Enumerable.Range(0, 2).First(i => CommonMultiNormalSizeListUI.Instance.GetItemEntity<StoreCaseBuildingListItemUI>(i).sciDA == door);
+        Assert.Equal(door, ChooseCase(row));
+        Assert.True(Play(5000, () => !front.IsBuilding));
+        Assert.Equal(door, front.sciDA);
+
+        GameHost.Click(slot, "");
+        GameHost.Click(slot, "");
+        ClickOption(GameHost.UI<BaseUI>("StoreCaseInfoUI"), "b_39");
+        Assert.False(front.HasCase());
+        Assert.Equal(1, door.RemainCount);
+        Settle();
+    }
+
+    /// <summary>J16: once another skin is set, the default skin (owned from the start) can be set again.</summary>
+    [Fact]
+    public void SetTheDefaultSkinBack()
+    {
+        GameHost.NewStoryGame(2, false);
+        Settle();
+        // A finished story (normal difficulty) unlocks the second skin.
+        EventData fin = new EventData("FIN_GAME");
+        fin.SetParameter("type", 1);
+        fin.SetParameter("diff", 2);
+        fin.Send();
+        GameHost.Click("StoreUI", "btnCon/btn_plan");
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreViewUI") && !GameHost.Shown("BlackUI"), 500));
+        Transform building = GameHost.UI<BaseUI>("StoreViewUI").transfrom.Find("frontLayer");
+        GameHost.Click(building, "");
+        GameHost.Click(building, "");
+        GameHost.Click("StoreSetSkinUI", "panel/btn_nextPage");
+        GameHost.Click("StoreSetSkinUI", "panel/btn_set");
+        Assert.Equal(2, GameHost.Game.UseingStoreSkin);
+
+        // The skins open at the one in use; the page before it is the default, and it can be set.
+        GameHost.Click(building, "");
+        GameHost.Click("StoreSetSkinUI", "panel/btn_prePage");
+        GameHost.Click("StoreSetSkinUI", "panel/btn_set");
+        Assert.Equal(1, GameHost.Game.UseingStoreSkin);
+
+        GameHost.Click("StoreViewFloorUI", "btn_out");
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 500));
+        Settle();
+    }
+
+    /// <summary>J17: custom-combo effects cost coins: the list shows a price the store's coins cover, and confirm takes coins, not cash.</summary>
+    [Fact]
+    public void CustomComboEffectsCostCoins()
+    {
+        // Just the chocolate's coins: the store keeps its starting ones.
+        OpenSalesOffice(200);
+        GameHost.Click(GameHost.UI<BaseUI>("StoreOfficeSaleUI").transfrom, "btnCon/btn_combo1");
+        GameHost.Click("PropsSaleModComboUI", "panel/infoCon/item1");
+        PickSmallListRow(2);
+        GameHost.Click("PropsSaleModComboUI", "panel/infoCon/item2");
+        PickSmallListRow(3);
+        GameHost.Click("PropsSaleModComboUI", "panel/infoCon/effect");
+        PropsSaleModComboSelectItemUI first = CommonSignSmallSizeListUI.Instance.GetItemEntity<PropsSaleModComboSelectItemUI>(0);
+        Assert.StartsWith("<color=#ffffff>", first.transfrom.Find("txt_price").GetComponent<Text>().text);
+        PropsComboEffectVO eff = (PropsComboEffectVO)PickSmallListRow(-1);
+        int coins = GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱);
+        int money = GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱);
+        GameHost.Click("PropsSaleModComboUI", "panel/btn_confirm");
+        Assert.Equal(coins - eff.GetCostValue(), GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱));
+        Assert.Equal(money, GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱));
+        Assert.True(EngineLoop.RunUntil(() => !GameHost.Shown("ShowModComboDoneUI"), 1000));
+        GameHost.Click("StoreOfficeUI", "btn_out");
+        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 1000));
+        Settle();
     }
 }
