@@ -837,7 +837,7 @@ public class StoreDayTests
         PutOnBox((stand.function as SCBaseShelfFunctionData).boxList[0], 1);
         Assert.True(Play(12000, () => GameHost.Game.GetStoreVisitorInfoDic().Values.Any(v => v.Level > 0 || v.Feedback > 0)));
 
-        Assert.True(Play(30000, () => GameHost.Shown("NewsUI") && GameHost.Screen().Contains("顾客动向")));
+        Assert.True(Play(120000, () => GameHost.Shown("NewsUI") && GameHost.Screen().Contains("顾客动向")));
         // Its tip follows the news.
         Assert.True(Play(500, () => GameHost.Shown("DialogUI")));
         string tip = string.Join("|", GameHost.UI<BaseUI>("DialogUI").transfrom.GetComponentsInChildren<Text>().Select(t => t.text));

@@ -574,7 +574,7 @@ public class StoreLayoutTests
         int coins = GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱);
         int money = GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱);
         GameHost.Click("PropsSaleModComboUI", "panel/btn_confirm");
-        Assert.Equal(coins - eff.GetCostValue(), GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱));
+        Assert.Equal(coins - eff.cost.value, GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱));
         Assert.Equal(money, GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱));
         Assert.True(EngineLoop.RunUntil(() => !GameHost.Shown("ShowModComboDoneUI"), 1000));
         GameHost.Click("StoreOfficeUI", "btn_out");
