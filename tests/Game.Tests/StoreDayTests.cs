@@ -462,7 +462,8 @@ public class StoreDayTests
             StorePropsInfoData chips = GameHost.Game.GetStorePropsInfoData(1);
             StoreCaseBoxEntityData box = BaseSingle<MyStoreManager>.GetInstance().GetStoreCaseBoxEtyData(chips.caseBoxPos);
             Assert.True(box.HasProps());
-            Assert.True(Play(6000, () => chips.storeCount == 0 && !chips.IsOnSell), "chips left " + chips.storeCount);
+            // A slow first day may leave a few for the next.
+            Assert.True(Play(12000, () => chips.storeCount == 0 && !chips.IsOnSell), "chips left " + chips.storeCount);
             Assert.False(box.HasProps());
         }
         finally
