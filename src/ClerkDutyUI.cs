@@ -162,7 +162,7 @@ public class ClerkDutyUI : BaseCustomUI
         txt_speed1.text = configMgr.gameTextDic["c_7"];
 
         // These texts are cached for SetClerkInfo because that method runs after RenderUIText, and
-        // it also uses panelText3 for the option-bar tip.
+        // it also uses panelText4 for the option-bar tip.
         panelText1 = configMgr.gameTextDic["4_7"];
         panelText2 = configMgr.gameTextDic["4_8"];
         panelText3 = configMgr.gameTextDic["4_9"];
@@ -494,8 +494,8 @@ public class ClerkDutyUI : BaseCustomUI
         }
 
 
-        // The tip replaces the "[name]" token in the neutral text with the clerk's coloured name.
-        opBarUI.SetTip(panelText3.Replace("[name]", clerkDA.ColorName));
+        // The tip replaces the "[name]" token with the clerk's coloured name.
+        opBarUI.SetTip(panelText4.Replace("[name]", clerkDA.ColorName));
 
         // Confirm starts disabled because the toggles have just been set to match the saved
         // duties. RefreshFeedback below then computes the same result.

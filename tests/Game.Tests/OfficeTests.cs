@@ -197,6 +197,7 @@ public class OfficeTests
             Press(List.btn_confirm);
             bool had = clerk.HasDuty(ClerkDutyType.搬运);
             Toggle tog = GameHost.UI<BaseUI>("ClerkDutyUI").transfrom.Find("panel/dutyCon/carry/tog").GetComponent<Toggle>();
+            Assert.Contains(clerk.ColorName, GameHost.UI<BaseUI>("ClerkDutyUI").transfrom.Find("CommonOptionBarUI/txt_tip").GetComponent<Text>().text);
             tog.isOn = !tog.isOn;
             GameHost.Click("ClerkDutyUI", "panel/btn_confirm");
             Talk();
