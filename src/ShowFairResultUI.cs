@@ -268,22 +268,16 @@ public class ShowFairResultUI : BaseCustomUI
                 case FairRewardType.设施:
                     // For items the value is a product ID granted with a count of 1; for money and
                     // copper the value is the amount added.
-                    str = str + BaseSingle<ConfigManager>.GetInstance().GetCaseVO(dic[key]).ColorName + "\n"; _spd.type = StoreProductType.设施case;
-                    _spd.productID = dic[key];
-                    _spd.count = 1;
-                    _gm.AddStoreProductAndShowTip(_spd);
+                    str = str + BaseSingle<ConfigManager>.GetInstance().GetCaseVO(dic[key]).ColorName + "\n";
+                    AddItemReward(_spd, StoreProductType.设施case, dic[key]);
                     break;
                 case FairRewardType.主题:
-                    str = str + BaseSingle<ConfigManager>.GetInstance().GetFloorThemeVO(dic[key]).name + "\n"; _spd.type = StoreProductType.主题企划书theme;
-                    _spd.productID = dic[key];
-                    _spd.count = 1;
-                    _gm.AddStoreProductAndShowTip(_spd);
+                    str = str + BaseSingle<ConfigManager>.GetInstance().GetFloorThemeVO(dic[key]).name + "\n";
+                    AddItemReward(_spd, StoreProductType.主题企划书theme, dic[key]);
                     break;
                 case FairRewardType.财务卡:
-                    str = str + BaseSingle<ConfigManager>.GetInstance().GetFinanceCardVO(dic[key]).name + "\n"; _spd.type = StoreProductType.财务卡financeCard;
-                    _spd.productID = dic[key];
-                    _spd.count = 1;
-                    _gm.AddStoreProductAndShowTip(_spd);
+                    str = str + BaseSingle<ConfigManager>.GetInstance().GetFinanceCardVO(dic[key]).name + "\n";
+                    AddItemReward(_spd, StoreProductType.财务卡financeCard, dic[key]);
                     break;
                 case FairRewardType.金钱:
                     str = str + configMgr.gameTextDic["c_40"] + "+" + dic[key] + "\n";
@@ -294,20 +288,25 @@ public class ShowFairResultUI : BaseCustomUI
                     _gm.AddStoreCurrency(StoreCurrencyType.铜钱, dic[key]);
                     break;
                 case FairRewardType.图纸:
-                    str = str + BaseSingle<ConfigManager>.GetInstance().GetCaseBlueprintVO(dic[key]).ColorName + "\n"; _spd.type = StoreProductType.设计图blueprint;
-                    _spd.productID = dic[key];
-                    _spd.count = 1;
-                    _gm.AddStoreProductAndShowTip(_spd);
+                    str = str + BaseSingle<ConfigManager>.GetInstance().GetCaseBlueprintVO(dic[key]).ColorName + "\n";
+                    AddItemReward(_spd, StoreProductType.设计图blueprint, dic[key]);
                     break;
                 case FairRewardType.教材:
-                    str = str + BaseSingle<ConfigManager>.GetInstance().GetTextbookVO(dic[key]).ColorName + "\n"; _spd.type = StoreProductType.教材textbook;
-                    _spd.productID = dic[key];
-                    _spd.count = 1;
-                    _gm.AddStoreProductAndShowTip(_spd);
+                    str = str + BaseSingle<ConfigManager>.GetInstance().GetTextbookVO(dic[key]).ColorName + "\n";
+                    AddItemReward(_spd, StoreProductType.教材textbook, dic[key]);
                     break;
             }
         }
         // Each reward adds one line, so the text ends with a trailing newline.
         txt_rewardContent.text = str;
+    }
+
+    /// <summary>An item reward: the reused record takes its type and ID with a count of 1, and is added.</summary>
+    private void AddItemReward(StoreProductData _spd, StoreProductType type, int id)
+    {
+        _spd.type = type;
+        _spd.productID = id;
+        _spd.count = 1;
+        BaseSingle<GameManager>.GetInstance().AddStoreProductAndShowTip(_spd);
     }
 }
