@@ -64,18 +64,6 @@ public class CityTests
         GameHost.Click(GameHost.UI<BaseUI>("StreetUI").transfrom.Find("npcCon").GetChild(index), "");
     }
 
-    /// <summary>Closes the street's panel, the street's out button, then the store's building.</summary>
-    static void BackToStore()
-    {
-        GameHost.ClosePopups();
-        if (GameHost.Shown("StreetUI"))
-        {
-            GameHost.Click("StreetUI", "btn_out");
-        }
-        GameHost.ClickBuilding(11);
-        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 500));
-    }
-
     /// <summary>Two clicks on a row of the scrap dealer's left list: the first selects, the second moves one unit to the sell side.</summary>
     static void MoveToSell(int row)
     {
@@ -181,7 +169,7 @@ public class CityTests
         Assert.True(GameHost.Game.GetStorePropsInfoData(5).IsSign);
         Assert.False(GameHost.Game.GetStorePropsInfoData(6).IsSign);
         Assert.Equal(350, Coins);
-        BackToStore();
+        GameHost.BackToStore();
     }
 
     [Fact]
@@ -220,7 +208,7 @@ public class CityTests
         GameHost.ClosePopups();
         Assert.Equal(2, first.GetFreeRelationLV());
         Assert.Equal(19, Coins);
-        BackToStore();
+        GameHost.BackToStore();
     }
 
     [Fact]
@@ -266,7 +254,7 @@ public class CityTests
         Assert.False(GameHost.Enabled("BuyCaseUI", "panel/btn_buy"));
         Assert.Equal(499, Money);
         Assert.Equal(have, GameHost.Game.GetStoreCaseInfoData(10).storeCount);
-        BackToStore();
+        GameHost.BackToStore();
     }
 
     [Fact]
@@ -331,7 +319,7 @@ public class CityTests
         GameHost.ClickNpc("废品回收");
         Assert.False(GameHost.Shown("RecoveryUI"));
         Assert.True(GameHost.Shown("ConversationUI"));
-        BackToStore();
+        GameHost.BackToStore();
     }
 
     [Fact]
@@ -372,7 +360,7 @@ public class CityTests
         ClickNpc(0);
         Assert.DoesNotContain("小熊食品", GameHost.Screen());
         Assert.Contains("阳光日化", GameHost.Screen());
-        BackToStore();
+        GameHost.BackToStore();
     }
 
     [Fact]
@@ -450,6 +438,6 @@ public class CityTests
         Assert.False(GameHost.Enabled("InterviewUI", "panel/btn_sign"));
         Assert.Equal(full, GameHost.Game.GetClerkDic().Count);
         Assert.Equal(waiting, GameHost.Game.OutClerkDic.Count);
-        BackToStore();
+        GameHost.BackToStore();
     }
 }

@@ -801,8 +801,7 @@ public class OfficeTests
         Assert.NotEqual(trip.leaderId, trip.MemberList[0]);
         GameHost.ClosePopups();
         Assert.True(EngineLoop.RunUntil(() => GameObject.Find("City(Clone)") != null && !GameHost.Shown("BlackUI"), 500));
-        GameHost.ClickBuilding(11);
-        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 500));
+        GameHost.BackToStore();
     }
 
     /// <summary>J26: a designed 人气图纸 (shelf goods' popularity) fits a shelf, for its coins.</summary>

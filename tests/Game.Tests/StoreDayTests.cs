@@ -898,9 +898,7 @@ public class StoreDayTests
         GameHost.Click("ShowTipGuideDoneUI", "panel/btn");
         Assert.True(Play(500, () => GameHost.Game.CurrGuideData == null && !PopUpShown()));
         Assert.Equal(1, GameHost.Game.GameStory.id);
-        GameHost.Click("StreetUI", "btn_out");
-        GameHost.ClickBuilding(11);
-        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 500));
+        GameHost.BackToStore();
         LeaveTheStoreOpen();
     }
 

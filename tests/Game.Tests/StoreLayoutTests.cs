@@ -355,9 +355,7 @@ public class StoreLayoutTests
         GameHost.Click("SupplierUI", "panel/propsCon/btn_sign");
         Assert.True(Play(1000, () => !GameHost.Shown("ShowSignProcessingUI") && !GameHost.Shown("ConversationUI") && !GameHost.Shown("SignSupplierDoneUI")));
         Assert.True(GameHost.Game.GetStorePropsInfoData(3).IsSign);
-        GameHost.Click("StreetUI", "btn_out");
-        ClickCity(11);
-        Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI") && !GameHost.Shown("BlackUI"), 500));
+        GameHost.BackToStore();
 
         GameHost.Click("StoreUI", "btnCon/btn_talent");
         Assert.True(EngineLoop.RunUntil(() => !GameHost.Shown("BlackUI"), 500));
