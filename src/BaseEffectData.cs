@@ -511,14 +511,14 @@ public class BaseEffectData : BaseVO
         return JsonMapper.ToJson(objs);
     }
     /// <summary>
-    /// Restores the payload as a plain EffectValueData, not the type-specific subclass. Typed
-    /// fields are therefore not filled here.
+    /// Restores the payload as the type-specific subclass chosen by the type code, so typed
+    /// fields are filled here.
     /// </summary>
     public override void EncodeJson(string jsonData)
     {
         Dictionary<string, string> dictionary = JsonMapper.ToObject<Dictionary<string, string>>(jsonData);
         type = (StoreEffectType)int.Parse(dictionary["type"]);
-        effectValue = new EffectValueData();
+        effectValue = GetEffectValueData(type) ?? new EffectValueData();
         effectValue.EncodeString(dictionary["effectValue"]);
     }
 }
