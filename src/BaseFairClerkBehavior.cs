@@ -65,7 +65,7 @@ public class BaseFairClerkBehavior
             default:
                 // Types without a subclass, such as payment's siblings moneyBox or defense, get a
                 // plain base behavior that does nothing on its own.
-                return new BaseFairClerkBehavior();
+                return new BaseFairClerkBehavior() { type = type };
         }
     }
 
