@@ -471,9 +471,9 @@ public class CitySC :BaseScene {
 
 	public void AlignmentBgLayer (Vector2 pos) {
 		// posX and posY are the camera position as a fraction of its range, from -1 to 1. If
-		// rangeX or rangeY is 0, the division gives NaN or infinity.
-		float posX = pos.x/rangeX;
-		float posY = pos.y/rangeY;
+		// rangeX or rangeY is 0, that fraction is taken as 0.
+		float posX = rangeX > 0 ? pos.x/rangeX : 0;
+		float posY = rangeY > 0 ? pos.y/rangeY : 0;
 		foreach(Transform tf in layerDic.Keys){
 			Vector3 tfPos = tf.position;
 			tfPos.x = posX * layerDic [tf].x;
