@@ -817,16 +817,16 @@ public class ClerkFormulaUtility  {
 		//
 		float redAs = 0;
 		float rlueAs = 0;
-		// Failure over 17 marks all three as favoured. Otherwise the integer divisor 1-fail is
-		// zero or negative, so the likes come out infinite or negative rather than fractions.
+		// Failure over 17 marks all three as favoured. Otherwise each share is taken as a
+		// fraction of the non-failure part, 100-fail.
 		if (rateDic [ClerkDesignType.失败] > 17) {
 			resDic [ClerkDesignType.主题企划] = 1;
 			resDic [ClerkDesignType.培训教材] = 1;
 			resDic [ClerkDesignType.设施图纸] = 1;
 		}else {
-			like教材 = (float)(rateDic [ClerkDesignType.培训教材])/(float)(1-rateDic [ClerkDesignType.失败]);
-			like主题 = (float)(rateDic [ClerkDesignType.主题企划])/(float)(1-rateDic [ClerkDesignType.失败]);
-			like设施 = (float)(rateDic [ClerkDesignType.设施图纸])/(float)(1-rateDic [ClerkDesignType.失败]);
+			like教材 = (float)(rateDic [ClerkDesignType.培训教材])/(float)(100-rateDic [ClerkDesignType.失败]);
+			like主题 = (float)(rateDic [ClerkDesignType.主题企划])/(float)(100-rateDic [ClerkDesignType.失败]);
+			like设施 = (float)(rateDic [ClerkDesignType.设施图纸])/(float)(100-rateDic [ClerkDesignType.失败]);
 			//员工的偏向技能
 			float eloqaRate = (float)clerkDA.GetAbility (ClerkAbilityType.eloq)/(float)(clerkDA.GetAbility (ClerkAbilityType.eloq)+clerkDA.GetAbility (ClerkAbilityType.speed)+clerkDA.GetAbility (ClerkAbilityType.build));
 			redAs = (float)clerkDA.GetAbility (ClerkAbilityType.speed)/(float)(clerkDA.GetAbility (ClerkAbilityType.eloq)+clerkDA.GetAbility (ClerkAbilityType.speed)+clerkDA.GetAbility (ClerkAbilityType.build));
