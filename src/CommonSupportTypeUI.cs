@@ -51,7 +51,9 @@ public class CommonSupportTypeUI : BaseUI
             }
             // Appends the share to the text SetAud just wrote, so SetAud must run first. E.g. 30
             // of 120 shows (25%).
-            tItem.txt_score.text += " (" + Mathf.RoundToInt(((float)hasValue / (float)pVO.totalAudience) * 100) + "%)";
+            if (pVO.totalAudience > 0) {
+                tItem.txt_score.text += " (" + Mathf.RoundToInt(((float)hasValue / (float)pVO.totalAudience) * 100) + "%)";
+            }
         }
     }
 
@@ -65,7 +67,9 @@ public class CommonSupportTypeUI : BaseUI
             if (!data.TryGetValue(item, out hasValue)) {
                 hasValue = 0;
             }
-            tItem.txt_score.text += " (" + Mathf.RoundToInt(((float)hasValue / (float)scbEtyDA.TotalAudience) * 100) + "%)";
+            if (scbEtyDA.TotalAudience > 0) {
+                tItem.txt_score.text += " (" + Mathf.RoundToInt(((float)hasValue / (float)scbEtyDA.TotalAudience) * 100) + "%)";
+            }
         }
     }
 
@@ -79,7 +83,9 @@ public class CommonSupportTypeUI : BaseUI
             if (!data.TryGetValue(item, out hasValue)) {
                 hasValue = 0;
             }
-            tItem.txt_score.text += " (" + Mathf.RoundToInt(((float)hasValue / (float)fsbEtyDA.TotalAudience) * 100) + "%)";
+            if (fsbEtyDA.TotalAudience > 0) {
+                tItem.txt_score.text += " (" + Mathf.RoundToInt(((float)hasValue / (float)fsbEtyDA.TotalAudience) * 100) + "%)";
+            }
         }
     }
 
