@@ -97,9 +97,9 @@ public class DailyClerkUI : BaseUI, IDailyUIPanelUI
         bool haveInProduct = false;
         foreach (var item in itemList)
         {
-            // Hidden rows still count here, and a hidden row's toggle keeps its last value, so one
-            // left unchecked can count as a clerk still working.
-            if (!item.tog_rest.isOn)
+            // Hidden rows are skipped, since a hidden row's toggle keeps its last value and does
+            // not stand for a clerk still working.
+            if (item.isShow && !item.tog_rest.isOn)
             {
                 haveInProduct = true;
                 break;
