@@ -169,7 +169,7 @@ public class FairInfoOpponentUI : BaseCustomUI
 
 	void OnBtnNextPageClickHandle()
 	{
-		if(currOppIndex < clerkList.Count-1)
+		if(currOppIndex < oppList.Count-1)
 		{
 			SetCurrIndex(++currOppIndex);
 		}
