@@ -255,6 +255,7 @@ public class FairPropsListUI : BaseCustomUI
 
         int itemIndex = 0;
         FairPropsListItemUI item;
+        SetSelectItem(null);
         foreach (FairPropsInfoData propsInfoDA in fpList)
         {
             // Without a box every product is listed; with a box, products already on sale are
