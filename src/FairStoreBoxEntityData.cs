@@ -203,8 +203,7 @@ public class FairStoreBoxEntityData : BaseVO
 		Heat = (int) (p.heat*rate) + value;
 		Heat = Mathf.Clamp(Heat, 0, 100);
 		//人气计算
-		rate = 1.0F;
-		// The pop rate is fixed at 1, so PCPopRate collected from combos has no effect here.
+		rate = 1.0F + PCPopRate;
 		value = PCPop;
 		Pop = (int) (p.pop*rate) + value;
 		//利润计算

@@ -357,7 +357,7 @@ public class StoreCaseBoxEntityData : BaseVO
         // Heat always stays within 0 to 100. Pop has no clamp.
         Heat = Mathf.Clamp(Heat, 0, 100);
 
-        _rate = 1 + CCPopRate;
+        _rate = 1 + PCPopRate + CCPopRate;
         _val = pAdd + CCPop + CBPop;
         Pop = (int)(vo.pop * _rate) + _val;
 
