@@ -132,6 +132,7 @@ public class FairStoreBoxItemUI : BaseUI
         RemoveListener();
         // Dropping the data reference means any handler that fires after hiding would dereference
         // null; listeners are removed first for that reason.
+        if (boxEtyDA != null) { boxEtyDA.OnPropsChange.RemoveListener(OnPropsChangeHandle); }
         boxEtyDA = null;
         sldUI.HideUI();
     }
@@ -354,12 +355,12 @@ public class FairStoreBoxItemUI : BaseUI
             }
             else
             {
-                img_fist.gameObject.SetActive(false);
+                if (img_fist != null) { img_fist.gameObject.SetActive(false); }
             }
         }
         else
         {
-            img_fist.gameObject.SetActive(false);
+            if (img_fist != null) { img_fist.gameObject.SetActive(false); }
         }
     }
     /// <summary>
@@ -380,12 +381,12 @@ public class FairStoreBoxItemUI : BaseUI
             }
             else
             {
-                img_fix.gameObject.SetActive(false);
+                if (img_fix != null) { img_fix.gameObject.SetActive(false); }
             }
         }
         else
         {
-            img_fix.gameObject.SetActive(false);
+            if (img_fix != null) { img_fix.gameObject.SetActive(false); }
         }
     }
     /// <summary>
