@@ -228,6 +228,11 @@ public class FreeModePurchaseListItemUI: BaseCustomUI
     {
         try
         {
+            delayTime -= Time.unscaledDeltaTime;
+            if (delayTime > 0)
+            {
+                return;
+            }
             // 0 means no step is taken: when minus would go below the stock count, the value is
             // left unchanged, and a decrement that would land exactly on 0 is skipped as well.
             int tempCount = 0;
