@@ -218,7 +218,7 @@ public class GameDataManager : BaseSingle<GameDataManager>
         var nowTime = DateTime.Now;
         // The name has minute precision, and FileMode.Create overwrites. Two backups of one slot
         // within the same minute keep only the last.
-        var path = Application.dataPath + "/StreamingAssets/备份存档_" + index + "_" + nowTime.ToString("yyyy-MM-dd HH:mm") +
+        var path = Application.dataPath + "/StreamingAssets/备份存档_" + index + "_" + nowTime.ToString("yyyy-MM-dd HH-mm") +
                    ".json";
         var fs = new FileStream(path, FileMode.Create);
 
