@@ -250,6 +250,16 @@ public class GameIllustrationsUI : BaseCustomUI
     {
         btn.onClick.AddListener(()=> {
             UITools.PlayBtnClickSFX();
+            if (selectBtn != btn && btn.name == "btn_Setting")
+            {
+                listUI.HideUI();
+                settingUI.ShowUI();
+            }
+            else if (selectBtn != btn && selectBtn != null && selectBtn.name == "btn_Setting")
+            {
+                settingUI.HideUI();
+                listUI.ShowUI();
+            }
             SetSelectBtn(btn);
         });
     }
@@ -283,8 +293,7 @@ public class GameIllustrationsUI : BaseCustomUI
     private void SwitchListType(string str)
     {
         
-        // The settings tab has no case, so clicking it only changes the highlight and leaves the
-        // list as it was.
+        // The settings tab has no case; its click handler swaps the list for the settings page.
         switch (str)
         {
             case "btn_Clerk":

@@ -279,6 +279,18 @@ public class TitleTests
             Assert.Contains(config.propsDic[id].name, after);
         }
         Assert.DoesNotContain(config.propsDic[3].name, after);
+
+        // The settings tab swaps the list for the settings page; another tab brings the list back.
+        GameHost.Click("LoginUI", "btn_start");
+        GameHost.Click("GameDataFileUI", "panel/btn_Ill");
+        Transform panel = GameHost.UI<BaseUI>("GameIllustrationsUI").transfrom.Find("panel");
+        GameHost.Click(panel, "btnCon/btn_Setting");
+        Assert.True(panel.Find("panelCon/StoreInfoSettingUI").gameObject.activeSelf);
+        Assert.False(panel.Find("panelCon/GameIllustrationsListUI").gameObject.activeSelf);
+        GameHost.Click(panel, "btnCon/btn_Prop");
+        Assert.False(panel.Find("panelCon/StoreInfoSettingUI").gameObject.activeSelf);
+        Assert.True(panel.Find("panelCon/GameIllustrationsListUI").gameObject.activeSelf);
+        CloseByOptionBar("GameIllustrationsUI");
         GameHost.NewStoryGame(2, true);
     }
 
