@@ -80,9 +80,9 @@ public class HonorConditionData_2 : HonorConditionData
 
     public override void RegisterCondition()
     {
-        // Unlike type 1, this does not check at registration, so it fires only on the next honor
-        // change.
+        // Like type 1, this checks at registration so an already-met condition fires at once.
         BaseSingle<EventManager>.GetInstance().AddListener("GAME_HONOR_COUNT_CHANGE", OnTriggerConditionHandle);
+        ReachCondition();
     }
 
     public override void UnRegisterCondition()
