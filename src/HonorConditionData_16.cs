@@ -54,8 +54,8 @@ public class HonorConditionData_16 : HonorConditionData
 			}
 		}
 
-		// Strictly greater: with count 5, six placements are needed to match.
-		if (currCount > count) return true;
+		// Inclusive: with count 5, five placements are needed to match.
+		if (currCount >= count) return true;
 
 		return false;
 	}
