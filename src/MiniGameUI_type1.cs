@@ -175,6 +175,7 @@ public class MiniGameUI_type1 : BaseMiniGameUI {
         }
         passTime += Time.unscaledDeltaTime;
         if (passTime >= lifeTime) {
+            RemoveListener();
             runner.Stop();
             GameRunner.CurrMainRunner.StopCoroutine(showTalkCoroutine);
             SettlementGameRes();
