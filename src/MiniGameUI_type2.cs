@@ -169,6 +169,7 @@ public class MiniGameUI_type2 : BaseMiniGameUI {
         img_peddle.color = Color.gray;
         hitTime = 0;
         passTime = 0;
+        isClickDown = false;
         Vector3 tempScale = sld_time.localScale;
         tempScale.x = 1f;
         sld_time.localScale = tempScale;
