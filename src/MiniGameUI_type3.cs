@@ -38,6 +38,8 @@ public class MiniGameUI_type3 : BaseMiniGameUI
 
 	private IEnumerator showTalkCoroutine;
 
+	private IEnumerator waitRoundCoroutine;
+
 	private int targetRangeMax;
 	private int targetRangeMin;
 
@@ -195,7 +197,14 @@ public class MiniGameUI_type3 : BaseMiniGameUI
 	protected override void PlayGame()
 	{
 		AddListener();
-		runner.Start();
+		if (waitRoundCoroutine != null)
+		{
+			GameRunner.CurrMainRunner.StartCoroutine(waitRoundCoroutine);
+		}
+		else
+		{
+			runner.Start();
+		}
 		GameRunner.CurrMainRunner.StartCoroutine(showTalkCoroutine);
 	}
 
@@ -204,6 +213,10 @@ public class MiniGameUI_type3 : BaseMiniGameUI
 		RemoveListener();
 		runner.Stop();
 		GameRunner.CurrMainRunner.StopCoroutine(showTalkCoroutine);
+		if (waitRoundCoroutine != null)
+		{
+			GameRunner.CurrMainRunner.StopCoroutine(waitRoundCoroutine);
+		}
 	}
 
 	protected override string GetUIName()
@@ -305,7 +318,8 @@ public class MiniGameUI_type3 : BaseMiniGameUI
 					// The timer is stopped between rounds and restarted with passTime reset, so
 					// the 0.5 s gap does not count against the limit.
 					runner.Stop();
-					GameRunner.CurrMainRunner.StartCoroutine(WaitToNextRound());
+					waitRoundCoroutine = WaitToNextRound();
+					GameRunner.CurrMainRunner.StartCoroutine(waitRoundCoroutine);
 				}
 			}
 		}
@@ -351,6 +365,7 @@ public class MiniGameUI_type3 : BaseMiniGameUI
 
 		passTime = 0;
 
+		waitRoundCoroutine = null;
 		runner.Start();
 	}
 
