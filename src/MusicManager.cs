@@ -370,8 +370,16 @@ public class MusicManager : BaseSingle<MusicManager>
         BGMFadeFun = FadeOutBacksound;
 
         // After the fade-out, StopBacksound clears the clip and the whole buffer.
-        BGMFadeData.SetParameter("fadeOutBGMCallback", new System.Action(StopBacksound));
+        BGMFadeData.SetParameter("fadeOutBGMCallback", new System.Action(StopFadeBacksoundEnd));
         BGMFadeRunner.Start();
+    }
+
+    private void StopFadeBacksoundEnd()
+    {
+        BGMFadeFun = null;
+        StopBacksound();
+        BGMVolumeCtrlValue = 1;
+        BGMAudio.volume = BGMVolume;
     }
 
     /// <summary>
