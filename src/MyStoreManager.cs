@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class MyStoreManager: BaseSingle<MyStoreManager>
@@ -886,7 +887,7 @@ public class MyStoreManager: BaseSingle<MyStoreManager>
             if (caseBaseEtyDA.IsActivity)
             {
                 if (caseBaseEtyDA.IsVisitCase)
-                    if (!caseDic.ContainsValue(caseBaseEtyDA.sciDA.id))
+                    if (!caseDic.Keys.Any(k => k.sciDA.id == caseBaseEtyDA.sciDA.id))
                     {
                         if (caseBaseEtyDA.Audience.TryGetValue(vt, out ag))
                         {
