@@ -606,6 +606,8 @@ public class PropsComboCreator
                     {
                         break;
                     }
+                    ids.Remove(pvo2.id);
+                    tmpList2.Remove(pvo2);
                 }
 
 
@@ -697,6 +699,8 @@ public class PropsComboCreator
                     {
                         break;
                     }
+                    ids.Remove(pvo2.id);
+                    tmpList2.Remove(pvo2);
                 }
 
 
@@ -799,6 +803,8 @@ public class PropsComboCreator
                     {
                         break;
                     }
+                    ids.Remove(pvo2.id);
+                    tmpList2.Remove(pvo2);
                 }
 
 
@@ -955,6 +961,8 @@ public class PropsComboCreator
                     {
                         break;
                     }
+                    ids.Remove(pvo2.id);
+                    tmpList2.Remove(pvo2);
                 }
 
 
