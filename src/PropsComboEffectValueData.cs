@@ -24,14 +24,14 @@ public class PropsComboEffectValueData : EffectValueData
     public override string DecodeString()
     {
         // A rate of zero means the effect was written as a flat value. Because rate is stored as a
-        // fraction, 0.15 comes back as "0.15%", not "15%".
+        // fraction, it is scaled back to a percentage, so 0.15 comes back as "15%".
         if (rate == 0)
         {
             return value + "";
         }
         else
         {
-            return rate + "%";
+            return rate * 100 + "%";
         }
     }
 }
