@@ -56,8 +56,8 @@ public class PropsShelfRegisterItemPropsUI : BaseUI
 
         txt_name.text = data.pVO.ColorName;
 
-        // The shown price is Price minus Cost before any combo effects.
-        int _price = data.Price - data.Cost;
+        // The shown price is Price before any combo effects.
+        int _price = data.Price;
         int _heat = data.pVO.heat + BaseSingle<NewsManager>.GetInstance().Get供应商流行热度(data.Supplier);
 
         int _heatValue = 0;
