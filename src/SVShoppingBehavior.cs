@@ -177,7 +177,7 @@ public class SVShoppingBehavior : BaseStoreVisitorBehavior {
 				if(data.TryGetExecuteData<int>("coin", out int coin)) {
 					tipsDic.Add("addCoin", coin);
 					main.AddStoreCurrency(StoreCurrencyType.铜钱, coin);
-					data.RemoveExecuteData("addCoin");
+					data.RemoveExecuteData("coin");
 					fTipsTime += 0.3f;
 				}
 				//好评
