@@ -25,6 +25,7 @@ public class ScratchCardUI : BaseCustomUI
     private GameRunner runner;
     private Action fun;
     private float startTime;
+    private float pointerRti;
 
     private static EventDispatcher<EventData> onCompleteDispatcher;
 
@@ -140,6 +141,7 @@ public class ScratchCardUI : BaseCustomUI
             transRti = scSize.x / Screen.width;
         }
         tarPosY = -(Screen.height * 0.5f * transRti);
+        pointerRti = transRti;
         fun = MoveFun;
         runner.Start();
     }
@@ -179,10 +181,10 @@ public class ScratchCardUI : BaseCustomUI
             Vector3 mousePPS = Input.mousePosition;
             // The mouse position is mapped into reference-resolution units centred on the screen.
             // This assumes the card sits at the screen centre.
-            float _mouX = (mousePPS.x / Screen.width) * BaseSingle<UIManager>.GetInstance().canvasScaler.referenceResolution.x;
-            float _mouY = (mousePPS.y / Screen.height) * BaseSingle<UIManager>.GetInstance().canvasScaler.referenceResolution.y;
-            _mouX -= BaseSingle<UIManager>.GetInstance().canvasScaler.referenceResolution.x * 0.5f;
-            _mouY -= BaseSingle<UIManager>.GetInstance().canvasScaler.referenceResolution.y * 0.5f;
+            float _mouX = mousePPS.x * pointerRti;
+            float _mouY = mousePPS.y * pointerRti;
+            _mouX -= Screen.width * 0.5f * pointerRti;
+            _mouY -= Screen.height * 0.5f * pointerRti;
             Rect rect = new Rect(-322f, -189f, 644f, 378f);
 
             if (rect.Contains(new Vector2(_mouX, _mouY)))
