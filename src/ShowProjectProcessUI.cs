@@ -89,13 +89,14 @@ public class ShowProjectProcessUI : BaseUI
 
 	private void RunnerHandle(float t)
 	{
+		if (time <= 0)
+			return;
 		// Unscaled delta keeps counting while the game is paused.
 		time-=Time.unscaledDeltaTime;
 		if(time <= 0)
 		{
 
-			// This fires on every tick where time is at or below zero, unless hiding stops the
-			// runner.
+			// This fires once per show, on the tick where time first reaches zero.
 			if (onCompleteDispatcher != null)
 				onCompleteDispatcher.Dispatcher(null);
 
