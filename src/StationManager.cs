@@ -248,17 +248,22 @@ public class StationManager : BaseSingle<StationManager>
         //随机事件
         int eventPointNum = UnityEngine.Random.Range(ttDA.sbiVO.checkPointNum.x, ttDA.sbiVO.checkPointNum.y);
         //在考察过程中，会在随机时间点生成事件
+        List<int> drawList = new List<int>();
+        for (int i = 0; i < eventPointNum; i++)
+        {
+            drawList.Add(UnityEngine.Random.Range(3600, ttDA.costTime - (eventPointNum - 1) * 3600));
+        }
+        drawList.Sort();
         for (int i = 0; i < eventPointNum; i++)
         {
             // Event times are drawn in seconds from [3600, costTime); integer Random.Range
             // excludes the upper bound, so no point lands on the final second of the trip.
-            int tempTime = UnityEngine.Random.Range(3600, ttDA.costTime);
+            int tempTime = drawList[i] + i * 3600;
             bool isTooClose = false;
             foreach (int point in ttDA.eventPointList)
             {
-                // Points must be at least 3600 seconds apart. A rejected draw decrements i and
-                // retries, so the loop only ends once eventPointNum spaced points fit inside
-                // costTime; a short trip with many checkpoints keeps drawing.
+                // Points must be at least 3600 seconds apart. The sorted draws are shifted by
+                // 3600 seconds per point, so spaced points always fit when costTime allows them.
                 if (UnityEngine.Mathf.Abs(point - tempTime) < 3600)
                 {
                     isTooClose = true;
@@ -347,9 +352,15 @@ public class StationManager : BaseSingle<StationManager>
 		//随机事件
 		int eventPointNum = UnityEngine.Random.Range(ttDA.sbiVO.checkPointNum.x, ttDA.sbiVO.checkPointNum.y)/2;
 		//在考察过程中，会在随机时间点生成事件
+		List<int> drawList = new List<int>();
 		for (int i = 0; i < eventPointNum; i++)
 		{
-			int tempTime = UnityEngine.Random.Range(3600, ttDA.costTime);
+			drawList.Add(UnityEngine.Random.Range(3600, ttDA.costTime - (eventPointNum - 1) * 3600));
+		}
+		drawList.Sort();
+		for (int i = 0; i < eventPointNum; i++)
+		{
+			int tempTime = drawList[i] + i * 3600;
 			bool isTooClose = false;
 			foreach (int point in ttDA.eventPointList)
 			{
