@@ -404,6 +404,8 @@ public class StationReportCheckPointStoreUI : BaseCustomUI {
     {        
         // Moves exactly one unit from the clicked side to the opposite side.
         StoreProductData spDA = item.spDA;
+        if (spDA == null)
+            return;
         spDA.count--;
         // When the source reaches zero, its entry leaves its list and the pool, and the selection
         // is cleared because the slot no longer holds goods.
