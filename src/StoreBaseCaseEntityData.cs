@@ -215,6 +215,7 @@ public class StoreBaseCaseEntityData : BaseVO
         selfEffectDic.Clear();
         takeEffectList.Clear();
         modList.Clear();
+        modVOList.Clear();
     }
     /// <summary>
     /// 初始化每日调整，用于游戏中
