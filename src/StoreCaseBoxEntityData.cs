@@ -10,7 +10,7 @@ public class StoreCaseBoxEntityData : BaseVO
     /// Holds -1 while the slot is empty. HasProps and UnSetProps test for that value, and CleanUp
     /// resets to it.
     /// </summary>
-    public int propsID;
+    public int propsID = -1;
     public StorePropsInfoData spiDA;
     public int floorIndex;
     public int caseIndex;
