@@ -440,16 +440,18 @@ public class StoreClerkExecuteMgr
             return true;
         }
         
-        // Fallback: remaining cashiers are sent to payment while counters remain. They are not
-        // removed from clerkList here.
-        foreach (StoreClerkEntity ety in clerkList)
+        // Fallback: remaining cashiers are sent to payment while counters remain, and are
+        // removed from clerkList as they are assigned.
+        for (int i = clerkList.Count - 1; i >= 0; i--)
         {
             if (storeMgr.freeCounterList.Count <= 0)
             {
                 break;
             }
+            StoreClerkEntity ety = clerkList[i];
             if (ety.clerkDA.HasDuty(ClerkDutyType.收银))
             {
+                clerkList.RemoveAt(i);
                 ety.ChangeBehavior(StoreClerkBehaviorType.payment);
             }
 
