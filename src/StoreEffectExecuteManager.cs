@@ -622,10 +622,10 @@ public class StoreEffectExecuteManager : BaseSingle<StoreEffectExecuteManager>
     public void Get员工每日恢复体力变化(ref int addValue, ref float addRate)
     {
         ClerkData clerkDA;
-        // This checks the chief PR officer's slot, while the effect type being matched names the
-        // HR department. The bonus applies only when whoever holds that slot has that skill. Only
+        // This checks the chief talent officer's slot, matching the HR department named by the
+        // effect type. The bonus applies only when whoever holds that slot has that skill. Only
         // addRate is changed, and addValue is passed through untouched.
-        if (clerkMgr.TryGetStoreMgr(ClerkJobType.首席公关官, out clerkDA) && clerkDA.HasMgrSkill())
+        if (clerkMgr.TryGetStoreMgr(ClerkJobType.首席人才官, out clerkDA) && clerkDA.HasMgrSkill())
         {
             ManagerSkillVO skillVO = clerkDA.GetMgrSkillVO();
             if (skillVO.effect.type == StoreEffectType.经理_人事部_员工每天恢复的体力值)
