@@ -269,9 +269,9 @@ public class StoreFloorEntityData : BaseVO
             if (nextEtyDA.IsActivity)
             {
                 totalPop += nextEtyDA.Pop;
-                // With this theme effect audience comes only from non-shelf cases; without it,
-                // only from shelves. Pop always counts every active case.
-                if (HasTakeEffectData(StoreEffectType.主题_设施喜爱度会吸引顾客进店))
+                // Shelves always add their audience; with this theme effect non-shelf cases add
+                // theirs too. Pop always counts every active case.
+                if (HasTakeEffectData(StoreEffectType.主题_设施喜爱度会吸引顾客进店) && !nextEtyDA.IsShelf)
                 {
                     if (!nextEtyDA.IsShelf)
                     {
