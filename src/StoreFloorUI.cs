@@ -250,7 +250,7 @@ public class StoreFloorUI : BaseUI
                         break;
                     case 2:
                         //奥术点
-                        GameManager.GetInstance().MaxTalentPoint = int.Parse(rewardInfo[1]);
+                        GameManager.GetInstance().MaxTalentPoint += int.Parse(rewardInfo[1]);
                         break;
                     case 3:
                         GameManager.GetInstance().StoreBaseCapacity += int.Parse(rewardInfo[1]);
