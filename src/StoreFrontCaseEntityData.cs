@@ -91,8 +91,8 @@ public class StoreFrontCaseEntityData : StoreBaseCaseEntityData
     {
         base.InitEntityData();
         itemUI = null;
-        _leftCaseEtyDA = null;
-        _rightCaseEtyDA = null;
+        _leftCaseEtyDA = DefaultStoreFrontCaseEtyData;
+        _rightCaseEtyDA = DefaultStoreFrontCaseEtyData;
     }
     public override void SetCase(StoreCaseInfoData sciDA)
     {
