@@ -144,8 +144,8 @@ public class StoreInsideCaseEntityData : StoreBaseCaseEntityData
         get
         {
             // The shared default instance marks "not yet looked up"; once a lookup runs the result
-            // is cached, even if it is null, and CleanUp/InitEntityData set it to null, so after
-            // either call it is never looked up again.
+            // is cached, even if it is null. CleanUp sets it to null, so after CleanUp it is never
+            // looked up again, while InitEntityData resets it to the marker.
             if (_upCaseEtyDA == DefaultStoreCaseEtyData)
             {
                 // Slots on one floor alternate sides, so the slot directly above on the same side
@@ -304,11 +304,11 @@ public class StoreInsideCaseEntityData : StoreBaseCaseEntityData
         base.InitEntityData();
         itemUI = null;
 
-        // This is set to null, not reset to the default marker, so after pooling the neighbour
-        // getters return null instead of looking the neighbour up again.
-        _upCaseEtyDA = null;
-        _downCaseEtyDA = null;
-        _sideCaseEtyDA = null;
+        // This is reset to the default marker, so after pooling the neighbour getters look the
+        // neighbour up again.
+        _upCaseEtyDA = DefaultStoreCaseEtyData;
+        _downCaseEtyDA = DefaultStoreCaseEtyData;
+        _sideCaseEtyDA = DefaultStoreCaseEtyData;
 
         if (onPropsComboChangeDispatcher != null)
         {
