@@ -181,7 +181,7 @@ public class StoreOfficeDoorUI : BaseUI
     /// <param name="boo"></param>
     public void SetMgrTip(bool boo)
     {
-        mgrTip.SetActive(false);
+        mgrTip.SetActive(boo);
     }
 
     public IEnumerator ShowBloom()

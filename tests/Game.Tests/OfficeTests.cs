@@ -733,6 +733,10 @@ public class OfficeTests
         Assert.True(RunStoreUntil(() => GameHost.Game.HasGamePrefs("首席设计师_mgr")));
         Assert.True(GameHost.Game.GetStoreTalentDic()["2c"].isActivity);
         Assert.Equal(max + 1, GameHost.Game.MaxClerkCount);
+        // The office's doors now hint that their department has no manager yet.
+        EnterOfficeAgain();
+        Assert.True(Door("人事部").Find("mgrTip").gameObject.activeSelf);
+        LeaveOffice();
     }
 
     /// <summary>J24: firing down to the last clerk turns the fire button off; after a new hire it is on again.</summary>
