@@ -168,7 +168,7 @@ public class StoreOfficeTalentUI : BaseCustomUI
     void OnBtnConfirmClickHandle()
     {
         UITools.PlayBtnClickSFX();
-        if (selectItem != null)
+        if (selectItem != null && GameManager.GetInstance().CurrTalentData == null)
         {
             // Same point check as RenderTalentInfo; it is repeated because the button can stay
             // visible after points change.

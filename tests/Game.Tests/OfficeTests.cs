@@ -652,6 +652,8 @@ public class OfficeTests
         int type = GameHost.Game.GetStoreTalentDic()[pos].tVO.type;
         GameHost.Click(GameHost.UI<BaseUI>("StoreOfficeTalentUI").transfrom, "itemCon/" + pos + "/TalentItemUI" + type + "(Clone)");
         GameHost.Click("StoreOfficeTalentUI", "infoCon/btn_confirm");
+        // A second press while the button still shows starts nothing more.
+        Press(GameHost.UI<BaseUI>("StoreOfficeTalentUI").transfrom.Find("infoCon/btn_confirm").GetComponent<Button>());
         GameHost.Frames(200);
         GameHost.Click("StoreOfficeTalentUI", "CommonOptionBarUI/btn_back");
     }
