@@ -97,8 +97,8 @@ public class StorePropsInfoData : BaseVO
     {
         get
         {
-            // An empty position means off the shelf; a null position would also count as on sale.
-            if (caseBoxPos != "")
+            // An empty or null position means off the shelf.
+            if (!string.IsNullOrEmpty(caseBoxPos))
                 return true;
             else
                 return false;
