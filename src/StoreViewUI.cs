@@ -252,7 +252,11 @@ public class StoreViewUI : BaseCustomUI {
         }
 
         // Every render resets the selection to the store itself.
-        SetSelectItem(this);
+        if (selectItem == this) {
+            select.SetActive(true);
+        } else {
+            SetSelectItem(this);
+        }
     }
 
     private StoreViewFloorItemUI GetFloorItem(int index) {

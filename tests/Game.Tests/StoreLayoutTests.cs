@@ -193,6 +193,8 @@ public class StoreLayoutTests
         GameHost.Click("StoreSetFloorThemeUI", "panel/btn_nextPage");
         GameHost.Click("StoreSetFloorThemeUI", "panel/btn_set");
         Assert.Equal(2, floor.themeID);
+        // Setting a theme again redraws the view without opening the store's skins.
+        Assert.False(GameHost.Shown("StoreSetSkinUI"));
         Assert.Equal(new[] { "1", "2" }, owned);
         GameHost.Click("StoreSetFloorThemeUI", "panel/btn_unset");
         Assert.False(floor.HasTheme());
