@@ -297,8 +297,9 @@ public class StreetUI: BaseCustomUI {
                 if (v2.x == targetX) {
                     this.addNpcDic.Remove(ui);
                     list.Remove(ui);
-                    // Adds the click handler again once the card arrives. For a card that already
-                    // had this handler, it is now registered more than once.
+                    // Adds the click handler once the card arrives, removing any earlier copy so
+                    // it is registered only once.
+                    ui.OnClick.RemoveListener(this.OnNPCClickHandle);
                     ui.OnClick.AddListener(this.OnNPCClickHandle);
                 }
             }
@@ -629,13 +630,14 @@ public class StreetUI: BaseCustomUI {
         // Hidden by default; it is shown only when a started story task belongs to this scene and
         // is not a cutscene.
         this.btn_story.gameObject.SetActive(false);
+        this.btn_story.onClick.RemoveAllListeners();
         if (GameManager.GetInstance().GameMode == GameModeType.StoryMode) {
             var gsVO = GameManager.GetInstance().GameStory;
             if (gsVO != null && gsVO.IsStartTalked && gsVO.storyVO.talkScene == this.sceneVO.id && gsVO.storyVO.functionType != StoryFunctionType.过场) {
                 switch (gsVO.storyVO.functionType) {
                     case StoryFunctionType.剁手节:
-                        // The button's handlers are cleared only in RemoveListener, so repeated
-                        // state updates while the screen is shown keep adding handlers.
+                        // The button's handlers are cleared above, so each state update leaves
+                        // exactly one handler.
                         this.btn_story.onClick.AddListener(StoryManager.GetInstance().JoinStoryFair);
                         break;
                     case StoryFunctionType.小店计划:
