@@ -194,8 +194,8 @@ public class SupplierSelectPropsUI : BaseUI {
 
         }
 
-        // Selects the second entry, so the list needs at least two items or this throws.
-        SetSelectItem(itemList[1]);
+        // Selects the first entry, so the list needs at least one item or this throws.
+        SetSelectItem(itemList[0]);
     }
 
     private void AddItemListener(PropsItemUI item)
