@@ -192,6 +192,7 @@ public class UGUIAminatiom
 			{
 				// A non-looping play stays on the last frame, stops, and fires OnComplete.
 				currFrame = totalFrame;
+				IsPlaying = false;
 				runner.Stop();
 				if (_onComplete != null)
 				{
