@@ -62,7 +62,7 @@ public class UGUIReelAmination{
 			// the positions are in the source's own space.
 			rect = MonoBehaviour.Instantiate(rect.gameObject).transform as RectTransform;
 			
-			rect.SetParent(img.transform);
+			rect.SetParent(img.transform, false);
 			
 			rect.anchoredPosition = new Vector2(posX, 0);
 			
@@ -183,7 +183,7 @@ public class UGUIReelAmination{
 					
 			pos.x += moveSpeed * deltaTime;
 				
-			if(pos.x <= 0){
+			if(pos.x <= -itemWidth){
 				
 				// The last item has no tail to follow, so it jumps to one item width from the left
 				// edge.
