@@ -138,7 +138,7 @@ public class UpdateLogUI : BaseUI
         if (txt.text != "")
         {
             byte[] buffer = System.Text.Encoding.UTF8.GetBytes(txt.text);
-            string fileName = ((int)(Time.realtimeSinceStartup * 1000) % 10000).ToString();
+            string fileName = Guid.NewGuid().ToString("N");
             string localPath = GameConst.persistentDataPath + "/proposal_" + fileName + ".txt";
             File.WriteAllBytes(localPath, buffer);
             FtpClient.UploadFile(localPath, "gqxd_proposal_" + fileName + ".txt", "ftp://ftp.feedback.example:21/proposal/", "FTP_USER", "FTP_PASSWORD");
