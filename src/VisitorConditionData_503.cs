@@ -60,7 +60,7 @@ public class VisitorConditionData_503 : VisitorConditionData
             {
                 foreach (var caseDA in storeCaseInfoDataDic.Values)
                 {
-                    if (caseList.Contains(caseDA.id))
+                    if (caseList.Contains(caseDA.id) && caseDA.casePosList.Count > 0)
                     {
                         return true;
                     }
