@@ -38,7 +38,7 @@ public class VisitorConditionData_506 : VisitorConditionData
         {
             return false;
         }
-        int tCount = Mathf.RoundToInt(sfEtyDA.AudProDic[visitorType]) * 100;
+        int tCount = Mathf.RoundToInt(sfEtyDA.AudProDic[visitorType] * 100);
         return CompareValue(tCount, value, compareType);
     }
 
