@@ -58,13 +58,13 @@ public class VisitorConditionData_514 : VisitorConditionData
             return true;
         }
 
-        // OR: passes on the first listed item that is unknown or is on sale. For floorIndex -1 any
+        // OR: passes on the first listed item that is unknown or is off sale. For floorIndex -1 any
         // floor counts; otherwise only the given floor.
         foreach (int prosID in propsList)
         {
             if (spiDataDic.TryGetValue(prosID, out spiDA))
             {
-                if (spiDA.IsOnSell)
+                if (!spiDA.IsOnSell || floorIndex != -1)
                 {
                     if (floorIndex == -1)
                     {
@@ -72,7 +72,7 @@ public class VisitorConditionData_514 : VisitorConditionData
                     }
                     else
                     {
-                        if (spiDA.SellFloorIndex ==
+                        if (!spiDA.IsOnSell || spiDA.SellFloorIndex !=
                             sfEtyDA.floorIndex)
                         {
                             return true;
