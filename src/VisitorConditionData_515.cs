@@ -76,8 +76,8 @@ public class VisitorConditionData_515 : VisitorConditionData
         }
         caseEtyDataList = sfEtyDA.caseEtyList;
 
-        // On one floor, AND passes when at least one listed id has no active case on this floor.
-        if (logicType == ConditionLogicType.与)
+        // On one floor, OR passes when at least one listed id has no active case on this floor.
+        if (logicType == ConditionLogicType.或)
         {
             var listCase = new List<int>(caseList);
             foreach (var item in caseEtyDataList)
@@ -91,7 +91,7 @@ public class VisitorConditionData_515 : VisitorConditionData
         }
         else
         {
-            // OR fails if any listed id has an active case here. An empty floor passes.
+            // AND fails if any listed id has an active case here. An empty floor passes.
             foreach (var item in caseEtyDataList)
             {
                 if (item.IsActivity && caseList.Contains(item.sciDA.id))
