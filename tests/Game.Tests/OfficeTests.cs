@@ -652,6 +652,8 @@ public class OfficeTests
         int type = GameHost.Game.GetStoreTalentDic()[pos].tVO.type;
         GameHost.Click(GameHost.UI<BaseUI>("StoreOfficeTalentUI").transfrom, "itemCon/" + pos + "/TalentItemUI" + type + "(Clone)");
         GameHost.Click("StoreOfficeTalentUI", "infoCon/btn_confirm");
+        // A second press while the button still shows starts nothing more.
+        Press(GameHost.UI<BaseUI>("StoreOfficeTalentUI").transfrom.Find("infoCon/btn_confirm").GetComponent<Button>());
         GameHost.Frames(200);
         GameHost.Click("StoreOfficeTalentUI", "CommonOptionBarUI/btn_back");
     }
@@ -733,6 +735,10 @@ public class OfficeTests
         Assert.True(RunStoreUntil(() => GameHost.Game.HasGamePrefs("首席设计师_mgr")));
         Assert.True(GameHost.Game.GetStoreTalentDic()["2c"].isActivity);
         Assert.Equal(max + 1, GameHost.Game.MaxClerkCount);
+        // The office's doors now hint that their department has no manager yet.
+        EnterOfficeAgain();
+        Assert.True(Door("人事部").Find("mgrTip").gameObject.activeSelf);
+        LeaveOffice();
     }
 
     /// <summary>J24: firing down to the last clerk turns the fire button off; after a new hire it is on again.</summary>
