@@ -8,10 +8,10 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs of events and progress (issue 16): fair, station trip, story, loan, activity NPC, mini-games, share.</summary>
+/// <summary>Jobs of events and progress: fair, station trip, story, loan, activity NPC, mini-games, share.</summary>
 public class EventTests
 {
-    // J35: store → plan (store view) → share → WeChat chat / Moments; the stand-in shares the screenshot.
+    // Store → plan (store view) → share → WeChat chat / Moments; the stand-in shares the screenshot.
     [Fact]
     public void ShareFromTheStoreViewPostsTheScreenshotAndGivesTheme999Once()
     {
@@ -40,7 +40,7 @@ public class EventTests
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI"), 500));
     }
 
-    // J34: each of the five mini-games, started by BaseMiniGameUI.ShowMiniGame as its callers do, won once and lost once.
+    // Each of the five mini-games, started by BaseMiniGameUI.ShowMiniGame as its callers do, won once and lost once.
     [Fact]
     public void EachMiniGameCanBeWonAndLostAndTellsItsCaller()
     {
@@ -243,7 +243,7 @@ public class EventTests
         return n;
     }
 
-    // J32: chapter 4's talk on the pedestrian street gives the loan; the street's story button repays it, and the chapter's reward clerk joins.
+    // Chapter 4's talk on the pedestrian street gives the loan; the street's story button repays it, and the chapter's reward clerk joins.
     [Fact]
     public void TheStoryLoanIsRepaidFromTheStreetAndTheStoryMovesOn()
     {
@@ -367,7 +367,7 @@ public class EventTests
         Assert.Fail("popups do not end:\n" + GameHost.Screen());
     }
 
-    // J33: 白小姐 on the pedestrian street: the review reward (once), the festival ticket (fight), a scratch card.
+    // 白小姐 on the pedestrian street: the review reward (once), the festival ticket (fight), a scratch card.
     [Fact]
     public void TheActivityNpcGivesTheReviewRewardOnceTheTicketAndScratchCards()
     {
@@ -508,7 +508,7 @@ public class EventTests
         Assert.Fail("not reached in " + maxFrames + " frames:\n" + GameHost.Screen());
     }
 
-    // J31 ending: the last chapter starts with the next morning in the store; its end plays the
+    // The ending: the last chapter starts with the next morning in the store; its end plays the
     // cutscene and the final scene, saves with finGame, sets the global finGame and goes to the title.
     [Fact]
     public void TheLastStoryEndsTheGameSavesItAndUnlocksFreeMode()
@@ -533,7 +533,7 @@ public class EventTests
         Assert.True(GameHost.Shown("GameDataFileDialogUI"));
     }
 
-    // J31 store project: chapter 3's talk on the shopping street hands out project 1 (sell 20 each
+    // The store project: chapter 3's talk on the shopping street hands out project 1 (sell 20 each
     // of products 1 and 2); the night shows its progress, and the night it is met completes it and moves the story on.
     [Fact]
     public void TheStoreProjectIsTakenInTheStreetAndCompletesTheChapter()
@@ -574,7 +574,7 @@ public class EventTests
         new[] { "ShowFairResultUI", "panel/btn_confirm" },
     };
 
-    // J29 story fair: chapter 2's talk on the shopping street; the sign-up costs 1000 (off while the
+    // The story fair: chapter 2's talk on the shopping street; the sign-up costs 1000 (off while the
     // money is short); the next morning a clerk is picked (none: no go), the fair runs its day and pays the rank's reward.
     [Fact]
     public void TheStoryFairIsSignedPreparedRunAndPaysItsRank()
@@ -738,7 +738,7 @@ public class EventTests
         return panel;
     }
 
-    // J30: a team goes from the station for its budget and tickets (too few clerks left behind / too
+    // A team goes from the station for its budget and tickets (too few clerks left behind / too
     // few coins: no go), its clerk leaves the store, the checkpoints' options apply, and it comes back with its rewards.
     [Fact]
     public void AStationTripSendsATeamThatComesBackWithItsRewards()
@@ -819,7 +819,7 @@ public class EventTests
         }
     }
 
-    // J29 free fair: 小马哥 on the shopping street offers the next day's fair; signing up marks it
+    // The free fair: 小马哥 on the shopping street offers the next day's fair; signing up marks it
     // signed for the next morning (the free fair's fee only gates the button).
     [Fact]
     public void TheFreeFairIsSignedAtXiaoMaGe()
@@ -848,7 +848,7 @@ public class EventTests
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("StoreUI"), 500));
     }
 
-    /// <summary>J29: a blueprint and a textbook won at the fair are given with its result, as a case prize is.</summary>
+    /// <summary>A blueprint and a textbook won at the fair are given with its result, as a case prize is.</summary>
     [Fact]
     public void TheFairResultGivesItsBlueprintAndTextbookPrizes()
     {
@@ -882,7 +882,7 @@ public class EventTests
         PlayUntil(() => !GameHost.Shown("ShowFairRuleUI"), 500, FairAnswers);
     }
 
-    /// <summary>J29: the opponents tab of the story fair's and the free fair's sign-up shows the first rival clerk's six abilities.</summary>
+    /// <summary>The opponents tab of the story fair's and the free fair's sign-up shows the first rival clerk's six abilities.</summary>
     [Fact]
     public void TheFairsOpponentsTabShowsTheRivalClerks()
     {
@@ -907,7 +907,7 @@ public class EventTests
         }
     }
 
-    /// <summary>J29: at the fair, the info panel's opponents tab shows the first rival clerk's six abilities.</summary>
+    /// <summary>At the fair, the info panel's opponents tab shows the first rival clerk's six abilities.</summary>
     [Fact]
     public void TheFairsInfoPanelShowsTheRivalClerks()
     {
@@ -922,7 +922,7 @@ public class EventTests
         PlayUntil(() => StoreOpenOn(day + 2), 45000, FairAnswers);
     }
 
-    /// <summary>J31: chapter 5's trip (its talk at the station first) meets the story's event, so its report ends the chapter and the ending follows.</summary>
+    /// <summary>Chapter 5's trip (its talk at the station first) meets the story's event, so its report ends the chapter and the ending follows.</summary>
     [Fact]
     public void TheStoryTripEndsChapterFiveAndTheEndingFollows()
     {
@@ -958,7 +958,7 @@ public class EventTests
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("LoginUI"), 1000));
     }
 
-    /// <summary>J33: on the festival ticket's day the station lists its trip first, can be left, and sends a team on it (the ticket is its fare).</summary>
+    /// <summary>On the festival ticket's day the station lists its trip first, can be left, and sends a team on it (the ticket is its fare).</summary>
     [Fact]
     public void TheFestivalTicketsTripGoesFromTheStation()
     {

@@ -528,7 +528,7 @@ public class OfficeTests
         BackToStore("StoreOfficeDesignUI");
     }
 
-    /// <summary>J17: a sales manager opens more custom-combo slots, as many as the manager's restock ability gives.</summary>
+    /// <summary>A sales manager opens more custom-combo slots, as many as the manager's restock ability gives.</summary>
     [Fact]
     public void SalesManagerOpensMoreComboSlots()
     {
@@ -741,7 +741,7 @@ public class OfficeTests
         LeaveOffice();
     }
 
-    /// <summary>J24: firing down to the last clerk turns the fire button off; after a new hire it is on again.</summary>
+    /// <summary>Firing down to the last clerk turns the fire button off; after a new hire it is on again.</summary>
     [Fact]
     public void FireButtonIsOnAgainAfterANewHire()
     {
@@ -766,7 +766,7 @@ public class OfficeTests
         BackToStore("StoreOfficeHRUI");
     }
 
-    /// <summary>J30: the talent 团队出差 (3b, after 1a and 2a) opens the trip's member slots; a trip then takes a member.</summary>
+    /// <summary>The talent 团队出差 (3b, after 1a and 2a) opens the trip's member slots; a trip then takes a member.</summary>
     [Fact]
     public void TheTeamTalentOpensTheTripsMemberSlots()
     {
@@ -810,7 +810,7 @@ public class OfficeTests
         GameHost.BackToStore();
     }
 
-    /// <summary>J26: a designed 人气图纸 (shelf goods' popularity) fits a shelf, for its coins.</summary>
+    /// <summary>A designed 人气图纸 (shelf goods' popularity) fits a shelf, for its coins.</summary>
     [Fact]
     public void ThePopularBlueprintFitsAShelf()
     {

@@ -8,9 +8,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The store day as a player runs it (issue 12): the clock and the night (J8), the morning order and
-/// its truck (J9), visitors paying (J10), the day's report (J11), the guide (J7) and the visitor
-/// quests of the feedback panel (J12).
+/// The store day as a player runs it: the clock and the night, the morning order and
+/// its truck, visitors paying, the day's report, the guide and the visitor
+/// quests of the feedback panel.
 /// </summary>
 public class StoreDayTests
 {
@@ -226,7 +226,7 @@ public class StoreDayTests
         return Props.Sum(p => order[p.id] * p.Cost);
     }
 
-    // ------------------------------------------------------------------ J8
+    // ------------------------------------------------------------------ the clock and the night
 
     [Fact]
     public void StoreDayClockPausesSpeedsUpClosesSavesAndOpensTheNextDay()
@@ -283,7 +283,7 @@ public class StoreDayTests
         LeaveTheStoreOpen();
     }
 
-    // ------------------------------------------------------------------ J9
+    // ------------------------------------------------------------------ the morning order and its truck
 
     /// <summary>The product a row of the shown purchase list stands for (by its name).</summary>
     static StorePropsInfoData ListProps(int i)
@@ -395,7 +395,7 @@ public class StoreDayTests
         LeaveTheStoreOpen();
     }
 
-    // ------------------------------------------------------------------ J10
+    // ------------------------------------------------------------------ visitors paying
 
     /// <summary>
     /// Plays a store day to its report and checks the sales: each product's takings are its count
@@ -445,7 +445,7 @@ public class StoreDayTests
         LeaveTheStoreOpen();
     }
 
-    /// <summary>J4: with the settings' switch for sold-out goods on, a product that sells out leaves its shelf box.</summary>
+    /// <summary>With the settings' switch for sold-out goods on, a product that sells out leaves its shelf box.</summary>
     [Fact]
     public void SoldOutGoodsLeaveTheShelfWhenTheSettingIsOn()
     {
@@ -473,7 +473,7 @@ public class StoreDayTests
         LeaveTheStoreOpen();
     }
 
-    // ------------------------------------------------------------------ J11
+    // ------------------------------------------------------------------ the day's report
 
     static string DailyText(string name)
     {
@@ -595,7 +595,7 @@ public class StoreDayTests
         LeaveTheStoreOpen();
     }
 
-    // ------------------------------------------------------------------ J12
+    // ------------------------------------------------------------------ the visitor quests
 
     static int CaseStock()
     {
@@ -659,7 +659,7 @@ public class StoreDayTests
         LeaveTheStoreOpen();
     }
 
-    // ------------------------------------------------------------------ J7
+    // ------------------------------------------------------------------ the guide
 
     static string GuideText()
     {
@@ -753,7 +753,7 @@ public class StoreDayTests
         LeaveTheStoreOpen();
     }
 
-    // ------------------------------------------------------------------ J9 (free mode)
+    // ------------------------------------------------------------------ the morning order and its truck (free mode)
 
     static Transform CityBuilding(int sceneId)
     {
@@ -827,7 +827,7 @@ public class StoreDayTests
         return store.etyInfoUI.transfrom.Find("panel");
     }
 
-    /// <summary>J10: a tap on a visitor's picture shows the info panel with that visitor.</summary>
+    /// <summary>A tap on a visitor's picture shows the info panel with that visitor.</summary>
     [Fact]
     public void TappingAVisitorShowsItsInfo()
     {
@@ -841,7 +841,7 @@ public class StoreDayTests
         LeaveTheStoreOpen();
     }
 
-    /// <summary>J10: a tap on a clerk's picture shows the info panel with that clerk.</summary>
+    /// <summary>A tap on a clerk's picture shows the info panel with that clerk.</summary>
     [Fact]
     public void TappingAClerkShowsItsInfo()
     {
@@ -859,7 +859,7 @@ public class StoreDayTests
         return GameHost.Shown("ShowTipGuideDoneUI") && Child(GameHost.UI<BaseUI>("ShowTipGuideDoneUI").transfrom, "panel/btn").gameObject.activeInHierarchy;
     }
 
-    /// <summary>J7: each guide step can be done once given: goods on shelves, a product signed in the city, a clerk hired there; then the story starts.</summary>
+    /// <summary>Each guide step can be done once given: goods on shelves, a product signed in the city, a clerk hired there; then the story starts.</summary>
     [Fact]
     public void GuideStepsCanEachBeDoneWhenGiven()
     {
@@ -903,7 +903,7 @@ public class StoreDayTests
     }
 
     /// <summary>
-    /// J12, J22: the furniture shop's 大展台, built and stocked, makes its shoppers praise: a visitor
+    /// The furniture shop's 大展台, built and stocked, makes its shoppers praise: a visitor
     /// earns feedback points at payment; a morning's new visitor brings news 9999, whose tip names the store.
     /// </summary>
     [Fact]

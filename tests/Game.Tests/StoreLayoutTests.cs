@@ -7,7 +7,7 @@ using Xunit;
 
 public class StoreLayoutTests
 {
-    /// <summary>J13: an empty slot takes a shelf from stock, a clerk builds it; replace and remove give the stock back.</summary>
+    /// <summary>An empty slot takes a shelf from stock, a clerk builds it; replace and remove give the stock back.</summary>
     [Fact]
     public void PlaceReplaceAndRemoveAShelf()
     {
@@ -46,7 +46,7 @@ public class StoreLayoutTests
         Settle();
     }
 
-    /// <summary>J13, a harmless mistake: a front slot lists the counter, but with none left in stock it cannot be chosen.</summary>
+    /// <summary>A harmless mistake: a front slot lists the counter, but with none left in stock it cannot be chosen.</summary>
     [Fact]
     public void ACaseWithNoStockLeftCannotBeBuilt()
     {
@@ -72,7 +72,7 @@ public class StoreLayoutTests
         Settle();
     }
 
-    /// <summary>J14: a signed product goes on an empty shelf box (moved from its old box) and is taken off again.</summary>
+    /// <summary>A signed product goes on an empty shelf box (moved from its old box) and is taken off again.</summary>
     [Fact]
     public void StockAndTakeOffAProduct()
     {
@@ -112,7 +112,7 @@ public class StoreLayoutTests
         Settle();
     }
 
-    /// <summary>J15: the builder on the street takes the floor's cost; the floor is finished after its build time.</summary>
+    /// <summary>The builder on the street takes the floor's cost; the floor is finished after its build time.</summary>
     [Fact]
     public void BuildANewFloor()
     {
@@ -166,7 +166,7 @@ public class StoreLayoutTests
         Settle();
     }
 
-    /// <summary>J16: the store view's floor info sets, replaces and unsets an owned theme; the skin screen sets an unlocked skin.</summary>
+    /// <summary>The store view's floor info sets, replaces and unsets an owned theme; the skin screen sets an unlocked skin.</summary>
     [Fact]
     public void SetAFloorThemeAndAStoreSkin()
     {
@@ -229,7 +229,7 @@ public class StoreLayoutTests
         Settle();
     }
 
-    /// <summary>J17: a product's combo book lists every combo with it, and on its second tab those within reach.</summary>
+    /// <summary>A product's combo book lists every combo with it, and on its second tab those within reach.</summary>
     [Fact]
     public void TheComboBookListsAProductsCombos()
     {
@@ -254,7 +254,7 @@ public class StoreLayoutTests
         Settle();
     }
 
-    /// <summary>J14: a shelf's products are saved as a preset, applied again to the shelf, and the preset removed.</summary>
+    /// <summary>A shelf's products are saved as a preset, applied again to the shelf, and the preset removed.</summary>
     [Fact]
     public void SaveApplyAndRemoveAShelfPreset()
     {
@@ -299,7 +299,7 @@ public class StoreLayoutTests
         Settle();
     }
 
-    /// <summary>J17: the sales office designs a custom combo of two products and an effect for its cost, then removes it.</summary>
+    /// <summary>The sales office designs a custom combo of two products and an effect for its cost, then removes it.</summary>
     [Fact]
     public void DesignAndRemoveACustomCombo()
     {
@@ -498,7 +498,7 @@ public class StoreLayoutTests
         GameHost.Frames(10);
     }
 
-    /// <summary>J13: the door, bought at the furniture shop, is built in a front slot and removed again; the stock comes back.</summary>
+    /// <summary>The door, bought at the furniture shop, is built in a front slot and removed again; the stock comes back.</summary>
     [Fact]
     public void BuildAndRemoveTheFrontDoor()
     {
@@ -525,7 +525,7 @@ public class StoreLayoutTests
         Settle();
     }
 
-    /// <summary>J16: once another skin is set, the default skin (owned from the start) can be set again.</summary>
+    /// <summary>Once another skin is set, the default skin (owned from the start) can be set again.</summary>
     [Fact]
     public void SetTheDefaultSkinBack()
     {
@@ -556,7 +556,7 @@ public class StoreLayoutTests
         Settle();
     }
 
-    /// <summary>J17: custom-combo effects cost coins: the list shows a price the store's coins cover, and confirm takes coins, not cash.</summary>
+    /// <summary>Custom-combo effects cost coins: the list shows a price the store's coins cover, and confirm takes coins, not cash.</summary>
     [Fact]
     public void CustomComboEffectsCostCoins()
     {

@@ -37,7 +37,7 @@ public class TitleTests
         Assert.Equal(GameModeType.FreeMode, GameHost.Game.GameMode);
     }
 
-    /// <summary>J3: an occupied slot continues with what its file holds.</summary>
+    /// <summary>An occupied slot continues with what its file holds.</summary>
     [Fact]
     public void ContinueLoadsTheSavedSlot()
     {
@@ -56,7 +56,7 @@ public class TitleTests
         Assert.Equal(GameHost.Config("defaultMoney"), GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱));
     }
 
-    /// <summary>J3: back to the menu keeps nothing of the unsaved day; continuing loads the file's state.</summary>
+    /// <summary>Back to the menu keeps nothing of the unsaved day; continuing loads the file's state.</summary>
     [Fact]
     public void ContinueDropsTheUnsavedPartOfTheDay()
     {
@@ -69,7 +69,7 @@ public class TitleTests
         Assert.Equal(0, GameHost.Game.TotalSaleCount);
     }
 
-    /// <summary>J3: deleting a slot asks twice; keeping it at the first question leaves the file.</summary>
+    /// <summary>Deleting a slot asks twice; keeping it at the first question leaves the file.</summary>
     [Fact]
     public void DeleteSlotAsksTwice()
     {
@@ -95,7 +95,7 @@ public class TitleTests
         GameHost.NewStoryGame(3, true);
     }
 
-    /// <summary>J3: a slot whose file cannot be read is offered for deletion only.</summary>
+    /// <summary>A slot whose file cannot be read is offered for deletion only.</summary>
     [Fact]
     public void UnreadableSlotIsOfferedForDeletion()
     {
@@ -113,7 +113,7 @@ public class TitleTests
         GameHost.NewStoryGame(3, true);
     }
 
-    /// <summary>J3, J4: the save dialog's buttons, the guide switch and the settings tab read what they do.</summary>
+    /// <summary>The save dialog's buttons, the guide switch and the settings tab read what they do.</summary>
     [Fact]
     public void LabelsSayWhatTheyDo()
     {
@@ -140,7 +140,7 @@ public class TitleTests
         GameHost.ClickBack("StoreInfoUI");
     }
 
-    /// <summary>J4: sound switches kept in PlayerPrefs, from the title's settings and from the store's.</summary>
+    /// <summary>Sound switches kept in PlayerPrefs, from the title's settings and from the store's.</summary>
     [Fact]
     public void SettingsKeepSoundSwitchesAndLeadBackToTheMenu()
     {
@@ -188,7 +188,7 @@ public class TitleTests
     }
 
     /// <summary>
-    /// J4: the screen mode can be chosen only on a notched (fringe) phone screen, where it insets
+    /// The screen mode can be chosen only on a notched (fringe) phone screen, where it insets
     /// the layers; the language row shows the one shipped pack with both arrows greyed.
     /// </summary>
     [Fact]
@@ -226,7 +226,7 @@ public class TitleTests
         }
     }
 
-    /// <summary>J4: wiping all data (after a first "no") deletes every slot file and the global file.</summary>
+    /// <summary>Wiping all data (after a first "no") deletes every slot file and the global file.</summary>
     [Fact]
     public void WipeAllDataDeletesSlotsAndGlobalFile()
     {
@@ -260,7 +260,7 @@ public class TitleTests
         GameHost.WaitForStore(1);
     }
 
-    /// <summary>J5: the illustration list shows the products a game has signed (the starting ones).</summary>
+    /// <summary>The illustration list shows the products a game has signed (the starting ones).</summary>
     [Fact]
     public void IllustrationsShowSignedProducts()
     {
@@ -295,7 +295,7 @@ public class TitleTests
     }
 
     /// <summary>
-    /// J6: the first sale meets honour 4's condition during play: HonorGainUI, the Game Center
+    /// The first sale meets honour 4's condition during play: HonorGainUI, the Game Center
     /// report, the achievement list, and the global file read again.
     /// </summary>
     [Fact]

@@ -14,7 +14,7 @@ public class UploadTests
     // The game's FTP port; each upload names its host, folder and user.
     const int Port = 21;
 
-    /// <summary>J4: the settings page's upload button puts the slot's save, byte for byte, on the FTP server.</summary>
+    /// <summary>The settings page's upload button puts the slot's save, byte for byte, on the FTP server.</summary>
     [Fact]
     public void UploadButtonSendsTheSaveToTheFtpServer()
     {
@@ -42,7 +42,7 @@ public class UploadTests
         });
     }
 
-    /// <summary>J38: the update log's proposal page sends a typed proposal to the feedback server; an empty one is not sent.</summary>
+    /// <summary>The update log's proposal page sends a typed proposal to the feedback server; an empty one is not sent.</summary>
     [Fact]
     public void AProposalIsSentToTheFeedbackServer()
     {
@@ -65,7 +65,7 @@ public class UploadTests
         });
     }
 
-    /// <summary>J38: an error the game logs goes to the error-log server (a release build: GameConst.IsDebug off).</summary>
+    /// <summary>An error the game logs goes to the error-log server (a release build: GameConst.IsDebug off).</summary>
     [Fact]
     public void ALoggedErrorIsSentToTheErrorLogServer()
     {
