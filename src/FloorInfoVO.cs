@@ -72,10 +72,10 @@ public class FloorInfoVO : BaseConfigVO
 		// example 1000 × 0.8 − 100 = 700.
 		get
 		{
-			float num = 1f;
-			int num2 = 0;
-			BaseSingle<StoreEffectExecuteManager>.GetInstance().Get扩建楼层所需金钱的变化(ref num2, ref num);
-			return Mathf.Max((int)((float)this.buildCost * num) + num2, 0);
+			float rate = 1f;
+			int value = 0;
+			BaseSingle<StoreEffectExecuteManager>.GetInstance().Get扩建楼层所需金钱的变化(ref value, ref rate);
+			return Mathf.Max((int)(this.buildCost * rate) + value, 0);
 		}
 	}
 
@@ -87,10 +87,10 @@ public class FloorInfoVO : BaseConfigVO
 		// Same as BuildCost but clamped to at least 1. For example 10 × 0.5 − 20 gives 1.
 		get
 		{
-			float num = 1f;
-			int num2 = 0;
-			BaseSingle<StoreEffectExecuteManager>.GetInstance().Get扩建楼层所需时间的变化(ref num2, ref num);
-			return Mathf.Max((int)((float)this.buildTime * num) + num2, 1);
+			float rate = 1f;
+			int value = 0;
+			BaseSingle<StoreEffectExecuteManager>.GetInstance().Get扩建楼层所需时间的变化(ref value, ref rate);
+			return Mathf.Max((int)(this.buildTime * rate) + value, 1);
 		}
 	}
 

@@ -180,24 +180,24 @@ public class NewsManager : BaseSingle<NewsManager>
 	private NewsVO GetRandomNews ( )
 	{
 		Dictionary<int, NewsVO> newsDic = this.configMgr.newsDic;
-		List<int> list1 = new List<int> ((IEnumerable<int>)this.gameMgr.OpenNewsList);
+		List<int> openIdList = new List<int> (this.gameMgr.OpenNewsList);
 		List<NewsData> newsList = this.gameMgr.GetNewsList ( );
-		List<int> list2 = new List<int> ( );
-		Dictionary<int, int> dictionary = new Dictionary<int, int> ( );
+		List<int> activeTypeList = new List<int> ( );
+		Dictionary<int, int> weightDic = new Dictionary<int, int> ( );
 		foreach (NewsData newsData in newsList) {
-			list1.Remove (newsData.id);
+			openIdList.Remove (newsData.id);
 			if (newsData.nVO.type != 0)
-				list2.Add (newsData.nVO.type);
+				activeTypeList.Add (newsData.nVO.type);
 		}
-		foreach (int key in list1) {
+		foreach (int key in openIdList) {
 			// Throws KeyNotFoundException if an open id is missing from newsDic.
 			NewsVO newsVo = newsDic [key];
-			if (!list2.Contains (newsVo.type))
-				dictionary.Add (newsVo.id, newsVo.weight);
+			if (!activeTypeList.Contains (newsVo.type))
+				weightDic.Add (newsVo.id, newsVo.weight);
 		}
-		if (dictionary.Count > 0)
-			return newsDic [GameFormulaUtility.GetRandomDicKey (dictionary)];
-		return (NewsVO)null;
+		if (weightDic.Count > 0)
+			return newsDic [GameFormulaUtility.GetRandomDicKey (weightDic)];
+		return null;
 	}
 
 	public bool Has新闻影响 (StoreEffectType type)

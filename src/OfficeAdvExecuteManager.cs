@@ -67,10 +67,9 @@ public class OfficeAdvExecuteManager : BaseSingle<OfficeAdvExecuteManager>
 		ClerkData mgrDA;
 		if (!BaseSingle<ClerkManager>.GetInstance().TryGetStoreMgr(ClerkJobType.首席公关官, out mgrDA))
 			return;
-		int num1 = advDa.SearchRate;
 		// 0..99 <= SearchRate, so a rate of 30 succeeds 31% of the time, and any rate of 99 or
 		// more always succeeds.
-		if (UnityEngine.Random.Range(0, 100) <= num1)
+		if (UnityEngine.Random.Range(0, 100) <= advDa.SearchRate)
 			visitorID = advDa.FindNewVisitor();
 		// Also reaches the fail popup when FindNewVisitor returns -1 after a successful roll.
 		if (visitorID != -1)
@@ -79,24 +78,24 @@ public class OfficeAdvExecuteManager : BaseSingle<OfficeAdvExecuteManager>
 			new GameFunctionBufferEventData
 			{
 				buffName = "OfficeAdvExecuteManager line:159",
-				buffFun = (GameFunctionBufferExecuteDelegate)(fun => {
+				buffFun = fun => {
 					ShowFindVisitorSuccessUI.ShowShowFindVisitorSuccessUI();
 					ShowFindVisitorSuccessUI.OnComplete.AddListener(e => {
 						ShowFindVisitorSuccessUI.OnComplete.RemoveAllListener();
 						fun();
 					});
-				})
+				}
 			}.Send();
 			new GameFunctionBufferEventData
 			{
 				buffName = "OfficeAdvExecuteManager line:159",
-				buffFun = (GameFunctionBufferExecuteDelegate)(fun => {
+				buffFun = fun => {
 					ShowTipEffUI.ShowNewVisitor(BaseSingle<ConfigManager>.GetInstance().GetVisitorVO(visitorID));
 					ShowTipEffUI.OnConfirm.AddListener(e => {
 						ShowTipEffUI.OnConfirm.RemoveAllListener();
 						fun();
 					});
-				})
+				}
 			}.Send();
 		}
 		else
@@ -104,13 +103,13 @@ public class OfficeAdvExecuteManager : BaseSingle<OfficeAdvExecuteManager>
 			new GameFunctionBufferEventData
 			{
 				buffName = "OfficeAdvExecuteManager line:159",
-				buffFun = (GameFunctionBufferExecuteDelegate)(fun => {
+				buffFun = fun => {
 					ShowFindVisitorFailUI.ShowShowFindVisitorFailUI();
 					ShowFindVisitorFailUI.OnComplete.AddListener(e => {
 						ShowFindVisitorFailUI.OnComplete.RemoveAllListener();
 						fun();
 					});
-				})
+				}
 			}.Send();
 		}
 	}
