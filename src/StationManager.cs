@@ -251,20 +251,20 @@ public class StationManager : BaseSingle<StationManager>
         List<int> drawList = new List<int>();
         for (int i = 0; i < eventPointNum; i++)
         {
-            drawList.Add(UnityEngine.Random.Range(3600, ttDA.costTime - (eventPointNum - 1) * 3600));
+            drawList.Add(UnityEngine.Random.Range(GameConst.OneHourSec, ttDA.costTime - (eventPointNum - 1) * GameConst.OneHourSec));
         }
         drawList.Sort();
         for (int i = 0; i < eventPointNum; i++)
         {
             // Event times are drawn in seconds from [3600, costTime); integer Random.Range
             // excludes the upper bound, so no point lands on the final second of the trip.
-            int tempTime = drawList[i] + i * 3600;
+            int tempTime = drawList[i] + i * GameConst.OneHourSec;
             bool isTooClose = false;
             foreach (int point in ttDA.eventPointList)
             {
                 // Points must be at least 3600 seconds apart. The sorted draws are shifted by
                 // 3600 seconds per point, so spaced points always fit when costTime allows them.
-                if (UnityEngine.Mathf.Abs(point - tempTime) < 3600)
+                if (UnityEngine.Mathf.Abs(point - tempTime) < GameConst.OneHourSec)
                 {
                     isTooClose = true;
                     break;
@@ -355,16 +355,16 @@ public class StationManager : BaseSingle<StationManager>
 		List<int> drawList = new List<int>();
 		for (int i = 0; i < eventPointNum; i++)
 		{
-			drawList.Add(UnityEngine.Random.Range(3600, ttDA.costTime - (eventPointNum - 1) * 3600));
+			drawList.Add(UnityEngine.Random.Range(GameConst.OneHourSec, ttDA.costTime - (eventPointNum - 1) * GameConst.OneHourSec));
 		}
 		drawList.Sort();
 		for (int i = 0; i < eventPointNum; i++)
 		{
-			int tempTime = drawList[i] + i * 3600;
+			int tempTime = drawList[i] + i * GameConst.OneHourSec;
 			bool isTooClose = false;
 			foreach (int point in ttDA.eventPointList)
 			{
-				if (UnityEngine.Mathf.Abs(point - tempTime) < 3600)
+				if (UnityEngine.Mathf.Abs(point - tempTime) < GameConst.OneHourSec)
 				{
 					isTooClose = true;
 					break;
