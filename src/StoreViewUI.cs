@@ -252,9 +252,8 @@ public class StoreViewUI : BaseCustomUI {
         }
 
         // Every render resets the selection to the store itself.
-        if (selectItem == this) {
-            select.SetActive(true);
-        } else {
+        // When the store is already selected it stays so; SetSelectItem would take that as a second tap.
+        if (selectItem != this) {
             SetSelectItem(this);
         }
     }
