@@ -271,37 +271,17 @@ public class StoreFloorEntityData : BaseVO
                 totalPop += nextEtyDA.Pop;
                 // Shelves always add their audience; with this theme effect non-shelf cases add
                 // theirs too. Pop always counts every active case.
-                if (HasTakeEffectData(StoreEffectType.主题_设施喜爱度会吸引顾客进店) && !nextEtyDA.IsShelf)
+                if (nextEtyDA.IsShelf || HasTakeEffectData(StoreEffectType.主题_设施喜爱度会吸引顾客进店))
                 {
-                    if (!nextEtyDA.IsShelf)
+                    foreach (int key in nextEtyDA.Audience.Keys)
                     {
-                        foreach (int key in nextEtyDA.Audience.Keys)
+                        if (Audience.TryGetValue(key, out value))
                         {
-                            if (Audience.TryGetValue(key, out value))
-                            {
-                                Audience[key] = value + nextEtyDA.Audience[key];
-                            }
-                            else
-                            {
-                                Audience[key] = nextEtyDA.Audience[key];
-                            }
+                            Audience[key] = value + nextEtyDA.Audience[key];
                         }
-                    }
-                }
-                else
-                {
-                    if (nextEtyDA.IsShelf)
-                    {
-                        foreach (int key in nextEtyDA.Audience.Keys)
+                        else
                         {
-                            if (Audience.TryGetValue(key, out value))
-                            {
-                                Audience[key] = value + nextEtyDA.Audience[key];
-                            }
-                            else
-                            {
-                                Audience[key] = nextEtyDA.Audience[key];
-                            }
+                            Audience[key] = nextEtyDA.Audience[key];
                         }
                     }
                 }
