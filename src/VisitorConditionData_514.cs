@@ -64,20 +64,10 @@ public class VisitorConditionData_514 : VisitorConditionData
         {
             if (spiDataDic.TryGetValue(prosID, out spiDA))
             {
-                if (!spiDA.IsOnSell || floorIndex != -1)
+                // Off sale is the AND branch's test turned round: not on sale here (anywhere for -1).
+                if (!spiDA.IsOnSell || (floorIndex != -1 && spiDA.SellFloorIndex != sfEtyDA.floorIndex))
                 {
-                    if (floorIndex == -1)
-                    {
-                        return true;
-                    }
-                    else
-                    {
-                        if (!spiDA.IsOnSell || spiDA.SellFloorIndex !=
-                            sfEtyDA.floorIndex)
-                        {
-                            return true;
-                        }
-                    }
+                    return true;
                 }
             }
             else
