@@ -75,6 +75,8 @@ public class ShowProjectProcessUI : BaseUI
 	{
 		base.HideUI();
 
+		// The countdown stops with the banner; ShowUI starts it again.
+		runner.Stop();
 		taskInfoUI.HideUI();
 	}
 
@@ -89,8 +91,6 @@ public class ShowProjectProcessUI : BaseUI
 
 	private void RunnerHandle(float t)
 	{
-		if (time <= 0)
-			return;
 		// Unscaled delta keeps counting while the game is paused.
 		time-=Time.unscaledDeltaTime;
 		if(time <= 0)
