@@ -248,35 +248,7 @@ public class StationManager : BaseSingle<StationManager>
         //随机事件
         int eventPointNum = UnityEngine.Random.Range(ttDA.sbiVO.checkPointNum.x, ttDA.sbiVO.checkPointNum.y);
         //在考察过程中，会在随机时间点生成事件
-        List<int> drawList = new List<int>();
-        for (int i = 0; i < eventPointNum; i++)
-        {
-            drawList.Add(UnityEngine.Random.Range(GameConst.OneHourSec, ttDA.costTime - (eventPointNum - 1) * GameConst.OneHourSec));
-        }
-        drawList.Sort();
-        for (int i = 0; i < eventPointNum; i++)
-        {
-            // Event times are drawn in seconds from [3600, costTime); integer Random.Range
-            // excludes the upper bound, so no point lands on the final second of the trip.
-            int tempTime = drawList[i] + i * GameConst.OneHourSec;
-            bool isTooClose = false;
-            foreach (int point in ttDA.eventPointList)
-            {
-                // Points must be at least 3600 seconds apart. The sorted draws are shifted by
-                // 3600 seconds per point, so spaced points always fit when costTime allows them.
-                if (UnityEngine.Mathf.Abs(point - tempTime) < GameConst.OneHourSec)
-                {
-                    isTooClose = true;
-                    break;
-                }
-            }
-            if (isTooClose)
-            {
-                i--;
-                continue;
-            }
-            ttDA.eventPointList.Add(tempTime);
-        }
+        AddRandomEventPoints(ttDA, eventPointNum);
 
         // Points are sorted ascending so the last element is the latest time, which the story
         // event takes below.
@@ -310,6 +282,24 @@ public class StationManager : BaseSingle<StationManager>
         }
     }
 
+
+    /// <summary>
+    /// Adds eventPointNum event times, in seconds from [3600, costTime), at least an hour apart: the
+    /// sorted draws are shifted by an hour per earlier point, so they fit whenever costTime allows.
+    /// </summary>
+    private void AddRandomEventPoints(TeamtravelData ttDA, int eventPointNum)
+    {
+        List<int> drawList = new List<int>();
+        for (int i = 0; i < eventPointNum; i++)
+        {
+            drawList.Add(UnityEngine.Random.Range(GameConst.OneHourSec, ttDA.costTime - (eventPointNum - 1) * GameConst.OneHourSec));
+        }
+        drawList.Sort();
+        for (int i = 0; i < eventPointNum; i++)
+        {
+            ttDA.eventPointList.Add(drawList[i] + i * GameConst.OneHourSec);
+        }
+    }
 
 	//确认旅行信息 只为新手指路
 	public void Confirm新手TravelInfo(TeamtravelData ttDA,StationInfoData siDA)
@@ -352,31 +342,7 @@ public class StationManager : BaseSingle<StationManager>
 		//随机事件
 		int eventPointNum = UnityEngine.Random.Range(ttDA.sbiVO.checkPointNum.x, ttDA.sbiVO.checkPointNum.y)/2;
 		//在考察过程中，会在随机时间点生成事件
-		List<int> drawList = new List<int>();
-		for (int i = 0; i < eventPointNum; i++)
-		{
-			drawList.Add(UnityEngine.Random.Range(GameConst.OneHourSec, ttDA.costTime - (eventPointNum - 1) * GameConst.OneHourSec));
-		}
-		drawList.Sort();
-		for (int i = 0; i < eventPointNum; i++)
-		{
-			int tempTime = drawList[i] + i * GameConst.OneHourSec;
-			bool isTooClose = false;
-			foreach (int point in ttDA.eventPointList)
-			{
-				if (UnityEngine.Mathf.Abs(point - tempTime) < GameConst.OneHourSec)
-				{
-					isTooClose = true;
-					break;
-				}
-			}
-			if (isTooClose)
-			{
-				i--;
-				continue;
-			}
-			ttDA.eventPointList.Add(tempTime);
-		}
+		AddRandomEventPoints(ttDA, eventPointNum);
 
 		ttDA.eventPointList.Sort();
 
