@@ -155,7 +155,7 @@ public class TitleTests
         Assert.Equal(bgm ? 0 : 1, PlayerPrefs.GetInt("IsPlayBGM"));
         Assert.Equal(sfx ? 0 : 1, PlayerPrefs.GetInt("IsPlaySoundEffect"));
         Assert.Equal(!bgm, music.IsPlayBGM);
-        CloseByOptionBar("GameIllustrationsUI");
+        GameHost.ClickBack("GameIllustrationsUI");
         Assert.True(GameHost.Shown("LoginUI"));
 
         GameHost.NewStoryGame(1, true);
@@ -203,7 +203,7 @@ public class TitleTests
         Assert.Equal("简体中文", page.Find("languageCon/CommonPageUI/txt_lang").GetComponent<Text>().text);
         Assert.False(page.Find("languageCon/CommonPageUI/btn_prePage").GetComponent<Button>().interactable);
         Assert.False(page.Find("languageCon/CommonPageUI/btn_nextPage").GetComponent<Button>().interactable);
-        CloseByOptionBar("GameIllustrationsUI");
+        GameHost.ClickBack("GameIllustrationsUI");
 
         Screen.SetResolution(1080, 2340, true);
         try
@@ -218,7 +218,7 @@ public class TitleTests
             smooth.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
             Assert.Equal((int)UIScreenMode.Smooth, PlayerPrefs.GetInt("UIScreenMode"));
             Assert.Equal(0f, UITools.UILayer.sizeDelta.y);
-            CloseByOptionBar("GameIllustrationsUI");
+            GameHost.ClickBack("GameIllustrationsUI");
         }
         finally
         {
@@ -290,7 +290,7 @@ public class TitleTests
         GameHost.Click(panel, "btnCon/btn_Prop");
         Assert.False(panel.Find("panelCon/StoreInfoSettingUI").gameObject.activeSelf);
         Assert.True(panel.Find("panelCon/GameIllustrationsListUI").gameObject.activeSelf);
-        CloseByOptionBar("GameIllustrationsUI");
+        GameHost.ClickBack("GameIllustrationsUI");
         GameHost.NewStoryGame(2, true);
     }
 
@@ -325,7 +325,7 @@ public class TitleTests
         BaseSingle<GlobalDataManager>.GetInstance().LoadGlobalData();
         Assert.True(honour.IsGet);
         Assert.Equal(honour.name, AchievementName(honour));
-        CloseByOptionBar("StoreAchievementUI");
+        GameHost.ClickBack("StoreAchievementUI");
         Assert.True(EngineLoop.RunUntil(() => GameHost.Shown("LoginUI"), 500));
         GameHost.NewStoryGame(2, true);
     }
@@ -370,7 +370,7 @@ public class TitleTests
         GameHost.Click("GameDataFileUI", "panel/btn_Ill");
         Assert.True(GameHost.Shown("GameIllustrationsUI"));
         string text = GameHost.Screen();
-        CloseByOptionBar("GameIllustrationsUI");
+        GameHost.ClickBack("GameIllustrationsUI");
         Assert.True(GameHost.Shown("LoginUI"));
         return text;
     }
@@ -392,20 +392,6 @@ public class TitleTests
             }
         }
         return null;
-    }
-
-    private static void CloseByOptionBar(string uiName)
-    {
-        foreach (Button b in GameHost.UI<BaseUI>(uiName).transfrom.GetComponentsInChildren<Button>(true))
-        {
-            if (b.name == "btn_back" && b.transform.parent.name == "CommonOptionBarUI")
-            {
-                b.onClick.Invoke();
-                GameHost.Frames(30);
-                return;
-            }
-        }
-        Assert.Fail("no back button on " + uiName);
     }
 
     /// <summary>
