@@ -276,26 +276,26 @@ public class GlobalDataManager : BaseSingle<GlobalDataManager>
     /// </summary>
     public void AddGlobalPrefs(string str, int value = 0)
     {
-        if (!globalDA.globalPrefs.ContainsKey(str))
-        {
-            globalDA.globalPrefs.Add(str, value.ToString());
-        }
-        else
-        {
-            globalDA.globalPrefs[str] = value.ToString();
-        }
+        // The change is made under the lock the saver holds while serialising, as skins and honours are.
         lock (globalDA)
         {
+            if (!globalDA.globalPrefs.ContainsKey(str))
+            {
+                globalDA.globalPrefs.Add(str, value.ToString());
+            }
+            else
+            {
+                globalDA.globalPrefs[str] = value.ToString();
+            }
             saveGlobalDataThreadEvent.Set();
         }
     }
 
     public void RemoveGlobalPrefs(string str)
     {
-        globalDA.globalPrefs.Remove(str);
-
         lock (globalDA)
         {
+            globalDA.globalPrefs.Remove(str);
             saveGlobalDataThreadEvent.Set();
         }
     }
