@@ -349,10 +349,9 @@ public class StoreCaseBoxEntityData : BaseVO
 
 
         #region 设施效果
-        // OneDayHeat is an int added straight into the multiplier, so each point adds 100% of the
-        // base heat.
-        _rate = 1 + PCHeatRate + FCHeatRate + OneDayHeat;
-        _val = hAdd + CCHeat + FCHeat + CBHeat;
+        // OneDayHeat is a flat amount, added with the other flat heat terms.
+        _rate = 1 + PCHeatRate + FCHeatRate + CCHeatRate;
+        _val = hAdd + CCHeat + FCHeat + CBHeat + OneDayHeat;
         Heat = (int)(vo.heat * _rate) + _val;
         // Heat always stays within 0 to 100. Pop has no clamp.
         Heat = Mathf.Clamp(Heat, 0, 100);
@@ -384,7 +383,7 @@ public class StoreCaseBoxEntityData : BaseVO
                 _int2 += (int)(Audience[item] / (float)TotalAudience * 100) / CCProfitAudRateRatio[item];
             }
         }
-        _rate = PCProfitRate + FCProfitRate;
+        _rate = PCProfitRate + FCProfitRate + CCProfitRate;
         _val = prAdd + CCProfit + FCProfit + CBProfit + _int2;
         BaseSingle<StoreEffectExecuteManager>.GetInstance().Get商品售价变化(ref _val, ref _rate);
         // The price always has a floor of 1.

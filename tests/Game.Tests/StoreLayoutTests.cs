@@ -7,7 +7,7 @@ using Xunit;
 
 public class StoreLayoutTests
 {
-    /// <summary>An empty slot takes a shelf from stock, a clerk builds it; replace and remove give the stock back.</summary>
+    /// <summary>An empty slot takes a shelf from stock, a clerk builds it; replace and remove give the stock back; a display stand there warms the shelf beside it and prices up its own goods.</summary>
     [Fact]
     public void PlaceReplaceAndRemoveAShelf()
     {
@@ -43,6 +43,29 @@ public class StoreLayoutTests
         Assert.False(slot.HasCase());
         Assert.Equal(5, wood.RemainCount);
         Assert.False(GameHost.Shown("StoreCaseInfoUI"));
+
+        // A display stand in the slot adds a tenth to the heat of the shelf's products beside it (cola: 12 base, +1).
+        StoreCaseBoxEntityData cola = GameHost.Game.GetStoreFloorEtyList()[0].caseEtyList[0].itemUI.boxItemList[1].scbEtyDA;
+        int heat = cola.Heat;
+        GameHost.Game.AddStoreProduct(new StoreProductData { type = StoreProductType.设施case, productID = 4, count = 1 });
+        Press(slot.itemUI);
+        Press(slot.itemUI);
+        Assert.Equal(4, ChooseCase(1).id);
+        Assert.True(Play(5000, () => !slot.IsBuilding));
+        Assert.Equal(heat + 1, cola.Heat);
+
+        // On the stand itself the price gains a tenth too (cola: 12, +1).
+        int price = cola.Price;
+        StoreCaseBoxItemUI stand = slot.itemUI.boxItemList[0];
+        Press(stand);
+        Press(stand);
+        CommonPropsListUI.Instance.GetTab(1).onClick.Invoke();
+        Enumerable.Range(0, 2).Select(i => CommonPropsListUI.Instance.GetItemEntity<StorePropsListItemUI>(i)).First(x => x.pVO.id == 2).gameObject.GetComponent<Button>().onClick.Invoke();
+        CommonPropsListUI.Instance.btn_confirm.onClick.Invoke();
+        GameHost.Frames(30);
+        Assert.Equal(2, stand.scbEtyDA.propsID);
+        Assert.True(Play(3000, () => !stand.scbEtyDA.IsInBox));
+        Assert.Equal(price + 1, stand.scbEtyDA.Price);
         Settle();
     }
 
