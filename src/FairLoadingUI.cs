@@ -122,6 +122,12 @@ public class FairLoadingUI : BaseUI
 		{
 			item.Stop();
 		}
+		// Hide listeners are told once and then removed, as ConversationUI does.
+		if (onHideDispatcher != null)
+		{
+			onHideDispatcher.Dispatcher(null);
+			onHideDispatcher.RemoveAllListener();
+		}
 
 	}
 }

@@ -263,8 +263,8 @@ public class GameFormulaUtility
             StoreProductData productData = new StoreProductData();
             productData.type = dropVO.dropType;
             productData.productID = dropVO.dropId;
-            // The int upper bound is excluded, so the amount runs from 1 to maxCount - 1.
-            productData.count = UnityEngine.Random.Range(1, dropVO.maxCount);
+            // The int upper bound is excluded, so +1 lets the amount run from 1 to maxCount.
+            productData.count = UnityEngine.Random.Range(1, dropVO.maxCount + 1);
             result.AddDropProduct(productData);
         }
 

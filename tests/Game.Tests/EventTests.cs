@@ -619,12 +619,15 @@ public class EventTests
         Assert.True(CommonSignNormalSizeListUI.Instance.isShow);
         GameHost.Click(CommonSignNormalSizeListUI.Instance.btn_confirm.transform, "");
         Assert.Single(BaseSingle<FairManager>.GetInstance().attendClerkList);
+        int loadingHidden = 0;
+        FairLoadingUI.OnHide.AddListener(e => loadingHidden++);
         Press(prepare.Find("panel/btn_confirm"));
         GameHost.Frames(20);
         Assert.False(GameHost.Shown("FairPrepareUI"));
 
-        // at the fair (09:00): after the rules, each of the three own boxes gets a product
+        // at the fair (09:00), past the loading screen (its hide is told): after the rules, each of the three own boxes gets a product
         PlayUntil(() => GameHost.Shown("ShowFairRuleUI"), 3000);
+        Assert.Equal(1, loadingHidden);
         PlayUntil(() => !GameHost.Shown("ShowFairRuleUI"), 500, FairAnswers);
         List<Transform> boxes = new List<Transform>();
         FindAll(GameHost.UI<BaseUI>("FairUI").transfrom, "FairBoxItemUI_own(Clone)", boxes);
@@ -802,6 +805,16 @@ public class EventTests
         Assert.False(leader.IsTravel);
         Assert.Equal(money + gain, GameHost.Game.GetStoreCurrency(StoreCurrencyType.金钱));
         PlayUntil(() => StoreOpenOn(GameHost.Game.GetCurrDay()), 3000);
+
+        // A drop's amount runs from 1 up to its entry's maximum (2 for each entry of list 1).
+        StationDropListVO drops = BaseSingle<ConfigManager>.GetInstance().GetStationDropListVO(1);
+        int[] amounts = Enumerable.Range(0, 40).Select(seed =>
+        {
+            UnityEngine.Random.InitState(seed);
+            return GameFormulaUtility.Get随机掉落物品(drops, 1, 1).GetDropList()[0].count;
+        }).ToArray();
+        Assert.Contains(2, amounts);
+        Assert.All(amounts, n => Assert.InRange(n, 1, 2));
     }
 
     // The day's trains are drawn by weight: the guide's own train (weight 0, free) never comes up.
