@@ -57,12 +57,7 @@ public class StoreLayoutTests
         // On the stand itself the price gains a tenth too (cola: 12, +1).
         int price = cola.Price;
         StoreCaseBoxItemUI stand = slot.itemUI.boxItemList[0];
-        Press(stand);
-        Press(stand);
-        CommonPropsListUI.Instance.GetTab(1).onClick.Invoke();
-        Enumerable.Range(0, 2).Select(i => CommonPropsListUI.Instance.GetItemEntity<StorePropsListItemUI>(i)).First(x => x.pVO.id == 2).gameObject.GetComponent<Button>().onClick.Invoke();
-        CommonPropsListUI.Instance.btn_confirm.onClick.Invoke();
-        GameHost.Frames(30);
+        PutOnSaleProduct(stand, 2);
         Assert.Equal(2, stand.scbEtyDA.propsID);
         Assert.True(Play(3000, () => !stand.scbEtyDA.IsInBox));
         Assert.Equal(price + 1, stand.scbEtyDA.Price);
@@ -108,15 +103,8 @@ public class StoreLayoutTests
         Assert.Equal(2, cola.scbEtyDA.propsID);
         Assert.False(empty.scbEtyDA.HasProps());
 
-        // The products on sale are on the list's second tab; choosing cola moves it to the empty box.
-        Press(empty);
-        Press(empty);
-        Assert.True(CommonPropsListUI.Instance.isShow);
-        CommonPropsListUI.Instance.GetTab(1).onClick.Invoke();
-        StorePropsListItemUI item = Enumerable.Range(0, 2).Select(i => CommonPropsListUI.Instance.GetItemEntity<StorePropsListItemUI>(i)).First(x => x.pVO.id == 2);
-        item.gameObject.GetComponent<Button>().onClick.Invoke();
-        CommonPropsListUI.Instance.btn_confirm.onClick.Invoke();
-        GameHost.Frames(30);
+        // Choosing cola moves it to the empty box.
+        PutOnSaleProduct(empty, 2);
         Assert.Equal(2, empty.scbEtyDA.propsID);
         Assert.False(cola.scbEtyDA.HasProps());
         StorePropsInfoData colaInfo = GameHost.Game.GetStorePropsInfoData(2);
@@ -484,6 +472,19 @@ public class StoreLayoutTests
         CommonMultiNormalSizeListUI.Instance.btn_confirm.onClick.Invoke();
         GameHost.Frames(30);
         return picked;
+    }
+
+    /// <summary>Taps the box open and chooses the product from the list's second tab (the products on sale, of which the store has two).</summary>
+    private static void PutOnSaleProduct(StoreCaseBoxItemUI box, int propsId)
+    {
+        Press(box);
+        Press(box);
+        Assert.True(CommonPropsListUI.Instance.isShow);
+        CommonPropsListUI.Instance.GetTab(1).onClick.Invoke();
+        StorePropsListItemUI item = Enumerable.Range(0, 2).Select(i => CommonPropsListUI.Instance.GetItemEntity<StorePropsListItemUI>(i)).First(x => x.pVO.id == propsId);
+        item.gameObject.GetComponent<Button>().onClick.Invoke();
+        CommonPropsListUI.Instance.btn_confirm.onClick.Invoke();
+        GameHost.Frames(30);
     }
 
     /// <summary>Clicks the shown option-bar button of a screen whose caption is the game text key.</summary>
