@@ -434,6 +434,12 @@ public class EventTests
             }
         }
         Assert.NotNull(card);
+        // The prize is one draw from the card's drop list, of 1 up to the entry's maximum; this seed draws the maximum, 2.
+        StationDropListVO drops = BaseSingle<ConfigManager>.GetInstance().GetStationDropListVO(BaseSingle<ConfigManager>.GetInstance().scratchCardDic[1].dropID);
+        UnityEngine.Random.InitState(2);
+        int won = GameFormulaUtility.Get随机掉落物品(drops, 1, 1).GetDropList()[0].count;
+        Assert.Equal(2, won);
+        UnityEngine.Random.InitState(2);
         Press(card.Find("btn_get"));
         GameHost.Frames(30);
         Assert.Equal(coins - 5, GameHost.Game.GetStoreCurrency(StoreCurrencyType.铜钱));
@@ -457,7 +463,7 @@ public class EventTests
         EngineLoop.MouseHeld = false;
         GameHost.Frames(1);
         Assert.False(GameHost.Shown("ScratchCardUI"));
-        Assert.Equal(prizes + 1, office.GetTextbookCount(1) + office.GetCaseBlueprintCount(1) + office.GetIdeaCount(1));
+        Assert.Equal(prizes + won, office.GetTextbookCount(1) + office.GetCaseBlueprintCount(1) + office.GetIdeaCount(1));
         ClickThrough();
         Assert.True(panel.gameObject.activeInHierarchy, GameHost.Screen());
     }
